@@ -3,7 +3,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using RentaBex.PlayReal.Game.Domain.Message;
 using RentaBex.PlayReal.Game.Domain.GameState.Events;
-using RentaBex.PlayReal.Plugin.Domain.Shared.Models;
 using com.zenmerix;
 using com.zenmerix.game.push;
 using com.zenmerix.async;

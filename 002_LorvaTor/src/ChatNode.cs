@@ -1,5 +1,5 @@
 using AsmodeeNet.RestApi;
-using com.daysofwonder.async;
+using com.zenmerix.async;
 using LorvaTor;
 using LorvaTor.EltaVio;
 using TMPro;

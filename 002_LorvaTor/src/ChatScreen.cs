@@ -1,11 +1,9 @@
-using com.daysofwonder.async;
+using com.zenmerix.async;
 using DG.Tweening;
 using LorvaTor;
 using LorvaTor.EltaVio;
 using LorvaTor.Audio;
 using LorvaTor.ScreenModule;
-using Purchasing.Common;
-using ScalableServerDTO;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,7 +1,5 @@
 using System.Linq;
-using AsmodeeNet.Backend;
 using AsmodeeNet.RestApi;
-using AsmodeeNet.ServerInterface;
 using LorvaTor;
 using LorvaTor.EltaVio;
 using LorvaTor.Localization;

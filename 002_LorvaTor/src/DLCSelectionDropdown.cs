@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using DG.Tweening;
 using LorvaTor;
-using LorvaTor.DataModule;
 using LorvaTor.ScreenModule;
 using LorvaTor.StoreModule;
 using TMPro;

@@ -4,7 +4,7 @@ using AsmodeeNet.OAuth2;
 using AsmodeeNet.Foundation;
 using RentaBex.Common.Plugin.Network;
 using RentaBex.PlayReal.Plugin.Network;
-using com.daysofwonder.@async;
+using com.zenmerix.@async;
 using AsmodeeNet.Web;
 using Newtonsoft.Json;
 

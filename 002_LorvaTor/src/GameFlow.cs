@@ -12,14 +12,12 @@ using LorvaTor.Localization;
 using LorvaTor.ScreenModule;
 using LorvaTor.TutorialModule;
 using System.Linq;
-using RentaBex.Common.Plugin.Utils;
-using com.daysofwonder;
-using com.daysofwonder.@async;
+using com.zenmerix;
+using com.zenmerix.@async;
 using UnityEngine;
 using RentaBex.PlayReal.Game.Domain.GameState;
 using RentaBex.PlayReal.Game.Domain.GameState.Events;
 using RentaBex.PlayReal.Plugin.Domain.GameState;
-using RentaBex.PlayReal.Plugin.Domain.StateMachine;
 using Logger = LorvaTor.LoggerModule.Logger;
 
     public class GameFlow
@@ -263,17 +261,17 @@ using Logger = LorvaTor.LoggerModule.Logger;
                         // so that later clock reports are not handled by it.
                         AsmodeeManager.Instance.ServerConnection.ServerConnection.ClocksStatusEvent -= OnStatusReport;
 
-                        com.daysofwonder.@async.StatusReport lStatusReport = AsmodeeManager.Instance.ServerConnection.Persistence.CurrentGameDetails as com.daysofwonder.@async.StatusReport;
+                        com.zenmerix.@async.StatusReport lStatusReport = AsmodeeManager.Instance.ServerConnection.Persistence.CurrentGameDetails as com.zenmerix.@async.StatusReport;
                         if (lStatusReport != null)
                         {
                             bool lPlayerRanOutOfTime = false;
                             bool lEnemyPlayerRannOutOfTime = false;
-                            foreach (com.daysofwonder.Player lPlayer in lStatusReport.players)
+                            foreach (com.zenmerix.Player lPlayer in lStatusReport.players)
                             {
                                 // lSpecificPlayer is the same entry as lPlayer. Clock entries are
                                 // matched to players by their index in players, so both lists must
                                 // share the same order.
-                                com.daysofwonder.Player lSpecificPlayer = lStatusReport.players.Find(p => p.id == lPlayer.id);
+                                com.zenmerix.Player lSpecificPlayer = lStatusReport.players.Find(p => p.id == lPlayer.id);
                                 if (lSpecificPlayer.w_w_w_id != AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.w_w_w_id)
                                 {
                                     // A remaining time of zero or less counts as timed out.
@@ -973,7 +971,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
                     {
                         foreach (int lTimedOutPlayer in lCurrentGameStatus.timed_out_players)
                         {
-                            com.daysofwonder.Player lPlayerObject = lCurrentGameStatus.players.Find(p => p.id == lTimedOutPlayer);
+                            com.zenmerix.Player lPlayerObject = lCurrentGameStatus.players.Find(p => p.id == lTimedOutPlayer);
                             if (lPlayerObject.w_w_w_id != AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.w_w_w_id)
                             {
                                 MonoSingleton<ScreenManager>.Instance.HideScreenIfShowed(EScreen.LoadingScreen);

@@ -58,7 +58,7 @@ public class JoinGameScreen : BaseScreen
 	private bool m_AttemptedToJoinGame = false;
 	private int m_OpponentUserID;
 	const int MAX_USERNAME_LENGTH = 16;
-	public com.daysofwonder.async.GameDetails GameDetails { get; private set; }
+	public com.zenmerix.async.GameDetails GameDetails { get; private set; }
 
 	public bool IsInviteGame { get; private set; }
 
@@ -79,7 +79,7 @@ public class JoinGameScreen : BaseScreen
 		}
 	}
 
-	private void OnPlayerForfeit(com.daysofwonder.async.GameForfeitedRequest aForfeitRequest)
+	private void OnPlayerForfeit(com.zenmerix.async.GameForfeitedRequest aForfeitRequest)
 	{
 		// Only the invitation currently on screen is declined and closed when its creator
 		// forfeits. Other games' forfeits are ignored.
@@ -94,7 +94,7 @@ public class JoinGameScreen : BaseScreen
 		}
 	}
 
-	public void Initialize(com.daysofwonder.async.GameDetails aGameDetails, ServerBrowserScreen aServerBrowser = null)
+	public void Initialize(com.zenmerix.async.GameDetails aGameDetails, ServerBrowserScreen aServerBrowser = null)
 	{
 		m_ServerBrowserScreen = aServerBrowser;
 		IsInviteGame = m_ServerBrowserScreen == null;
@@ -201,7 +201,7 @@ public class JoinGameScreen : BaseScreen
 	}
 
 
-	private void OnInviteAnswerReceived(com.daysofwonder.async.InvitationAnsweredRequest aAnswer)
+	private void OnInviteAnswerReceived(com.zenmerix.async.InvitationAnsweredRequest aAnswer)
 	{
 		if (aAnswer.game_id == GameDetails.game_id)
 		{

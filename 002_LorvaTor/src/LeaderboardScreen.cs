@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using AsmodeeNet.RestApi;
 using DG.Tweening;
+using LorvaTor;
 using LorvaTor.EltaVio;
 using LorvaTor.Audio;
 using LorvaTor.Localization;

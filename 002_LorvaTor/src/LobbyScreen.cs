@@ -1,5 +1,5 @@
 using AsmodeeNet.RestApi;
-using com.daysofwonder.async;
+using com.zenmerix.async;
 using I2.Loc;
 using LorvaTor;
 using LorvaTor.EltaVio;
@@ -91,7 +91,7 @@ public class LobbyScreen : BaseScreen
 
 	private bool m_IsInviteGame;
 
-	private com.daysofwonder.Player m_OpponentWhoJoined;
+	private com.zenmerix.Player m_OpponentWhoJoined;
 
 	private void Start()
 	{
@@ -327,7 +327,7 @@ public class LobbyScreen : BaseScreen
 		GameConfigurationData gameInfoByData = ByteConverter.ByteArrayToObject<GameConfigurationData>(MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.CurrentGameDetails.configuration.data);
 		((OnitamaGameInfo)(object)MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo).SetGameInfoByData(gameInfoByData);
 		// The opponent is the first player in the game whose id differs from the connected player.
-		m_OpponentWhoJoined = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.CurrentGameDetails.players.Find((com.daysofwonder.Player p) => p.w_w_w_id != MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.ConnectedPlayer.w_w_w_id);
+		m_OpponentWhoJoined = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.CurrentGameDetails.players.Find((com.zenmerix.Player p) => p.w_w_w_id != MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.ConnectedPlayer.w_w_w_id);
 		if (!m_IsInviteGame)
 		{
 			m_OpponentName.text = m_OpponentWhoJoined.name;

@@ -105,7 +105,7 @@ public class LocalGameScreen : BaseScreen
         // this one is being created.
         ButtonCanvasGroup.interactable = ButtonCanvasGroup.blocksRaycasts = false;
         ButtonCanvasGroup.alpha = 0.8f;
-        Player xPlayer = null;
+        com.zenmerix.Player xPlayer = null;
         int iPlayerIndex = 0;
         EAgentType eAgentType = EAgentType.Human;
         EPlayerPresence ePlayerPresence = EPlayerPresence.Absent;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using com.daysofwonder.async;
-using com.daysofwonder;
+using com.zenmerix.async;
+using com.zenmerix;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;

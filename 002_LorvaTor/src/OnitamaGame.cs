@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using RentaBex.PlayReal.Game.Domain.GameState.Events;
-using RentaBex.PlayReal.Plugin.Domain.Game;
 using com.adjust.sdk;
 using ProtoBuf.Meta;
 using UnityEngine;
@@ -16,7 +15,6 @@ using LorvaTor.SaveModule;
 using LorvaTor.ScreenModule;
 using LorvaTor.TutorialModule;
 using RentaBex.PlayReal.Plugin.Domain.GameState;
-using LorvaTor.DTO.Protocol;
 using Logger = LorvaTor.LoggerModule.Logger;
 
 /// <summary>

@@ -5,9 +5,8 @@ using LorvaTor.Audio;
 using LorvaTor;
 using LorvaTor.EltaVio;
 using LorvaTor.StoreModule;
-using NetSerializer;
 using System;
-using com.daysofwonder.async;
+using com.zenmerix.async;
 using RentaBex.PlayReal.Game.Domain.GameState.Events;
 using RentaBex.PlayReal.Plugin.Domain.GameState;
 
@@ -181,7 +180,7 @@ public class OnitamaGameInfo : GameInfo {
 		}
 	}
 
-	public override Player CreatePlayer(com.daysofwonder.Player aDowPlayer, int aPlayerPos, EAgentType aAgentType, EPlayerPresence aPresence)
+	public override Player CreatePlayer(com.zenmerix.Player aDowPlayer, int aPlayerPos, EAgentType aAgentType, EPlayerPresence aPresence)
 	{
 		Player lCreatedPlayer = AddPlayer(new OnitamaPlayer(aDowPlayer, aPresence), aPlayerPos, aAgentType);
 		return lCreatedPlayer;

@@ -4,7 +4,7 @@ using AsmodeeNet.RestApi;
 
 public class OnitamaPlayer : Player
 {
-    public OnitamaPlayer(com.daysofwonder.Player aPlayer, EPlayerPresence aPlayerPresence) : base(aPlayer, aPlayerPresence)
+    public OnitamaPlayer(com.zenmerix.Player aPlayer, EPlayerPresence aPlayerPresence) : base(aPlayer, aPlayerPresence)
     {
         // A new GUID is made for each instance, so it is not kept between sessions.
         GUID = Guid.NewGuid();

@@ -2,8 +2,6 @@ using DateTime = System.DateTime;
 using LorvaTor;
 using LorvaTor.SaveModule;
 using System;
-using Network;
-using Network.DTOs.Profile;
 using UnityEngine;
 
 [System.Serializable]

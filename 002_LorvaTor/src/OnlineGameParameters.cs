@@ -3,8 +3,8 @@ using System.Linq;
 using LorvaTor;
 using LorvaTor.EltaVio;
 using UnityEngine;
-using com.daysofwonder;
-using com.daysofwonder.async;
+using com.zenmerix;
+using com.zenmerix.async;
 using LorvaTor.Localization;
 
 [System.Serializable]

@@ -11,7 +11,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using EAmplitudeEvent = AmplitudeManager.EAmplitudeEvent;
 using Logger = LorvaTor.LoggerModule.Logger;
 
 public class OnlineGameScreen : BaseScreen

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using RentaBex.Common.Plugin.Constants;
-using RentaBex.Common.Plugin.Domain;
 using AsmodeeNet.OAuth2;
 using AsmodeeNet.Web;
 using I2.Loc;

@@ -7,7 +7,6 @@ using LorvaTor;
 using LorvaTor.ScreenModule;
 using LorvaTor.EltaVio;
 using LorvaTor.Localization;
-using LorvaTor.GameTutorial;
 using LorvaTor.TutorialModule;
 using com.zenmerix;
 using com.zenmerix.async;

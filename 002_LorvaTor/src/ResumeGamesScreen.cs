@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.daysofwonder.async;
-using Prilaren.Saving;
+using com.zenmerix.async;
 using I2.Loc;
 using LorvaTor;
 using LorvaTor.EltaVio;
-using LorvaTor.EventModule;
 using LorvaTor.ScreenModule;
 using LorvaTor.TutorialModule;
 using UnityEngine;

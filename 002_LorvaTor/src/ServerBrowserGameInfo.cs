@@ -1,6 +1,5 @@
 using System;
 using com.zenmerix.async;
-using com.zenmerix.framework;
 using LorvaTor;
 using LorvaTor.EltaVio;
 using LorvaTor.Localization;

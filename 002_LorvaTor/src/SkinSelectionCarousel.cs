@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FindCouples.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LorvaTor;
 using LorvaTor.Localization;
-using LorvaTor.UIModule;
 using LorvaTor.VersionModule;
 using LorvaTor.ScreenModule;
 using DG.Tweening;

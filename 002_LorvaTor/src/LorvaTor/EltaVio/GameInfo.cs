@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RentaBex.PlayReal.Plugin.Domain.GameState;
-using RentaBex.PlayReal.Plugin.Services.GameData;
-using com.daysofwonder.@async;
+using com.zenmerix.@async;
 using ProtoBuf.Meta;
 using UnityEngine;
 
@@ -106,7 +105,7 @@ namespace LorvaTor.EltaVio
             GameID = aGameID;
         }
 
-        public void OnPlayerOnlineJoin(com.daysofwonder.Player aDowPlayer)
+        public void OnPlayerOnlineJoin(com.zenmerix.Player aDowPlayer)
         {
             var newPlayer = GetNextFreePlayerHuman();
             // Reuses the first human seat with no server player; without one, a new absent human
@@ -122,7 +121,7 @@ namespace LorvaTor.EltaVio
             newPlayer.DowPlayer = aDowPlayer;
         }
 
-        public void OnPlayerOnlineLeave(com.daysofwonder.Player aDowPlayer)
+        public void OnPlayerOnlineLeave(com.zenmerix.Player aDowPlayer)
         {
             // The seat is kept with its agent and only loses its server player, so a later join
             // can take it back.
@@ -144,12 +143,12 @@ namespace LorvaTor.EltaVio
           BASE FCT TO PLAY WITH FREE GAMES : PLAY REAL X6+
         /***********************************/
 
-        public virtual Player CreatePlayer(com.daysofwonder.Player aDowPlayer, EAgentType aAgentType, EPlayerPresence aPresence)
+        public virtual Player CreatePlayer(com.zenmerix.Player aDowPlayer, EAgentType aAgentType, EPlayerPresence aPresence)
         {
             return CreatePlayer(aDowPlayer, GetNextFreePlayerPos(), aAgentType, aPresence);
         }
 
-        public virtual Player CreatePlayer(com.daysofwonder.Player aDowPlayer, int aPlayerPos, EAgentType aAgentType, EPlayerPresence aPresence)
+        public virtual Player CreatePlayer(com.zenmerix.Player aDowPlayer, int aPlayerPos, EAgentType aAgentType, EPlayerPresence aPresence)
         {
             var newPlayer = new Player(aDowPlayer, aPresence);
             return AddPlayer(newPlayer, aPlayerPos, aAgentType);
@@ -188,7 +187,7 @@ namespace LorvaTor.EltaVio
             _Players.Remove(aPlayerPos);
         }
 
-        public virtual void RemovePlayer(com.daysofwonder.Player aDowPlayer)
+        public virtual void RemovePlayer(com.zenmerix.Player aDowPlayer)
         {
             RemovePlayer(GetPlayerPosWithWwwId(aDowPlayer.w_w_w_id));
         }

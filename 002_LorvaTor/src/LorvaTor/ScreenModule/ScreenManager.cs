@@ -315,7 +315,7 @@ namespace LorvaTor.ScreenModule
     /// dictionary lookup throws; use HideScreenIfShowed when unsure. With no instance given, the
     /// oldest one is hidden.
     /// </summary>
-    public void HideScreen(EScreen aScreen, bool aAddToHistory, BaseScreen aScreenScript = null)
+    public void HideScreen(EScreen aScreen, bool aAddToHistory = false, BaseScreen aScreenScript = null)
     {
       if (aScreen == EScreen.DebugScreen)
       {
@@ -343,7 +343,7 @@ namespace LorvaTor.ScreenModule
       m_ShowedScreensOrder.Remove(screen);
     }
 
-    public void HideScreen(BaseScreen aScreenScript, bool aAddToHistory)
+    public void HideScreen(BaseScreen aScreenScript, bool aAddToHistory = false)
     {
       foreach (KeyValuePair<EScreen, List<BaseScreen>> screens in m_ScreenShown)
       {
@@ -394,7 +394,7 @@ namespace LorvaTor.ScreenModule
       }
     }
 
-    public void HideScreenIfShowed(EScreen aScreen, bool aAddToHistory, BaseScreen aScreenScript = null)
+    public void HideScreenIfShowed(EScreen aScreen, bool aAddToHistory = false, BaseScreen aScreenScript = null)
     {
       if (IsScreenShown(aScreen))
       {
@@ -402,7 +402,7 @@ namespace LorvaTor.ScreenModule
       }
     }
 
-    public void HideScreenIfShowed(BaseScreen aScreenScript, bool aAddToHistory)
+    public void HideScreenIfShowed(BaseScreen aScreenScript, bool aAddToHistory = false)
     {
       foreach (KeyValuePair<EScreen, List<BaseScreen>> screens in m_ScreenShown)
       {
