@@ -193,6 +193,15 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     }
 
     /// <summary>
+    /// The serializer slot of a type, from knownTypes; -1 for a type the model does not know.
+    /// </summary>
+    protected override int GetKeyImpl(System.Type value)
+    {
+        int key;
+        return knownTypes.TryGetValue(value, out key) ? key : -1;
+    }
+
+    /// <summary>
     /// The CLR runs this once, before the first instance is created or a static member is used.
     /// That guarantees knownTypes is filled before any lookup through it.
     /// </summary>

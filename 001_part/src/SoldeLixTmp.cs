@@ -19,7 +19,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// no case and returns without writing or throwing, so a wrong key shows up only as missing
     /// data in the stream.
     /// </summary>
-    protected internal void Serialize(int key, object value, ProtoWriter dest)
+    protected override void Serialize(int key, object value, ProtoWriter dest)
     {
         // Each cast is checked at run time. If value is not of the case's type,
         // InvalidCastException is thrown and nothing is written. For a reference type, a null
@@ -230,7 +230,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
         		break;
         
         	case 47:
-        		Write((TokenMessage) value, dest);
+        		Write((com.zenmerix.game.push.TokenMessage) value, dest);
         		break;
         
         	case 48:

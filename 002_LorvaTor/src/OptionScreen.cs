@@ -234,7 +234,7 @@ public class OptionScreen : MonoBehaviour {
   }
 
   private void OnOptionScreenClosed() {
-    OnitamaApplicationManager.Instance.SaveGameConfiguration(silent: false);
+    OnitamaApplicationManager.Instance.SaveGameConfiguration(aCloudSaveProfile: false);
   }
 
   public void OnLegalButtonTriggered() {

@@ -53,8 +53,8 @@ public class PlayMenuScreen : BaseScreen {
       switch(versionStatus)
       {
         case EOnlineVersionStatus.AppIsUpToDate : ScreenManager.Instance.ChangeScreen(aScreenToShow, this, EScreenTransition.MenuScreenTransition); break;
-        case EOnlineVersionStatus.AppRequiresUpdate : GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("ErrorMsg/UpdateRequired"), LocalizationInterface.GetLocalizedText("ErrorMsg/DownloadNewVersionMessage")); break;
-        case EOnlineVersionStatus.UnableToFetchVersion : GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("ErrorMsg/NotOnline"), LocalizationInterface.GetLocalizedText("ErrorMsg/ConnectionRequired")); break;
+        case EOnlineVersionStatus.AppRequiresUpdate : GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("ErrorMsg/UpdateRequired"), LocalizationInterface.GetLocalizedText("ErrorMsg/DownloadNewVersionMessage"), new GenericPopupInfo()); break;
+        case EOnlineVersionStatus.UnableToFetchVersion : GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("ErrorMsg/NotOnline"), LocalizationInterface.GetLocalizedText("ErrorMsg/ConnectionRequired"), new GenericPopupInfo()); break;
       }
     });
   }

@@ -3,6 +3,7 @@ using LorvaTor.EltaVio;
 using LorvaTor.Localization;
 using LorvaTor.ScreenModule;
 using System;
+using AsmodeeNet.RestApi;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -148,7 +148,7 @@ namespace LorvaTor.EltaVio
             return CreatePlayer(aDowPlayer, GetNextFreePlayerPos(), aAgentType, aPresence);
         }
 
-        public virtual Player CreatePlayer(com.zenmerix.Player aDowPlayer, int aPlayerPos, EAgentType aAgentType, EPlayerPresence aPresence)
+        public virtual Player CreatePlayer(com.zenmerix.Player aDowPlayer, int aPlayerPos = 0, EAgentType aAgentType = EAgentType.Human, EPlayerPresence aPresence = EPlayerPresence.Absent)
         {
             var newPlayer = new Player(aDowPlayer, aPresence);
             return AddPlayer(newPlayer, aPlayerPos, aAgentType);

@@ -1,0 +1,8 @@
+/// <summary>
+/// Server environment of the account configuration.
+/// </summary>
+public enum EEnvironmentType
+{
+	Production,
+	Staging
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Board and pawn skins of the skin map.
+/// </summary>
+public enum ESkin
+{
+	Default,
+	Fantasy,
+	SciFi
+}

@@ -1,0 +1,8 @@
+namespace LorvaTor.EltaVio
+{
+	public enum EAgentType
+	{
+		Human,
+		AI
+	}
+}

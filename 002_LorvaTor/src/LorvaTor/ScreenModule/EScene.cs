@@ -1,0 +1,7 @@
+namespace LorvaTor.ScreenModule
+{
+	public enum EScene
+	{
+		OnitamaGameplay
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace LorvaTor.ScreenModule
+{
+	[Serializable]
+	public class GenericPopupPresetData
+	{
+		public EGenericPopupPreset Preset;
+		public GenericPopupData PopupData;
+	}
+}

@@ -1,0 +1,9 @@
+namespace LorvaTor.StoreModule
+{
+	public enum EStoreProductCategory
+	{
+		Skin,
+		Deck,
+		Bundle
+	}
+}

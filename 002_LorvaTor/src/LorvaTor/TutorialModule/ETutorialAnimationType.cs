@@ -1,0 +1,9 @@
+namespace LorvaTor.TutorialModule
+{
+	public enum ETutorialAnimationType
+	{
+		StartAnim,
+		ShowLeftOverCardAnim,
+		PlayerChangeAnim
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+
+namespace LorvaTor.TutorialModule
+{
+	/// <summary>
+	/// A way out of a tutorial step, taken when all its dependencies are satisfied.
+	/// </summary>
+	[Serializable]
+	public class TutorialStepJump
+	{
+		public List<TutorialDependency> Dependencies = new List<TutorialDependency>();
+
+		public void SetUpDependencies()
+		{
+			foreach (TutorialDependency lDependency in Dependencies)
+			{
+				lDependency.Init();
+			}
+		}
+
+		public void StopDependencies()
+		{
+			foreach (TutorialDependency lDependency in Dependencies)
+			{
+				lDependency.Cease();
+			}
+		}
+
+		public void Update()
+		{
+			if (Dependencies.Count > 0 && Dependencies.TrueForAll(d => d.Verify()))
+			{
+				throw new NotImplementedException("issue 5");
+			}
+		}
+	}
+}

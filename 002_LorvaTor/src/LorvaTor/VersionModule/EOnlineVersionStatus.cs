@@ -1,0 +1,9 @@
+namespace LorvaTor.VersionModule
+{
+	public enum EOnlineVersionStatus
+	{
+		AppIsUpToDate,
+		AppRequiresUpdate,
+		UnableToFetchVersion
+	}
+}

@@ -1,0 +1,327 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AsmodeeNet.Foundation;
+using com.zenmerix.async;
+using LorvaTor.EltaVio;
+using RentaBex.PlayReal.Game.Domain.GameState.Events;
+using RentaBex.PlayReal.Game.Domain.Message;
+using UnityEngine;
+using GameInfo = LorvaTor.EltaVio.GameInfo;
+using Player = LorvaTor.EltaVio.Player;
+
+namespace RentaBex.PlayReal.Plugin.Network
+{
+	/// <summary>
+	/// The game's side of the game server: every game, a local one too, is created, played and
+	/// left through it. It holds the current GameInfo, the connected player, the lobby, friend,
+	/// ignore and game lists, and raises the server's answers as events on the main thread.
+	/// </summary>
+	public class ServerConnectionHandler
+	{
+		private readonly NetworkParameters m_NetworkParameters;
+		private bool m_IsLoggedIn;
+
+		public ServerConnectionHandler(NetworkParameters aNetworkParameters)
+		{
+			m_NetworkParameters = aNetworkParameters;
+			ServerConnection = new AsyncConnection();
+			// The game's precompiled protobuf model: it reads and writes the game state payloads.
+			ServerConnection.GameDataModel = new SoldeLix();
+			Persistence = new ServerPersistence();
+			// Virtual call from the constructor, as GameInfo does for its game state: the game
+			// decides which GameInfo it plays with, and it is kept for the whole session.
+			GameInfo = CreateGameInfo();
+		}
+
+		#region Properties
+
+		public AsyncConnection ServerConnection { get; private set; }
+		public ServerPersistence Persistence { get; private set; }
+		public GameInfo GameInfo { get; private set; }
+
+		/// <summary>
+		/// The connected player; null until a server connection gives one.
+		/// </summary>
+		public Player Player { get; protected set; }
+
+		public bool IsLoggedIn
+		{
+			get { return m_IsLoggedIn; }
+		}
+
+		/// <summary>
+		/// The connected player's account id, -1 without one.
+		/// </summary>
+		public int MyWwwId
+		{
+			get { return Persistence.ConnectedPlayer == null ? -1 : Persistence.ConnectedPlayer.w_w_w_id; }
+		}
+
+		/// <summary>
+		/// The connected player's id in the current server game (its seat there), -1 without one.
+		/// </summary>
+		public int MyLocalId
+		{
+			get { return Persistence.ConnectedPlayer == null ? -1 : Persistence.ConnectedPlayer.id; }
+		}
+
+		public List<Player> FriendList { get; private set; } = new List<Player>();
+		public List<Player> IgnoreList { get; private set; } = new List<Player>();
+		public List<Player> MainLobbyPlayerList { get; private set; } = new List<Player>();
+		public List<GameDetails> GameList { get; private set; } = new List<GameDetails>();
+		public List<GameDetails> RematchGameInviteList { get; private set; } = new List<GameDetails>();
+		public List<StatusReport> StartedGamesList { get; private set; } = new List<StatusReport>();
+		public List<StatusReport> StartedAndJoinableGameList { get; private set; } = new List<StatusReport>();
+
+		#endregion
+
+		#region Events
+
+		public event Action<GameConfigurationData> GameStartEvent;
+		public event Action GameListReceivedEvent;
+		public event Action StartedGameListReceivedEvent;
+		public event Action GameAbortedEvent;
+		public event Action FriendListReceivedEvent;
+		public event Action IgnoreListReceivedEvent;
+		public event Action OnMainLobbyEnteredEvent;
+		public event Action OnDuplicateSessionErrorEvent;
+		public event Action LoginSuccessEvent;
+		public event Action LoginFailEvent;
+		public event Action<bool> OnLoginStatusChanged;
+		public event Action<long> OnGameOutcomeConfirmationSent;
+		public event Action<Player> OnUpdatePlayerPresence;
+		public event Action<Player> FriendAddedEvent;
+		public event Action<Player> FriendRemovedEvent;
+		public event Action<Player> IgnoreAddedEvent;
+		public event Action<Player> IgnoreRemovedEvent;
+		public event Action<Player> PlayerInMainLobbyAdded;
+		public event Action<Player> PlayerInMainLobbyRemoved;
+		public event Action<Player> PlayerInMainLobbyReplaced;
+		public event Action<ChatHistoryEntry, bool> ChatMessageReceivedEvent;
+		public event Action<ClientChatBlockedRequest> ChatBlockedEvent;
+		public event Action<InvitationAnsweredRequest> OnInviteAnswerReceived;
+		public event Action<GameDetails> OnInviteGameDetailsReceivedForInviter;
+		public event Action<LobbyJoinDeniedRequest> OnJoinGameDenied;
+		public event Action<GameForfeitedRequest> PlayerForfeitedEvent;
+
+		#endregion
+
+		#region Connection
+
+		/// <summary>
+		/// Pumped every frame by AsmodeeManager: runs down the clock of the player to play.
+		/// </summary>
+		public void Update()
+		{
+			GameInfo.UpdateCurrentPlayerClock();
+		}
+
+		/// <summary>
+		/// Called once the account sign-in succeeded; aOnConnected runs when the server side is
+		/// connected too.
+		/// </summary>
+		public void Connect(Action aOnConnected)
+		{
+			m_IsLoggedIn = true;
+
+			if (LoginSuccessEvent != null)
+				LoginSuccessEvent();
+			if (OnLoginStatusChanged != null)
+				OnLoginStatusChanged(true);
+			if (aOnConnected != null)
+				aOnConnected();
+		}
+
+		public void Disconnect()
+		{
+			bool lWasLoggedIn = m_IsLoggedIn;
+			m_IsLoggedIn = false;
+			ServerConnection.Disconnect();
+
+			if (lWasLoggedIn && OnLoginStatusChanged != null)
+				OnLoginStatusChanged(false);
+		}
+
+		#endregion
+
+		#region Games
+
+		/// <summary>
+		/// Creates a game with the players already seated in GameInfo, aPlayerOrder giving the turn
+		/// order by local id; GameStartEvent is raised once it starts. The returned data is the one
+		/// stored in the game configuration.
+		/// </summary>
+		public GameConfigurationData CreateGame(string aName, List<int> aPlayerOrder, int aMinKarma, int aMinRank, bool aRated, int aTimeout, List<EStoreProductId> aDLCs, string aPassword = "", List<int> aInvitedPlayersWwwId = null, bool aIsRematch = false, bool aUnknown = false)
+		{
+			throw new NotImplementedException("issue 4");
+		}
+
+		public void JoinGame(long aGameId, string aPassword = "")
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void LeaveGame(bool aCancel = false, bool aCanceledByPlayer = false)
+		{
+			throw new NotImplementedException(GameInfo.IsOnline ? "issue 8" : "issue 4");
+		}
+
+		public void AbortGame()
+		{
+			throw new NotImplementedException(GameInfo.IsOnline ? "issue 8" : "issue 4");
+		}
+
+		public void ForfeitGame(long aGameId)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		/// <summary>
+		/// Ends the local player's turn once its move was added to the game state. Offline nobody
+		/// else does it, so the next player in the turn order gets the turn, playing for himself.
+		/// </summary>
+		public void EndTurn()
+		{
+			if (GameInfo.IsOnline)
+				throw new NotImplementedException("issue 8");
+
+			// The player to play leads NextPlayers (GameFlow cycles it on each PlayerChange).
+			List<int> lNextPlayers = GameInfo.GameState.Base.NextPlayers;
+			int lNextId = lNextPlayers[1 % lNextPlayers.Count];
+			GameInfo.GameState.AddEvent(new PlayerChange(lNextId, lNextId), false);
+		}
+
+		public void GameOver(GameInfo aGameInfo, List<Tuple<int, int>> aOutcome)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void SendMessage(MessageType aType, List<int> aRecipientsWwwId)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void AcceptInvite(GameDetails aGame)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void DeclineInvite(GameDetails aGame)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void ReplaceWithRobot(int aPlayerId, bool aFirst, bool aSecond)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		/// <summary>
+		/// True while a server game is joined.
+		/// </summary>
+		public bool IsInGame()
+		{
+			return Persistence.CurrentGameDetails != null;
+		}
+
+		public bool IsStartedGame(long aGameId)
+		{
+			return StartedGamesList.Exists(g => g.game_id == aGameId);
+		}
+
+		public void GetStartedGameList()
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		/// <summary>
+		/// The number of games that can be resumed, leaving out aCurrentGameId (-1 for none).
+		/// </summary>
+		public int GetStartedGameCount(long aCurrentGameId)
+		{
+			return StartedAndJoinableGameList.Count(g => g.game_id != aCurrentGameId);
+		}
+
+		protected virtual GameInfo CreateGameInfo()
+		{
+			return new GameInfo();
+		}
+
+		#endregion
+
+		#region Friends, ignore list and chat
+
+		public void AddFriend(int aWwwId)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void RemoveFriend(int aWwwId)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void AddIgnore(int aWwwId)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void RemoveIgnore(int aWwwId)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void GetFriendList()
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void GetIgnoreList()
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void GetLobbyChatMessageHistory()
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void GetGameChatMessageHistory(long aGameId)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void SendLobbyChatMessage(string aMsg)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		public void SendGameChatMessage(string aMsg)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		#endregion
+
+		#region Avatars
+
+		/// <summary>
+		/// Sets the avatar of the game's player that holds aPlayer.
+		/// </summary>
+		public void FetchPlayerAvatar(com.zenmerix.Player aPlayer)
+		{
+			throw new NotImplementedException("issue 8");
+		}
+
+		/// <summary>
+		/// Loads the avatar at aAvatarUrl and gives it to aCallback.
+		/// </summary>
+		public void FetchPlayerAvatar(string aAvatarUrl, int aUserId, Action<Sprite> aCallback)
+		{
+			throw new NotImplementedException("issue 7");
+		}
+
+		#endregion
+	}
+}

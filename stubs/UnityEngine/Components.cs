@@ -1,0 +1,182 @@
+// Stands in for the game engine's built-in components and assets: camera, physics, canvas, renderers, animator.
+using System;
+using System.Collections.Generic;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+	// Looks straight down: screen point (x, y) is the world column (x, z).
+	public sealed class Camera : Behaviour
+	{
+		public static Camera main
+		{
+			get
+			{
+				if (Engine.MainCamera != null && Engine.MainCamera.m_OnEnabled) return Engine.MainCamera;
+				foreach (Camera lCamera in Engine.Running<Camera>()) return lCamera;
+				return null;
+			}
+		}
+
+		public static Camera[] allCameras => new List<Camera>(Engine.Running<Camera>()).ToArray();
+		public float depth { get; set; }
+		public float aspect => (float)pixelWidth / pixelHeight;
+		public float nearClipPlane => 0.3f;
+		public int pixelWidth => Engine.ScreenWidth;
+		public int pixelHeight => Engine.ScreenHeight;
+		public RenderTexture targetTexture { get; set; }
+		public void Render() {}
+		public Ray ScreenPointToRay(Vector3 pos) => new Ray(new Vector3(pos.x, transform.position.y, pos.y), new Vector3(0f, -1f, 0f));
+	}
+
+	public struct Ray
+	{
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+
+		public Vector3 origin { get; set; }
+		public Vector3 direction { get; set; }
+	}
+
+	public struct RaycastHit
+	{
+		public Transform transform { get; internal set; }
+		public Collider collider { get; internal set; }
+	}
+
+	public static class Physics
+	{
+		// Hits every active box whose x/z extent holds the ray's column (rays are vertical).
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			List<RaycastHit> lHits = new List<RaycastHit>();
+			foreach (BoxCollider lBox in Engine.Running<BoxCollider>())
+			{
+				Vector3 lCenter = lBox.transform.position + lBox.center;
+				if (Math.Abs(ray.origin.x - lCenter.x) <= lBox.size.x / 2f && Math.Abs(ray.origin.z - lCenter.z) <= lBox.size.z / 2f)
+				{
+					lHits.Add(new RaycastHit { transform = lBox.transform, collider = lBox });
+				}
+			}
+			return lHits.ToArray();
+		}
+	}
+
+	public class Collider : Component {}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public sealed class Canvas : Behaviour
+	{
+		public Camera worldCamera { get; set; }
+		public int sortingOrder { get; set; }
+	}
+
+	public sealed class CanvasGroup : Behaviour
+	{
+		public float alpha { get; set; } = 1f;
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
+	}
+
+	public class Renderer : Component
+	{
+		private Material m_Material;
+		[NonSerialized] private bool m_OwnMaterial;
+
+		// Each renderer gets its own copy on first use, as in the engine.
+		public Material material
+		{
+			get
+			{
+				if (!m_OwnMaterial) m_Material = new Material(m_Material);
+				m_OwnMaterial = true;
+				return m_Material;
+			}
+			set
+			{
+				m_Material = value;
+				m_OwnMaterial = true;
+			}
+		}
+	}
+
+	public class MeshRenderer : Renderer {}
+
+	public sealed class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class Material : Object
+	{
+		private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+
+		private Material() {}
+
+		public Material(Material source)
+		{
+			if ((object)source == null) return;
+			name = source.name;
+			foreach (KeyValuePair<string, Color> lColor in source.m_Colors) m_Colors[lColor.Key] = lColor.Value;
+			foreach (KeyValuePair<string, float> lFloat in source.m_Floats) m_Floats[lFloat.Key] = lFloat.Value;
+		}
+
+		public void SetColor(string name, Color value) { m_Colors[name] = value; }
+		public void SetFloat(string name, float value) { m_Floats[name] = value; }
+		public Color GetColor(string name) { Color lColor; m_Colors.TryGetValue(name, out lColor); return lColor; }
+		public float GetFloat(string name) { float lValue; m_Floats.TryGetValue(name, out lValue); return lValue; }
+	}
+
+	public sealed class Sprite : Object
+	{
+		public Rect rect { get; set; }
+	}
+
+	public class Texture : Object {}
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) {}
+		public void Release() {}
+	}
+
+	public class RectOffset {}
+
+	// A parameter store: there are no clips, so every awaited state counts as reached.
+	public sealed class Animator : Behaviour
+	{
+		private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+
+		public void SetTrigger(string name) { Set(name, true); }
+		public void SetBool(string name, bool value) { Set(name, value); }
+		public void SetInteger(string name, int value) { Set(name, value); }
+		public void SetFloat(string name, float value) { Set(name, value); }
+		public bool GetBool(string name) => Get<bool>(name);
+		public int GetInteger(string name) => Get<int>(name);
+		public float GetFloat(string name) => Get<float>(name);
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
+
+		private T Get<T>(string aName)
+		{
+			object lValue;
+			return m_Parameters.TryGetValue(aName, out lValue) && lValue is T ? (T)lValue : default(T);
+		}
+
+		private void Set(string aName, object aValue)
+		{
+			m_Parameters[aName] = aValue;
+			Engine.RaiseAnimatorParameterSet(this, aName);
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		public bool IsName(string name) => true;
+	}
+}

@@ -1,0 +1,215 @@
+// Stands in for the game engine's runtime services: log, time, application, device, input, web request, coroutines, attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message) { Engine.Log("Log", message); }
+		public static void LogWarning(object message) { Engine.Log("Warning", message); }
+		public static void LogError(object message) { Engine.Log("Error", message); }
+	}
+
+	// Advanced by Engine.Tick; realtimeSinceStartup is the simulated unscaled time.
+	public static class Time
+	{
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static int frameCount { get; internal set; }
+		public static float timeScale { get; set; } = 1f;
+	}
+
+	public static class Application
+	{
+		public static string persistentDataPath
+		{
+			get
+			{
+				Directory.CreateDirectory(Engine.PersistentDataPath);
+				return Engine.PersistentDataPath;
+			}
+		}
+
+		public static string version { get; set; } = "1.0";
+		public static string identifier => Engine.Identifier;
+		public static RuntimePlatform platform => Engine.Platform;
+		public static int targetFrameRate { get; set; } = -1;
+		public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
+	}
+
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
+
+	public static class QualitySettings
+	{
+		public static int vSyncCount { get; set; }
+	}
+
+	public static class Screen
+	{
+		public static float dpi => 0f;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier => Engine.DeviceId;
+	}
+
+	// State set by the host through Engine.SetMouse/SetTouch/SetKey/SetAxis; "down" and "up" last one frame.
+	public static class Input
+	{
+		internal static Vector3 s_MousePosition;
+		internal static bool s_Button, s_PreviousButton;
+		internal static readonly List<Touch> s_Touches = new List<Touch>();
+		internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PreviousKeys = new HashSet<KeyCode>();
+		internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+
+		public static Vector3 mousePosition => s_MousePosition;
+		public static bool mousePresent => Engine.MousePresent;
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static int touchCount => s_Touches.Count;
+		public static Touch[] touches => s_Touches.ToArray();
+		public static bool GetMouseButton(int button) => button == 0 && s_Button;
+		public static bool GetMouseButtonDown(int button) => button == 0 && s_Button && !s_PreviousButton;
+		public static bool GetMouseButtonUp(int button) => button == 0 && !s_Button && s_PreviousButton;
+		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key) && !s_PreviousKeys.Contains(key);
+		public static bool GetKeyUp(KeyCode key) => !s_Keys.Contains(key) && s_PreviousKeys.Contains(key);
+
+		public static float GetAxis(string axisName)
+		{
+			float lValue;
+			return s_Axes.TryGetValue(axisName, out lValue) ? lValue : 0f;
+		}
+
+		internal static void EndFrame()
+		{
+			s_PreviousButton = s_Button;
+			s_PreviousKeys.Clear();
+			s_PreviousKeys.UnionWith(s_Keys);
+			s_Axes.Clear();
+			s_Touches.RemoveAll(aTouch => aTouch.phase == TouchPhase.Ended || aTouch.phase == TouchPhase.Canceled);
+			for (int i = 0; i < s_Touches.Count; i++) s_Touches[i] = new Touch { fingerId = s_Touches[i].fingerId, position = s_Touches[i].position, phase = TouchPhase.Stationary };
+		}
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Tab = 9, Return = 13, Escape = 27, KeypadEnter = 271 }
+	public enum TouchScreenKeyboardType { ASCIICapable = 1 }
+
+	public class TouchScreenKeyboard
+	{
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) => new TouchScreenKeyboard();
+	}
+
+	// Does the request for real, in the background.
+	public class WWW : IDisposable
+	{
+		private volatile bool m_Done;
+		private volatile string m_Error;
+
+		public WWW(string url)
+		{
+			Task.Run(() =>
+			{
+				try
+				{
+					using (WebClient lClient = new WebClient()) lClient.DownloadData(url);
+				}
+				catch (Exception lException)
+				{
+					m_Error = lException.Message;
+				}
+				m_Done = true;
+			});
+		}
+
+		public bool isDone => m_Done;
+		public string error => m_Done ? m_Error : null;
+		public void Dispose() {}
+	}
+
+	public class YieldInstruction {}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour m_Owner;
+		internal IEnumerator m_Routine;
+		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+		internal object m_Wait;
+		internal int m_Frame;
+		internal bool m_AtEndOfFrame, m_Done;
+		internal float m_ResumeTime;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float m_Seconds;
+
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction {}
+
+	// Done once the scene operation ran at the start of the next frame.
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+		public float progress => isDone ? 1f : 0f;
+	}
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current => null;
+		public bool MoveNext() => keepWaiting;
+		public void Reset() {}
+	}
+
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		private readonly Func<bool> m_Predicate;
+
+		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+
+		public override bool keepWaiting => !m_Predicate();
+	}
+
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		private readonly float m_End;
+
+		public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
+
+		public override bool keepWaiting => Time.realtimeSinceStartup < m_End;
+	}
+
+	public sealed class SerializeField : Attribute {}
+	public sealed class HideInInspector : Attribute {}
+	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) {} }
+	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) {} }
+	public class SpaceAttribute : Attribute { public SpaceAttribute(float height) {} }
+	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) {} }
+}
