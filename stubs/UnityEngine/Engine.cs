@@ -553,8 +553,8 @@ namespace UnityEngine.StandIn
 				|| aType.IsSerializable && !aType.IsInterface && !typeof(Delegate).IsAssignableFrom(aType) && !typeof(IDictionary).IsAssignableFrom(aType) && aType != typeof(object);
 		}
 
-		// Before Awake, a game component's still-null serialized fields get blank values: engine components on a new
-		// child object, game components on a new prefab, empty assets, lists and plain objects, "" for strings.
+		// Before Awake, a game component's still-null serialized fields get blank values: engine and game components on a new
+		// child object (a field named ...Prefab: a prefab), empty assets, lists and plain objects, "" for strings.
 		private static void FillPlaceholders(Component aComponent)
 		{
 			if (aComponent.GetType().Assembly == typeof(Object).Assembly) return;
@@ -574,10 +574,12 @@ namespace UnityEngine.StandIn
 			if (lType == typeof(string)) return "";
 			if (lType.IsArray) return Array.CreateInstance(lType.GetElementType(), 0);
 			if (lType.IsAbstract || lType.ContainsGenericParameters) return null;
-			if (lType == typeof(GameObject) || typeof(Component).IsAssignableFrom(lType) && lType.Assembly == typeof(Object).Assembly)
+			bool lPrefab = aField.Name.Contains("Prefab");
+			if (lType == typeof(GameObject) || typeof(Component).IsAssignableFrom(lType) && (lType.Assembly == typeof(Object).Assembly || !lPrefab && !lType.IsInstanceOfType(aOwner)))
 			{
 				GameObject lChild = new GameObject(aField.Name);
 				lChild.transform.SetParent(aOwner.transform, false);
+				if (lType == typeof(GameObject) && aField.Name.EndsWith("Button")) lChild.AddComponent<UI.Button>();
 				if (lType == typeof(GameObject)) return lChild;
 				return typeof(Transform).IsAssignableFrom(lType) ? lChild.transform : lChild.AddComponent(lType);
 			}
