@@ -16,14 +16,17 @@ namespace Host
 {
 	/// <summary>
 	/// One file per asset, named after it: {"$type": "ClassName", "Field": value, ...}, fields as the engine serializes
-	/// them (public or [SerializeField]). A field holding an engine object takes "@Name" for another asset file, a
-	/// component type name for a prefab whose root carries that component, or an inline {"$type": ...} object.
+	/// them (public or [SerializeField]; the engine's own components: their properties). A field holding an engine object
+	/// takes "@Name" for another asset file, a component type name for a prefab whose root carries that component, or an
+	/// inline {"$type": ...} object: in a prefab's component, a child object of it, unless the field is named ...Prefab.
 	/// </summary>
 	public class Assets
 	{
 		private readonly string m_Folder;
 		private readonly Dictionary<string, object> m_Loaded = new Dictionary<string, object>();
 		private readonly JsonSerializer m_Serializer;
+		// The object of the prefab component being filled, for inline child objects.
+		private readonly Stack<GameObject> m_Owners = new Stack<GameObject>();
 
 		public Assets(string aFolder)
 		{
@@ -70,10 +73,12 @@ namespace Host
 			object lTarget = aTarget is GameObject lPrefab ? Root(lPrefab, FindType((string)aData["$type"])) : aTarget;
 			JObject lFields = (JObject)aData.DeepClone();
 			lFields.Remove("$type");
+			m_Owners.Push((lTarget as Component)?.gameObject);
 			using (JsonReader lReader = lFields.CreateReader())
 			{
 				m_Serializer.Populate(lReader, lTarget);
 			}
+			m_Owners.Pop();
 		}
 
 		/// <summary>
@@ -92,7 +97,7 @@ namespace Host
 			return lPrefab;
 		}
 
-		private object Reference(JToken aToken, Type aType)
+		private object Reference(JToken aToken, Type aType, string aField)
 		{
 			if (aToken.Type == JTokenType.Null)
 			{
@@ -111,6 +116,11 @@ namespace Host
 			else
 			{
 				lAsset = Create((JObject)aToken, null);
+				GameObject lOwner = m_Owners.Count > 0 ? m_Owners.Peek() : null;
+				if (lAsset is GameObject lChild && lOwner != null && !aField.Contains("Prefab"))
+				{
+					lChild.transform.SetParent(lOwner.transform, false);
+				}
 				Populate(lAsset, (JObject)aToken);
 			}
 			GameObject lPrefab = lAsset as GameObject;
@@ -136,6 +146,10 @@ namespace Host
 				{
 					lMembers.AddRange(lType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
+					if (lType.Assembly == typeof(UnityEngine.Object).Assembly)
+					{
+						lMembers.AddRange(lType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(p => p.CanWrite));
+					}
 				}
 				return lMembers;
 			}
@@ -158,7 +172,8 @@ namespace Host
 
 			public override object ReadJson(JsonReader aReader, Type aType, object aExisting, JsonSerializer aSerializer)
 			{
-				return m_Assets.Reference(JToken.Load(aReader), aType);
+				string lField = aReader.Path.Substring(aReader.Path.LastIndexOf('.') + 1);
+				return m_Assets.Reference(JToken.Load(aReader), aType, lField);
 			}
 
 			public override bool CanWrite => false;

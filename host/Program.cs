@@ -20,12 +20,8 @@ namespace Host
 
 		public static int Main(string[] aArgs)
 		{
-			string lRoot = AppDomain.CurrentDomain.BaseDirectory;
-			while (lRoot != null && !Directory.Exists(Path.Combine(lRoot, "002_LorvaTor")))
-			{
-				lRoot = Path.GetDirectoryName(lRoot.TrimEnd('/'));
-			}
-			Boot(Path.Combine(lRoot, "002_LorvaTor", "data"), aArgs.Length > 0 ? aArgs[0] : Path.Combine(lRoot, "save"));
+			string lData = DataFolder();
+			Boot(lData, aArgs.Length > 0 ? aArgs[0] : Path.GetFullPath(Path.Combine(lData, "..", "..", "save")));
 			Out.WriteLine("engine started");
 			string lLine;
 			while ((lLine = Console.ReadLine()) != null && Run(lLine))
@@ -34,9 +30,25 @@ namespace Host
 			return 0;
 		}
 
-		/// <summary>Loads the boot scene: the application manager object that starts the game's modules.</summary>
+		/// <summary>The game's data files: 002_LorvaTor/data in the first folder above this program that holds it.</summary>
+		public static string DataFolder()
+		{
+			string lRoot = AppDomain.CurrentDomain.BaseDirectory;
+			while (lRoot != null && !Directory.Exists(Path.Combine(lRoot, "002_LorvaTor")))
+			{
+				lRoot = Path.GetDirectoryName(lRoot.TrimEnd('/'));
+			}
+			return Path.Combine(lRoot, "002_LorvaTor", "data");
+		}
+
+		/// <summary>
+		/// Loads the boot scene: the application manager object that starts the game's modules. Each boot starts from
+		/// an empty world, as a new process would.
+		/// </summary>
 		public static void Boot(string aDataFolder, string aPersistentFolder)
 		{
+			Engine.Reset();
+			ResetStatics(typeof(OnitamaApplicationManager).Assembly);
 			Engine.PersistentDataPath = aPersistentFolder;
 			Engine.LogSink = (aLevel, aMessage) =>
 			{
@@ -46,12 +58,42 @@ namespace Host
 				}
 			};
 			Assets = new Assets(aDataFolder);
+			Gameplay.Register(Assets);
 			Engine.RegisterScene("Boot", () =>
 			{
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("NetworkChecker"));
+				UnityEngine.Object.Instantiate((GameObject)Assets.Load("VersionManager"));
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("OnitamaApplicationManager"));
 			});
 			Engine.LoadScene("Boot");
+		}
+
+		/// <summary>
+		/// The game's static fields back to their first values: defaults, then the type's initializer again (also for
+		/// the generic bases that the game's types close, such as its singletons).
+		/// </summary>
+		private static void ResetStatics(Assembly aAssembly)
+		{
+			IEnumerable<System.Type> lTypes = aAssembly.GetTypes().SelectMany(t => Bases(t)).Where(t => !t.ContainsGenericParameters && t.Assembly == aAssembly).Distinct();
+			foreach (System.Type lType in lTypes)
+			{
+				foreach (FieldInfo lField in lType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!lField.IsLiteral && !lField.IsInitOnly)
+					{
+						lField.SetValue(null, lField.FieldType.IsValueType ? Activator.CreateInstance(lField.FieldType) : null);
+					}
+				}
+				lType.TypeInitializer?.Invoke(null, null);
+			}
+		}
+
+		private static IEnumerable<System.Type> Bases(System.Type aType)
+		{
+			for (System.Type lType = aType; lType != null; lType = lType.BaseType)
+			{
+				yield return lType;
+			}
 		}
 
 		public static void Wait(float aSeconds)
@@ -80,12 +122,21 @@ namespace Host
 						Wait(float.Parse(lWords[1], System.Globalization.CultureInfo.InvariantCulture));
 						Out.WriteLine("waited " + lWords[1] + " s");
 						break;
+					case "back":
+						// The device's back button, read by the game as the Escape key.
+						Engine.SetKey(KeyCode.Escape, true);
+						Engine.Tick(FRAME_TIME);
+						Engine.SetKey(KeyCode.Escape, false);
+						Out.WriteLine("pressed back");
+						break;
 					case "screens":
 						Out.WriteLine(string.Join(Environment.NewLine, ShownScreens().Select(s => s.ScreenEnumValue + " (" + s.GetType().Name + ")")));
 						break;
 					case "click":
 						Click(lWords[1], lWords[2], lWords.Length > 3 ? lWords[3] : null);
 						break;
+					case "tap": Gameplay.Tap(int.Parse(lWords[1]), int.Parse(lWords[2])); break;
+					case "board": Gameplay.PrintBoard(); break;
 					case "type":
 						Type(lWords[1], lWords[2], lWords.Length > 3 ? lWords[3] : "");
 						break;

@@ -30,8 +30,8 @@ public sealed partial class SoldeLix : TypeModel {
             case 2: return Read((RentaBex.PlayReal.Plugin.Domain.Players.RobotPlayerSeat)value, source);
             // Full qualification is required here. Message exists both in this namespace and as
             // com.zenmerix.async.Message (key 161), and both namespaces are imported, so a bare
-            // name would be ambiguous. The same applies to Client (13 and 228), ErrorCode (196 and
-            // 222) and the other repeated short names.
+            // name would be ambiguous. The same applies to Type (211 and 215) and the other repeated
+            // short names.
             case 3: return Read((RentaBex.PlayReal.Game.Domain.Message.Message)value, source);
             case 4: return Read((RentaBex.PlayReal.Game.Domain.GameState.Events.GameInitialized)value, source);
             case 5: return Read((RentaBex.PlayReal.Game.Domain.GameState.Events.MovePawn)value, source);
@@ -228,8 +228,8 @@ public sealed partial class SoldeLix : TypeModel {
             case 194: return Read((com.zenmerix.@async.PingRequest)value, source);
             // Enums are value types, and unboxing null into one throws NullReferenceException.
             // Every enum case therefore tests for null first and starts from the enum's default,
-            // its zero value, instead. The same pattern is used at keys 196, 209 to 213, 215, 221
-            // and 222, and 224 to 238 where written with the ternary.
+            // its zero value, instead. The same pattern is used at keys 196, 209 to 213, 215 and 221,
+            // and by the _NNN readers that the enum keys from 222 on call.
             case 195: return Read((value != null) ? ((com.zenmerix.@async.GameStatus)value) : (default(com.zenmerix.@async.GameStatus)), source);
             case 196: return Read((value != null) ? ((com.zenmerix.@async.ErrorCode)value) : (default(com.zenmerix.@async.ErrorCode)), source);
             case 197: return Read((com.zenmerix.@async.PlayerSession)value, source);
@@ -263,25 +263,23 @@ public sealed partial class SoldeLix : TypeModel {
             case 219: return Read((com.zenmerix.@async.StatusReport.PlayerClock)value, source);
             case 220: return Read((com.zenmerix.@async.AsyncAuthRequest.UserAgent)value, source);
             case 221: return Read((value != null) ? ((com.zenmerix.@async.AsyncConnectionErrorRequest.ConnectionError)value) : (default(com.zenmerix.@async.AsyncConnectionErrorRequest.ConnectionError)), source);
-            case 222: return Read((value != null) ? ((com.zenmerix.@async.ErrorRequest.ErrorCode)value) : (default(com.zenmerix.@async.ErrorRequest.ErrorCode)), source);
+            case 222: return _222(value, source);
             case 223: return Read((com.zenmerix.@async.WaitingMessagesRequest.GameMessages)value, source);
-            case 224: return Read((value != null) ? ((com.zenmerix.@async.WhatsNewPussycatRequest.Reason)value) : (default(com.zenmerix.@async.WhatsNewPussycatRequest.Reason)), source);
-            case 225: return Read((value != null) ? ((com.zenmerix.@async.PlayerTimeoutRequest.Reason)value) : (default(com.zenmerix.@async.PlayerTimeoutRequest.Reason)), source);
-            case 226: return Read((value != null) ? ((com.zenmerix.@async.ServerStatisticsRequest.Type)value) : (default(com.zenmerix.@async.ServerStatisticsRequest.Type)), source);
-            case 227: return Read((value != null) ? ((com.zenmerix.@async.MulticastChatRequest.Mode)value) : (default(com.zenmerix.@async.MulticastChatRequest.Mode)), source);
-            case 228: return Read((value != null) ? ((com.zenmerix.@async.EnterLobbyRequest.Client)value) : (default(com.zenmerix.@async.EnterLobbyRequest.Client)), source);
-            case 229: return Read((value != null) ? ((com.zenmerix.@async.UpdateUserDataRequest.UpdateType)value) : (default(com.zenmerix.@async.UpdateUserDataRequest.UpdateType)), source);
-            // Only the nested Type enum of GameRequest has a key in this switch. GameRequest
-            // itself is not read through any case here.
-            case 230: return Read((value != null) ? ((com.zenmerix.@async.GameRequest.Type)value) : (default(com.zenmerix.@async.GameRequest.Type)), source);
+            case 224: return _224(value, source);
+            case 225: return _225(value, source);
+            case 226: return _226(value, source);
+            case 227: return _227(value, source);
+            case 228: return _228(value, source);
+            case 229: return _229(value, source);
+            case 230: return _230(value, source);
             case 231: return Read((com.zenmerix.@async.InvitationDetails.Confirmation)value, source);
-            case 232: return Read((value != null) ? ((com.zenmerix.@async.TokenMessage.Status)value) : (default(com.zenmerix.@async.TokenMessage.Status)), source);
+            case 232: return _232(value, source);
             case 233: return Read((com.zenmerix.@async.TableRequest.GameDetail)value, source);
-            case 234: return Read((value != null) ? ((com.zenmerix.@async.HotswapTableRequest.HotswapStatus)value) : (default(com.zenmerix.@async.HotswapTableRequest.HotswapStatus)), source);
-            case 235: return Read((value != null) ? ((com.zenmerix.@async.DisconnectRequest.Reason)value) : (default(com.zenmerix.@async.DisconnectRequest.Reason)), source);
+            case 234: return _234(value, source);
+            case 235: return _235(value, source);
             case 236: return Read((com.zenmerix.@async.AutomatchGameData.Value)value, source);
-            case 237: return Read((value != null) ? ((com.zenmerix.@async.NotificationData.DataType)value) : (default(com.zenmerix.@async.NotificationData.DataType)), source);
-            case 238: return Read((value != null) ? ((com.zenmerix.@async.AsyncIgnore.RequestType)value) : (default(com.zenmerix.@async.AsyncIgnore.RequestType)), source);
+            case 237: return _237(value, source);
+            case 238: return _238(value, source);
             // Unknown keys yield null rather than throwing. A caller that needs the type to be
             // known has to treat null as a signal to check the key.
             default: return null;
@@ -306,7 +304,7 @@ public sealed partial class SoldeLix : TypeModel {
 
     /// <summary>
     /// Same null rule as ReadGameStatus, for the top-level ErrorCode of key 196. This is not
-    /// ErrorRequest.ErrorCode (key 222), which is a separate nested enum.
+    /// ErrorRequest.ErrorCode, which is a separate nested enum.
     /// </summary>
     internal static object ReadErrorCode(object value, ProtoReader source) {
         if (value != null) {

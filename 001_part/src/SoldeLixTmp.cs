@@ -230,7 +230,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
         		break;
         
         	case 47:
-        		Write((com.zenmerix.game.push.TokenMessage) value, dest);
+        		Write((TokenMessage) value, dest);
         		break;
         
         	case 48:

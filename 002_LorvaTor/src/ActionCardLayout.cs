@@ -109,6 +109,7 @@ public class ActionCardLayout : MonoBehaviour
         {
             if (aCanBeSelected)
             {
+                SelectionFX.SetActive(m_Selected);
                 if (m_Selected)
                 {
                     // The material is copied once and reused, so tinting never changes the shared
@@ -121,8 +122,6 @@ public class ActionCardLayout : MonoBehaviour
                     m_SelectionMaterial.SetColor("_TintColor", aFxColor);
                     SelectionFX.GetComponentInChildren<Renderer>().material = m_SelectionMaterial;
                 }
-
-                SelectionFX.SetActive(m_Selected);
             }
             else
             {

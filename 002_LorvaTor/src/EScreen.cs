@@ -30,5 +30,6 @@ public enum EScreen
 	ResumeGamesScreen,
 	PlayerProfileScreen,
 	PlayerProfilePopupScreen,
+	PassNPlayGameScreen,
 	Count
 }

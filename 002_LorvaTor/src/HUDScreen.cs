@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using DG.Tweening;
 using LorvaTor.ScreenModule;
 using UnityEngine;
 
@@ -12,6 +14,7 @@ public class HUDScreen : BaseScreen
 	public HudPlayerPanel TopHudPlayer;
 	public HudPlayerPanel BottomHudPlayer;
 	public ActionCardLayout LeftOverCard;
+	public float CardSwitchTime = 0.5f;
 
 	/// <summary>
 	/// The cards are read from the game's board, so aGameInfo is not kept yet.
@@ -32,7 +35,7 @@ public class HUDScreen : BaseScreen
 		foreach (PlayerState lPlayer in lState.Players)
 		{
 			HudPlayerPanel lPanel = lPlayer.IsTopPlayer() ? TopHudPlayer : BottomHudPlayer;
-			lPanel.DrawCards(lPlayer, lPlayer == lState.CurrentPlayer && lPlayer.IsHuman);
+			lPanel.DrawCards(lPlayer, lPlayer == lState.CurrentPlayer && lPlayer.IsHuman && lPlayer.IsMe);
 		}
 
 		if (lState.LeftOverCard != null)
@@ -56,38 +59,77 @@ public class HUDScreen : BaseScreen
 		UpdateCards(false);
 	}
 
+	/// <summary>
+	/// aPlayer has just played: his used card goes to the spare place while the spare card comes
+	/// to him, then the cards are redrawn and aOnDone runs (at once while a saved game replays).
+	/// </summary>
 	public void TriggerCardSwitchAnimation(PlayerState aPlayer, bool aIsGameStarted, Action aOnDone)
 	{
-		throw new NotImplementedException("issue 4");
+		(aPlayer.IsTopPlayer() ? TopHudPlayer : BottomHudPlayer).RemoveAllSelections();
+		DOTween.Sequence().AppendInterval(aIsGameStarted ? CardSwitchTime : 0f).AppendCallback(() =>
+		{
+			UpdateCards(false);
+			if (aOnDone != null)
+				aOnDone();
+		});
 	}
 
+	/// <summary>
+	/// Once a move is chosen no card can be selected until the next player's cards are drawn.
+	/// </summary>
 	public void PreventCardsSelection()
 	{
-		throw new NotImplementedException("issue 4");
+		TopHudPlayer.CanBeSelected = BottomHudPlayer.CanBeSelected = false;
 	}
 
+	/// <summary>
+	/// The winning move: the cards stop taking clicks.
+	/// </summary>
 	public void EndHUDAnimation()
 	{
-		throw new NotImplementedException("issue 4");
+		PreventCardsSelection();
 	}
 
 	public void HideHUDopPanelInfo()
 	{
-		throw new NotImplementedException("issue 4");
+		PanelInfo.gameObject.SetActive(false);
 	}
+
+	/// <summary>
+	/// Buttons of the first and second card: only the panel of the player to play takes them.
+	/// </summary>
+	public void OnFirstCardClicked()
+	{
+		(TopHudPlayer.CanBeSelected ? TopHudPlayer : BottomHudPlayer).OnFirstCardClicked();
+	}
+
+	public void OnSecondCardClicked()
+	{
+		(TopHudPlayer.CanBeSelected ? TopHudPlayer : BottomHudPlayer).OnSecondCardClicked();
+	}
+
+	#region Tutorial
 
 	public void HighlightPlayerCards(EPlayerColor aColor)
 	{
-		throw new NotImplementedException("issue 4");
+		foreach (ActionCardLayout lCard in (TopHudPlayer.Player.PlayerColor == aColor ? TopHudPlayer : BottomHudPlayer).Cards)
+			lCard.HighlightCard();
 	}
 
 	public void RemoveHightlightPlayerCards()
 	{
-		throw new NotImplementedException("issue 4");
+		foreach (ActionCardLayout lCard in TopHudPlayer.Cards.Concat(BottomHudPlayer.Cards))
+			lCard.RemoveHighlightCard();
 	}
 
+	/// <summary>
+	/// Marks the one card the tutorial lets the player pick; null clears the mark.
+	/// </summary>
 	public void TutorialOnlyAllowCardToBeSelected(string aCardId)
 	{
-		throw new NotImplementedException("issue 4");
+		foreach (ActionCardLayout lCard in TopHudPlayer.Cards.Concat(BottomHudPlayer.Cards))
+			lCard.TutorialSetOnlyCardAllowed(aCardId);
 	}
+
+	#endregion
 }

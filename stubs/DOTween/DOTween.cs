@@ -132,6 +132,7 @@ namespace DG.Tweening
 		static DOTween()
 		{
 			UnityEngine.StandIn.Engine.FrameTick += Update;
+			UnityEngine.StandIn.Engine.Resetting += s_Active.Clear;
 		}
 
 		public static Sequence Sequence()

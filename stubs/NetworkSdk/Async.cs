@@ -33,16 +33,10 @@ namespace com.zenmerix.async
 			[ProtoMember(2)] public GameClock clock;
 		}
 	}
-	[ProtoContract] public class NotificationData
-	{
-		public enum DataType { }
-	}
+	[ProtoContract] public class NotificationData { }
 	[ProtoContract] public class AsyncBuddy { }
 	[ProtoContract] public class AsyncBuddyList { }
-	[ProtoContract] public class AsyncIgnore
-	{
-		public enum RequestType { }
-	}
+	[ProtoContract] public class AsyncIgnore { }
 	[ProtoContract] public class AsyncIgnoreList { }
 	[ProtoContract] public class KarmaUpdate { }
 	[ProtoContract] public class Packet { }
@@ -66,10 +60,7 @@ namespace com.zenmerix.async
 	[ProtoContract] public class EngageGameWithFriendsRequest { }
 	[ProtoContract] public class PlayerJoinedRequest { }
 	[ProtoContract] public class AskServerStatisticsRequest { }
-	[ProtoContract] public class ServerStatisticsRequest
-	{
-		public enum Type { }
-	}
+	[ProtoContract] public class ServerStatisticsRequest { }
 	[ProtoContract] public class EstimateGameEngagementDurationRequest { }
 	[ProtoContract] public class GameEngagementDurationEstimationRequest { }
 	[ProtoContract] public class ActionRequiredRequest { }
@@ -77,10 +68,7 @@ namespace com.zenmerix.async
 	[ProtoContract] public class ActionCommitedRequest { }
 	[ProtoContract] public class MulticastDataRequest { }
 	[ProtoContract] public class ClientDataRequest { }
-	[ProtoContract] public class MulticastChatRequest
-	{
-		public enum Mode { }
-	}
+	[ProtoContract] public class MulticastChatRequest { }
 	[ProtoContract] public class ClientChatRequest { }
 	[ProtoContract] public class ClientChatBlockedRequest
 	{
@@ -99,12 +87,8 @@ namespace com.zenmerix.async
 	[ProtoContract] public class PlayerTimeoutRequest
 	{
 		public enum PlayerStatus { }
-		public enum Reason { }
 	}
-	[ProtoContract] public class ErrorRequest
-	{
-		public enum ErrorCode { }
-	}
+	[ProtoContract] public class ErrorRequest { }
 	[ProtoContract] public class PlayerPresenceUpdateRequest { }
 	[ProtoContract] public class GameOverRequest { }
 	[ProtoContract] public class GameOutcomeRequest { }
@@ -122,10 +106,7 @@ namespace com.zenmerix.async
 	{
 		[ProtoContract] public class GameMessages { }
 	}
-	[ProtoContract] public class WhatsNewPussycatRequest
-	{
-		public enum Reason { }
-	}
+	[ProtoContract] public class WhatsNewPussycatRequest { }
 	[ProtoContract] public class GameStatusReportRequest { }
 	[ProtoContract] public class AsyncBuddyListRequest { }
 	[ProtoContract] public class AsyncBuddyListContentRequest { }
@@ -141,10 +122,7 @@ namespace com.zenmerix.async
 	[ProtoContract] public class RegisterPresenceRequest { }
 	[ProtoContract] public class UnregisterPresenceRequest { }
 	[ProtoContract] public class SwitchedToGameRequest { }
-	[ProtoContract] public class EnterLobbyRequest
-	{
-		public enum Client { }
-	}
+	[ProtoContract] public class EnterLobbyRequest { }
 	[ProtoContract] public class LobbyEnteredRequest { }
 	[ProtoContract] public class ExitLobbyRequest { }
 	[ProtoContract] public class LobbyExitedRequest { }
@@ -193,10 +171,7 @@ namespace com.zenmerix.async
 	[ProtoContract] public class AsyncIgnoreAddedRequest { }
 	[ProtoContract] public class AsyncIgnoreRemovedRequest { }
 	[ProtoContract] public class UserDataUpdateRequiredRequest { }
-	[ProtoContract] public class UpdateUserDataRequest
-	{
-		public enum UpdateType { }
-	}
+	[ProtoContract] public class UpdateUserDataRequest { }
 	[ProtoContract] public class UserDataUpdatedRequest { }
 	[ProtoContract] public class SubscribeToObservableGameListRequest { }
 	[ProtoContract] public class SubscribedToObservableGameListRequest { }
@@ -248,10 +223,7 @@ namespace com.zenmerix.async
 	}
 	[ProtoContract] public class ChatRequest { }
 	[ProtoContract] public class AuthRequest { }
-	[ProtoContract] public class DisconnectRequest
-	{
-		public enum Reason { }
-	}
+	[ProtoContract] public class DisconnectRequest { }
 	[ProtoContract] public class TableListRequest { }
 	[ProtoContract] public class LurkRequest { }
 	[ProtoContract] public class PlayerInfoRequest { }
@@ -280,10 +252,7 @@ namespace com.zenmerix.async
 	[ProtoContract] public class RematchInvitationRequest { }
 	[ProtoContract] public class UserAgentRequest { }
 	[ProtoContract] public class LobbyContentRequest { }
-	[ProtoContract] public class HotswapTableRequest
-	{
-		public enum HotswapStatus { }
-	}
+	[ProtoContract] public class HotswapTableRequest { }
 	[ProtoContract] public class KickRequest { }
 	[ProtoContract] public class RefreshRightsRequest { }
 	[ProtoContract] public class PlayerInfoChangedRequest { }
@@ -298,12 +267,4 @@ namespace com.zenmerix.async
 	[ProtoContract] public class ContactList { }
 	[ProtoContract] public class ContactLists { }
 	[ProtoContract] public class SteamPlayer { }
-	[ProtoContract] public class GameRequest
-	{
-		public enum Type { }
-	}
-	[ProtoContract] public class TokenMessage
-	{
-		public enum Status { }
-	}
 }

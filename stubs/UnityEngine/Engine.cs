@@ -165,6 +165,35 @@ namespace UnityEngine.StandIn
 
 		public static void Log(string aLevel, object aMessage) { LogSink(aLevel, aMessage == null ? "Null" : aMessage.ToString()); }
 
+		// Raised by Reset, for the stand-ins that keep running state of their own (tweens).
+		public static event Action Resetting;
+
+		// An empty world, as at process start: every object (prefabs and DontDestroyOnLoad ones too) reads as
+		// destroyed, with no messages sent; coroutines, scenes, pending loads, time, input and tweens are cleared.
+		public static void Reset()
+		{
+			foreach (Component lComponent in s_Components) lComponent.m_Destroyed = lComponent.m_GameObject.m_Destroyed = true;
+			s_Components.Clear();
+			s_Coroutines.Clear();
+			s_PendingDestroys.Clear();
+			s_Scenes.Clear();
+			s_SceneOps.Clear();
+			s_Deferred.Clear();
+			s_ActiveScene = "";
+			s_BuildingScene = null;
+			s_Defer = 0;
+			MainCamera = null;
+			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
+			Time.frameCount = 0;
+			Time.timeScale = 1f;
+			Input.s_Button = Input.s_PreviousButton = false;
+			Input.s_Touches.Clear();
+			Input.s_Keys.Clear();
+			Input.s_PreviousKeys.Clear();
+			Input.s_Axes.Clear();
+			Resetting?.Invoke();
+		}
+
 		#endregion
 
 		#region Lifecycle

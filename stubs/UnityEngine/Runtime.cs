@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Threading.Tasks;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -124,30 +123,28 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) => new TouchScreenKeyboard();
 	}
 
-	// Does the request for real, in the background.
+	// Does the request for real and at once, so that its answer is there on the frame that asked, however fast the
+	// frames run (a request to this machine answers or is refused at once).
 	public class WWW : IDisposable
 	{
-		private volatile bool m_Done;
-		private volatile string m_Error;
-
 		public WWW(string url)
 		{
-			Task.Run(() =>
+			try
 			{
-				try
-				{
-					using (WebClient lClient = new WebClient()) lClient.DownloadData(url);
-				}
-				catch (Exception lException)
-				{
-					m_Error = lException.Message;
-				}
-				m_Done = true;
-			});
+				WebRequest lRequest = WebRequest.Create(url);
+				lRequest.Timeout = 5000;
+				using (WebResponse lResponse = lRequest.GetResponse())
+				using (StreamReader lReader = new StreamReader(lResponse.GetResponseStream())) text = lReader.ReadToEnd();
+			}
+			catch (Exception lException)
+			{
+				error = lException.Message;
+			}
 		}
 
-		public bool isDone => m_Done;
-		public string error => m_Done ? m_Error : null;
+		public bool isDone => true;
+		public string error { get; private set; }
+		public string text { get; private set; } = "";
 		public void Dispose() {}
 	}
 

@@ -13,7 +13,7 @@ namespace LorvaTor.SaveModule
 		private const string FILE_EXTENSION = ".json";
 
 		/// <summary>
-		/// Null when the file does not exist.
+		/// Null when the file does not exist or cannot be read as a T.
 		/// </summary>
 		public T Load<T>(string aFileName) where T : BaseSave
 		{
@@ -23,7 +23,15 @@ namespace LorvaTor.SaveModule
 				return null;
 			}
 
-			T lSave = JsonConvert.DeserializeObject<T>(File.ReadAllText(lPath));
+			T lSave;
+			try
+			{
+				lSave = JsonConvert.DeserializeObject<T>(File.ReadAllText(lPath));
+			}
+			catch (JsonException)
+			{
+				return null;
+			}
 			if (lSave != null)
 			{
 				lSave.SaveFileName = aFileName;

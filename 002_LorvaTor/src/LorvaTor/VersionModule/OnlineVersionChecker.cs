@@ -1,18 +1,53 @@
 using System;
+using System.Collections;
+using UnityEngine;
 
 namespace LorvaTor.VersionModule
 {
 	/// <summary>
-	/// Compares the running version with the latest published one. No source of the latest
-	/// version is configured, so the running one is taken as the latest.
+	/// Compares the running version with the latest published one, read from
+	/// VersionManager.LatestVersionUrl.
 	/// </summary>
 	public class OnlineVersionChecker
 	{
+		private readonly VersionManager m_Manager;
+
+		public OnlineVersionChecker(VersionManager aManager)
+		{
+			m_Manager = aManager;
+		}
+
+		/// <summary>
+		/// Answers once: AppRequiresUpdate when the latest version is newer than the running one,
+		/// UnableToFetchVersion when it cannot be read in time.
+		/// </summary>
 		public void HasLatestVersion(Action<EOnlineVersionStatus> aCallback)
 		{
+			m_Manager.StartCoroutine(CheckLatestVersion(aCallback));
+		}
+
+		private IEnumerator CheckLatestVersion(Action<EOnlineVersionStatus> aCallback)
+		{
+			WWW lRequest = new WWW(m_Manager.LatestVersionUrl);
+			float lTimeout = Time.realtimeSinceStartup + m_Manager.LatestVersionTimeout;
+			while (!lRequest.isDone && Time.realtimeSinceStartup < lTimeout)
+			{
+				yield return null;
+			}
+
+			EOnlineVersionStatus lStatus = EOnlineVersionStatus.UnableToFetchVersion;
+			if (lRequest.isDone && string.IsNullOrEmpty(lRequest.error))
+			{
+				ApplicationVersion lLatest = new ApplicationVersion(lRequest.text.Trim());
+				ApplicationVersion lRunning = VersionManager.ApplicationVersionNumber;
+				bool lIsNewer = lLatest.Major > lRunning.Major || lLatest.Major == lRunning.Major && lLatest.Minor > lRunning.Minor;
+				lStatus = lIsNewer ? EOnlineVersionStatus.AppRequiresUpdate : EOnlineVersionStatus.AppIsUpToDate;
+			}
+			lRequest.Dispose();
+
 			if (aCallback != null)
 			{
-				aCallback(EOnlineVersionStatus.AppIsUpToDate);
+				aCallback(lStatus);
 			}
 		}
 	}

@@ -154,7 +154,23 @@ namespace RentaBex.PlayReal.Plugin.Network
 		/// </summary>
 		public GameConfigurationData CreateGame(string aName, List<int> aPlayerOrder, int aMinKarma, int aMinRank, bool aRated, int aTimeout, List<EStoreProductId> aDLCs, string aPassword = "", List<int> aInvitedPlayersWwwId = null, bool aIsRematch = false, bool aUnknown = false)
 		{
-			throw new NotImplementedException("issue 4");
+			if (GameInfo.IsOnline)
+				throw new NotImplementedException("issue 8");
+
+			// Offline the game starts at once, the first player of the order playing for himself.
+			// A saved game (ReloadingGame) gets its moves back from the LocalSave when the
+			// gameplay scene starts.
+			GameInfo.GameState.Base.NextPlayers = new List<int>(aPlayerOrder);
+			GameInfo.CurrentPlayerLocalId = GameInfo.ProxyPlayerLocalId = aPlayerOrder[0];
+			GameInfo.GameID = DateTime.UtcNow.Ticks;
+			GameConfigurationData lData = new GameConfigurationData
+			{
+				PlayerOrder = aPlayerOrder.ToArray(),
+				UsedDLCs = aDLCs == null ? new int[0] : aDLCs.Select(d => (int)d).ToArray()
+			};
+			if (GameStartEvent != null)
+				GameStartEvent(lData);
+			return lData;
 		}
 
 		public void JoinGame(long aGameId, string aPassword = "")
@@ -162,14 +178,22 @@ namespace RentaBex.PlayReal.Plugin.Network
 			throw new NotImplementedException("issue 8");
 		}
 
+		/// <summary>
+		/// Offline no server game is joined: there is nothing to leave.
+		/// </summary>
 		public void LeaveGame(bool aCancel = false, bool aCanceledByPlayer = false)
 		{
-			throw new NotImplementedException(GameInfo.IsOnline ? "issue 8" : "issue 4");
+			if (GameInfo.IsOnline)
+				throw new NotImplementedException("issue 8");
 		}
 
+		/// <summary>
+		/// Offline a finished game has nobody to tell.
+		/// </summary>
 		public void AbortGame()
 		{
-			throw new NotImplementedException(GameInfo.IsOnline ? "issue 8" : "issue 4");
+			if (GameInfo.IsOnline)
+				throw new NotImplementedException("issue 8");
 		}
 
 		public void ForfeitGame(long aGameId)
@@ -284,6 +308,9 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public void GetLobbyChatMessageHistory()
 		{
+			// Offline there is no lobby, so no history to ask for.
+			if (!m_IsLoggedIn)
+				return;
 			throw new NotImplementedException("issue 8");
 		}
 
