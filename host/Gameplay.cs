@@ -16,9 +16,8 @@ namespace Host
 		public const string SCENE_NAME = "OnitamaGameplay";
 
 		/// <summary>
-		/// Registers the scene and completes the prefabs of local games that hold lists of parts (the
-		/// data files name only their root component): pawns with a collider and a mesh, the HUD
-		/// with its card layouts, the local game screen with one opponent per AI level.
+		/// Registers the scene and completes the prefabs of a game whose parts the data files do not
+		/// state: pawns with a collider and a mesh, the HUD with its card layouts.
 		/// </summary>
 		public static void Register(Assets aAssets)
 		{
@@ -36,11 +35,6 @@ namespace Host
 			lHud.BottomHudPlayer = Panel(lHud.transform, "BottomHudPlayer");
 			lHud.PanelInfo = Child(lHud.transform, "PanelInfo").AddComponent<HudPanelInfo>();
 			lHud.PanelInfo.CardLayout = CardLayout(lHud.PanelInfo.transform, "CardLayout");
-			LocalGameScreen lLocal = lScreens.GetScreenElement(EScreen.LocalGameScreen).ScreenObj.GetComponent<LocalGameScreen>();
-			foreach (AISettings lLevel in ((AIMap)aAssets.Load("AIMap")).Settings)
-			{
-				lLocal.AIElements.Add(Child(lLocal.transform, lLevel.AILevelName).AddComponent<OpponentElement>());
-			}
 		}
 
 		/// <summary>

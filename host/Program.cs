@@ -58,6 +58,7 @@ namespace Host
 				}
 			};
 			Assets = new Assets(aDataFolder);
+			PingAnswer.Start(((GameObject)Assets.Load("NetworkChecker")).GetComponent<LorvaTor.EltaVio.NetworkChecker>().PingIpUrl);
 			Gameplay.Register(Assets);
 			Engine.RegisterScene("Boot", () =>
 			{
@@ -159,9 +160,17 @@ namespace Host
 			return ((IEnumerable<BaseScreen>)lField.GetValue(ScreenManager.Instance)).Where(s => s != null).ToList();
 		}
 
-		/// <summary>The newest shown screen of that class, else any live object of that class.</summary>
+		/// <summary>
+		/// The newest shown screen of that class, else any live object of that class; "Class#n": the n-th object of that
+		/// class in the shown screens (1 for the first).
+		/// </summary>
 		public static Component Find(string aClass)
 		{
+			string[] lIndexed = aClass.Split('#');
+			if (lIndexed.Length == 2)
+			{
+				return ShownScreens().SelectMany(s => s.GetComponentsInChildren<Component>()).Where(c => c.GetType().Name == lIndexed[0]).ElementAt(int.Parse(lIndexed[1]) - 1);
+			}
 			Component lFound = ShownScreens().LastOrDefault(s => s.GetType().Name == aClass);
 			return lFound ?? (Component)UnityEngine.Object.FindObjectOfType(Assets.FindType(aClass));
 		}

@@ -31,5 +31,6 @@ public enum EScreen
 	PlayerProfileScreen,
 	PlayerProfilePopupScreen,
 	PassNPlayGameScreen,
+	LeaderboardScreen,
 	Count
 }

@@ -26,9 +26,15 @@ namespace AsmodeeNet.Foundation
 		public NetworkParameters NetworkParameters { get; private set; } = new NetworkParameters();
 		public AnalyticsManager AnalyticsManager { get; private set; } = new AnalyticsManager();
 
+		/// <summary>A new boot of the engine starts a new application, with no reply left over.</summary>
 		static CoreApplication()
 		{
 			UnityEngine.StandIn.Engine.FrameTick += RunReplies;
+			UnityEngine.StandIn.Engine.Resetting += () =>
+			{
+				s_Instance = null;
+				s_Replies.Clear();
+			};
 		}
 
 		/// <summary>

@@ -21,6 +21,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 	{
 		private readonly NetworkParameters m_NetworkParameters;
 		private bool m_IsLoggedIn;
+		private Action m_OnConnected;
 
 		public ServerConnectionHandler(NetworkParameters aNetworkParameters)
 		{
@@ -118,26 +119,56 @@ namespace RentaBex.PlayReal.Plugin.Network
 		}
 
 		/// <summary>
-		/// Called once the account sign-in succeeded; aOnConnected runs when the server side is
-		/// connected too.
+		/// Called once the account sign-in succeeded: connects to the game server as that account;
+		/// aOnConnected runs when the server side is connected too.
 		/// </summary>
 		public void Connect(Action aOnConnected)
 		{
+			m_OnConnected = aOnConnected;
+			ServerConnection.AsyncConnectedEvent -= OnServerConnected;
+			ServerConnection.AsyncConnectedEvent += OnServerConnected;
+			ServerConnection.AsyncConnectionErrorEvent -= OnServerConnectionError;
+			ServerConnection.AsyncConnectionErrorEvent += OnServerConnectionError;
+			ServerConnection.Connect();
+		}
+
+		/// <summary>
+		/// The server knows the player of the signed-in account: it becomes the connected player,
+		/// whose ranks are fetched for the profile.
+		/// </summary>
+		private void OnServerConnected(AsyncConnectedRequest aRequest)
+		{
+			Persistence.ConnectedPlayer = ServerConnection.Player;
+			OnitamaPlayer lPlayer = new OnitamaPlayer(ServerConnection.Player, EPlayerPresence.Present);
+			Player = lPlayer;
+			AsmodeeManager.Instance.RestApi.GetUserRankInfo(MyWwwId, aRank => lPlayer.RankInfo = aRank);
 			m_IsLoggedIn = true;
 
 			if (LoginSuccessEvent != null)
 				LoginSuccessEvent();
 			if (OnLoginStatusChanged != null)
 				OnLoginStatusChanged(true);
-			if (aOnConnected != null)
-				aOnConnected();
+			Action lOnConnected = m_OnConnected;
+			m_OnConnected = null;
+			if (lOnConnected != null)
+				lOnConnected();
+		}
+
+		private void OnServerConnectionError(AsyncConnectionErrorRequest aRequest)
+		{
+			m_OnConnected = null;
+			if (LoginFailEvent != null)
+				LoginFailEvent();
 		}
 
 		public void Disconnect()
 		{
 			bool lWasLoggedIn = m_IsLoggedIn;
 			m_IsLoggedIn = false;
+			m_OnConnected = null;
 			ServerConnection.Disconnect();
+			Persistence.ConnectedPlayer = null;
+			Player = null;
 
 			if (lWasLoggedIn && OnLoginStatusChanged != null)
 				OnLoginStatusChanged(false);
@@ -334,19 +365,28 @@ namespace RentaBex.PlayReal.Plugin.Network
 		#region Avatars
 
 		/// <summary>
-		/// Sets the avatar of the game's player that holds aPlayer.
+		/// Sets the avatar of the game's player that holds aPlayer; the default avatar needs no
+		/// picture (Player.Avatar falls back to it).
 		/// </summary>
 		public void FetchPlayerAvatar(com.zenmerix.Player aPlayer)
 		{
-			throw new NotImplementedException("issue 8");
+			if (aPlayer.avatar == null || aPlayer.avatar.image == PlayerProfileScreen.DEFAULT_AVATAR_NAME)
+				return;
+			FetchPlayerAvatar(aPlayer.avatar.image, aPlayer.w_w_w_id, aSprite =>
+			{
+				Player lPlayer = GameInfo.GetPlayerWithWwwId(aPlayer.w_w_w_id);
+				if (lPlayer != null)
+					lPlayer.Avatar = aSprite;
+			});
 		}
 
 		/// <summary>
-		/// Loads the avatar at aAvatarUrl and gives it to aCallback.
+		/// Gives aCallback the avatar at aAvatarUrl: pictures are art, so a blank sprite named
+		/// after the picture, and nothing is downloaded.
 		/// </summary>
 		public void FetchPlayerAvatar(string aAvatarUrl, int aUserId, Action<Sprite> aCallback)
 		{
-			throw new NotImplementedException("issue 7");
+			aCallback(new Sprite { name = aAvatarUrl.Substring(aAvatarUrl.LastIndexOf('/') + 1) });
 		}
 
 		#endregion
