@@ -138,6 +138,7 @@ namespace Host
 						break;
 					case "tap": Gameplay.Tap(int.Parse(lWords[1]), int.Parse(lWords[2])); break;
 					case "board": Gameplay.PrintBoard(); break;
+					case "show": Show.Screen(lWords[1]); break;
 					case "type":
 						Type(lWords[1], lWords[2], lWords.Length > 3 ? lWords[3] : "");
 						break;
@@ -179,7 +180,8 @@ namespace Host
 		{
 			Component lTarget = Find(aClass);
 			MethodInfo lMethod = lTarget.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-				.FirstOrDefault(m => m.Name == aMethod && m.GetParameters().Length == (aArgument == null ? 0 : 1));
+				.Where(m => m.Name == aMethod && m.GetParameters().Count(p => !p.IsOptional) <= (aArgument == null ? 0 : 1) && m.GetParameters().Length >= (aArgument == null ? 0 : 1))
+				.OrderBy(m => m.GetParameters().Length).FirstOrDefault();
 			if (lMethod == null)
 			{
 				// A button wired by code: the field holding it names it.
@@ -189,7 +191,8 @@ namespace Host
 				Out.WriteLine("clicked " + aClass + "." + aMethod);
 				return;
 			}
-			object[] lArguments = aArgument == null ? new object[0] : new[] { Convert(aArgument, lMethod.GetParameters()[0].ParameterType) };
+			// Parameters left out take their default values.
+			object[] lArguments = lMethod.GetParameters().Select((p, i) => i == 0 && aArgument != null ? Convert(aArgument, p.ParameterType) : p.DefaultValue).ToArray();
 			lMethod.Invoke(lTarget, lArguments);
 			Out.WriteLine("clicked " + aClass + "." + aMethod);
 		}

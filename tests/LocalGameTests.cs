@@ -60,6 +60,9 @@ public class LocalGameTests
 				select (i, Board.GetPawnPosition(lPawn), lTarget)).ToList();
 	}
 
+	// A student's move, that keeps the master home.
+	static (int Card, Vector2 From, Vector2 To) StudentMove() => LegalMoves(Board.CurrentPlayer).First(m => !Board.GetPawnAtPosition(m.From).IsKingPawn);
+
 	// The user's move: the card button, then the pawn, then the square.
 	static void Play((int Card, Vector2 From, Vector2 To) aMove)
 	{
@@ -86,7 +89,7 @@ public class LocalGameTests
 		Assert.IsType(aEvaluator, lAI.Settings.GetBoardStateEvaluatorInstance(lAI.Settings));
 
 		int lCount = Flow.Moves.Count;
-		Play(LegalMoves(Board.CurrentPlayer).First());
+		Play(StudentMove());
 		WaitUntil(() => Flow.Moves.Count == lCount + 1 && Flow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
 		PlayerState lAIState = Board.Players.First(p => !p.IsHuman);
 		var lLegal = LegalMoves(lAIState).Select(m => (lAIState.Cards[m.Card].CardID, m.From, m.To)).ToList();
@@ -147,7 +150,7 @@ public class LocalGameTests
 		for (int i = 0; i < 2; i++)
 		{
 			int lCount = Flow.Moves.Count;
-			Play(LegalMoves(Board.CurrentPlayer).First());
+			Play(StudentMove());
 			WaitUntil(() => Flow.Moves.Count == lCount + 2 && HumanToPlay);
 		}
 		List<string> lMoves = Flow.Moves.Select(m => m.CardUsed + m.InitialPosition + m.TargetPosition).ToList();

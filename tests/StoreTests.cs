@@ -52,6 +52,7 @@ public class StoreTests
 		Run("back", "wait 2", "click DLCSelectionDropdown OnSenseisPathSelected", "wait 2");
 		Assert.False(Settings.ContainsDLCElement(EStoreProductId.dlc_senseispath));
 		Assert.IsType<StoreScreen>(Program.ShownScreens().Last());
+
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 

@@ -31,11 +31,12 @@ public class LanguageSelectionDropdown : DropdownComponent
 	}
 
 	/// <summary>
-	/// Button of a language: switches the localization and saves it in the settings.
+	/// Button of a language, wired with the language's name (an ELanguage value): switches the
+	/// localization and saves it in the settings.
 	/// </summary>
-	public void OnLanguageSelected(LanguageButton aButton)
+	public void OnLanguageSelected(string aLanguage)
 	{
-		LanguageSettings lSettings = LocalizationInterface.LanguageMap.GetLanguageSettings(aButton.Language);
+		LanguageSettings lSettings = LocalizationInterface.LanguageMap.GetLanguageSettings((ELanguage)Enum.Parse(typeof(ELanguage), aLanguage));
 		if (lSettings != null)
 		{
 			LocalizationInterface.Language = lSettings.LanguageKey;

@@ -46,6 +46,11 @@ public class OneSignalManager : MonoSingleton<OneSignalManager>
         OneSignal.SendTag("user_tag", aUser);
     }
 
+    public void SetSubscription(bool aNotificationsOn)
+    {
+        OneSignal.SetSubscription(aNotificationsOn);
+    }
+
     static void HandleNotificationOpened(OSNotificationOpenedResult aResult)
     { }
 

@@ -229,6 +229,7 @@ public class OnitamaApplicationManager : ApplicationManager
     {
         // Replaces the configuration with a fresh default and saves it over the stored file.
         Configuration = new BaseConfiguration();
+        Configuration.SaveFileName = CONFIGURATION_FILE_NAME;
         SaveGameConfiguration();
     }
     #endregion

@@ -265,6 +265,11 @@ public class OptionScreen : MonoBehaviour {
     AudioInterface.ChangeCategoryVolume("Sound", aNewSoundValue);
   }
 
+  public void OnNotificationsValueChanged(bool aNotificationsOn) {
+    OnitamaApplicationManager.Instance.Configuration.Settings.NotificationsOn = aNotificationsOn;
+    OneSignalManager.Instance.SetSubscription(aNotificationsOn);
+  }
+
   public void OnRateNowButtonTriggered() {
     RatingPopup.OnRateNow();
   }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using AsmodeeNet.Web;
@@ -23,7 +24,6 @@ namespace AsmodeeNet.Foundation
 		public int Karma;
 		public int Score;
 		public int NbGames;
-		public int Rank;
 		/// <summary>Cloud game data: game name to its key/value content.</summary>
 		public Dictionary<string, Dictionary<string, string>> GameData = new Dictionary<string, Dictionary<string, string>>();
 	}
@@ -61,6 +61,12 @@ namespace AsmodeeNet.Foundation
 		public Account FindByName(string aLoginName)
 		{
 			return All.Find(a => string.Equals(a.LoginName, aLoginName, StringComparison.OrdinalIgnoreCase));
+		}
+
+		/// <summary>The place in the ranking: 1 + the number of accounts with a better score.</summary>
+		public int RankOf(Account aAccount)
+		{
+			return 1 + All.Count(a => a.Score > aAccount.Score);
 		}
 
 		[JsonIgnore]

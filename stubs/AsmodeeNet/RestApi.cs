@@ -132,7 +132,7 @@ namespace AsmodeeNet.RestApi
 			m_Gate.Send(true, (lAccounts, lMe) =>
 			{
 				Account a = Accounts.Pick(lAccounts, lMe, m_UserId);
-				return lMe == null ? Accounts.NotSignedIn : a == null ? Accounts.NotFound : new FetchRank { Id = a.UserId, Name = a.LoginName, Karma = a.Karma, Score = a.Score, NbGames = a.NbGames, Rank = a.Rank };
+				return lMe == null ? Accounts.NotSignedIn : a == null ? Accounts.NotFound : new FetchRank { Id = a.UserId, Name = a.LoginName, Karma = a.Karma, Score = a.Score, NbGames = a.NbGames, Rank = lAccounts.RankOf(a) };
 			}, aOnCompletion);
 		}
 	}
@@ -156,7 +156,7 @@ namespace AsmodeeNet.RestApi
 			m_Gate.Send(true, (lAccounts, lMe) => lMe == null ? Accounts.NotSignedIn : new PaginatedResult<FetchGameRank>
 			{
 				Elements = lAccounts.All.OrderByDescending(a => a.Score).Skip(m_Offset).Take(m_Count)
-					.Select(a => new FetchGameRank { Id = a.UserId, Name = a.LoginName, Karma = a.Karma, Score = a.Score, NbGames = a.NbGames, Rank = a.Rank }).ToArray()
+					.Select(a => new FetchGameRank { Id = a.UserId, Name = a.LoginName, Karma = a.Karma, Score = a.Score, NbGames = a.NbGames, Rank = lAccounts.RankOf(a) }).ToArray()
 			}, aOnCompletion);
 		}
 	}

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace I2.Loc
 {
-	/// <summary>Shows its term on the TextMeshProUGUI of the same object while enabled.</summary>
+	/// <summary>Shows its term on the TextMeshProUGUI of the same object while enabled (a blank object gets one).</summary>
 	public class Localize : MonoBehaviour
 	{
 		private string m_Term;
@@ -17,11 +17,8 @@ namespace I2.Loc
 			{
 				return;
 			}
-			TextMeshProUGUI lText = GetComponent<TextMeshProUGUI>();
-			if (lText != null)
-			{
-				lText.text = ScriptLocalization.Get(m_Term);
-			}
+			TextMeshProUGUI lText = GetComponent<TextMeshProUGUI>() ?? gameObject.AddComponent<TextMeshProUGUI>();
+			lText.text = ScriptLocalization.Get(m_Term);
 		}
 	}
 

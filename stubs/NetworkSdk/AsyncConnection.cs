@@ -62,7 +62,15 @@ namespace com.zenmerix.async
 					return;
 				}
 				ConnectionState = ConnectionState.Connected;
-				Player = new Player { w_w_w_id = lAccount.UserId, name = lAccount.LoginName, karma = lAccount.Karma, rank_score = lAccount.Score, nb_games = lAccount.NbGames, avatar = new Avatar { image = lAccount.Avatar.Substring(lAccount.Avatar.LastIndexOf('/') + 1) } };
+				Player = new Player
+				{
+					w_w_w_id = lAccount.UserId,
+					name = lAccount.LoginName,
+					karma = lAccount.Karma,
+					rank_score = lAccount.Score,
+					nb_games = lAccount.NbGames,
+					avatar = new Avatar { image = lAccount.Avatar.Substring(lAccount.Avatar.LastIndexOf('/') + 1) }
+				};
 				if (AsyncConnectedEvent != null)
 				{
 					AsyncConnectedEvent(new AsyncConnectedRequest());

@@ -1,4 +1,4 @@
-// Stands in for the OneSignal push SDK: keeps the sent tags, receives no notification.
+// Stands in for the OneSignal push SDK: keeps the sent tags and the subscription choice, receives no notification.
 // The SDK's model classes (OSNotification, OSNotificationOpenedResult...) come from OSNotification.cs.
 using System;
 using System.Collections.Generic;
@@ -51,6 +51,14 @@ public class OneSignal
 	public static void SendTag(string key, string value)
 	{
 		Tags[key] = value;
+	}
+
+	/// <summary>Whether this device takes notifications (the user's choice), for tests.</summary>
+	public static bool Subscribed = true;
+
+	public static void SetSubscription(bool enable)
+	{
+		Subscribed = enable;
 	}
 }
 

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Host;
+using LorvaTor.EltaVio;
+using UnityEngine;
+using Xunit;
+
+public class AccountTests
+{
+	readonly StringWriter m_Out = new StringWriter();
+	readonly string m_Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid())).FullName;
+
+	static AsmodeeManager Manager => AsmodeeManager.Instance;
+
+	// Boots on this test's persistent folder up to the main menu (declining the tutorial when it is offered).
+	void Boot()
+	{
+		Program.Out = m_Out;
+		Program.Boot(Program.DataFolder(), m_Folder);
+		Program.Run("wait 5");
+		if (Program.ShownScreens().Any(s => s.ScreenEnumValue == EScreen.GenericPopup))
+			Program.Run("click GenericPopup DefaultNoButton");
+		Program.Run("wait 2");
+	}
+
+	void Run(params string[] aLines)
+	{
+		foreach (string lLine in aLines)
+			Program.Run(lLine);
+	}
+
+	static bool Shown(EScreen aScreen) => Program.ShownScreens().Any(s => s.ScreenEnumValue == aScreen);
+
+	static bool LoginErrorShown() =>
+		((GameObject)typeof(LoginScreen).GetField("ErrorMessageText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Program.Find("LoginScreen"))).activeSelf;
+
+	void Register(string aName, string aPassword)
+	{
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1", "click LoginScreen OnRegisterButtonTriggered", "wait 1",
+			"click RegisterScreen OnUsernameModified " + aName, "click RegisterScreen OnEmailModified " + aName + "@example.com",
+			"click RegisterScreen OnPasswordModified " + aPassword, "click RegisterScreen OnPasswordConfirmationModified " + aPassword,
+			"click RegisterScreen OnRegisterButtonTriggerd", "wait 1");
+	}
+
+	[Fact]
+	public void RegisterThenLogInNeedsBothConnectionsThenLogOutClearsIt()
+	{
+		Boot();
+		Assert.False(Manager.IsLoggedIn());
+		Register("alice", "secret");
+		Assert.True(Manager.IsLoggedIn());
+		Run("click MainMenuScreen OnProfileTriggered", "wait 2", "click PlayerProfileScreen OnLogoutButtonTriggered", "wait 2");
+		Assert.False(Manager.IsLoggedIn());
+		Assert.Null(Manager.ServerConnection.Player);
+
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1", "click LoginScreen OnUsernameChanged alice",
+			"click LoginScreen OnPasswordChanged secret", "click LoginScreen OnLoginButtonTriggered");
+		var lFrames = new List<(bool Account, bool Server, bool LoggedIn)>();
+		for (int i = 0; i < 30; i++)
+		{
+			Program.Wait(Program.FRAME_TIME);
+			lFrames.Add((Manager.RestApi.IsAuthenticated, Manager.ServerConnection.IsLoggedIn, Manager.IsLoggedIn()));
+		}
+		Assert.All(lFrames, f => Assert.Equal(f.Account && f.Server, f.LoggedIn));
+		Assert.Contains(lFrames, f => f.Account && !f.Server);
+		Assert.True(Manager.IsLoggedIn());
+		Assert.False(Shown(EScreen.LoginScreen));
+		Assert.Equal("alice", Manager.ServerConnection.Player.DowPlayer.name);
+		Assert.Equal("alice", OnitamaApplicationManager.Instance.Configuration.LoginParams.Username);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+
+		// The next start signs in by itself; after a log out it does not.
+		Boot();
+		Assert.True(Manager.IsLoggedIn());
+		Run("click MainMenuScreen OnProfileTriggered", "wait 2", "click PlayerProfileScreen OnLogoutButtonTriggered", "wait 2");
+		Assert.False(Manager.IsLoggedIn());
+		Assert.False(Manager.RestApi.IsAuthenticated);
+		Assert.Equal("", OneSignal.Tags["user_tag"]);
+		Boot();
+		Assert.False(Manager.IsLoggedIn());
+	}
+
+	[Fact]
+	public void WrongPasswordFailsOnceAndShowsTheError()
+	{
+		Boot();
+		Register("bob", "secret");
+		Manager.Logout();
+		int lSuccesses = 0, lFailures = 0;
+		Manager.Login("", "bob", "wrong", () => lSuccesses++, e => lFailures++);
+		Program.Wait(Manager.TimeOutDelay + 1);
+		Assert.Equal((0, 1), (lSuccesses, lFailures));
+		Assert.False(Manager.IsLoggedIn());
+
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1", "click LoginScreen OnUsernameChanged bob",
+			"click LoginScreen OnPasswordChanged wrong", "click LoginScreen OnLoginButtonTriggered", "wait 1");
+		Assert.True(Shown(EScreen.LoginScreen));
+		Assert.True(LoginErrorShown());
+		Assert.False(Manager.IsLoggedIn());
+	}
+
+	[Fact]
+	public void EmptyUsernameShowsTheErrorAndSignsNobodyIn()
+	{
+		Boot();
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1");
+		Assert.False(LoginErrorShown());
+		Run("click LoginScreen OnPasswordChanged secret", "click LoginScreen OnLoginButtonTriggered", "wait 1");
+		Assert.True(LoginErrorShown());
+		Assert.False(Manager.RestApi.IsAuthenticated);
+		Assert.False(Manager.IsLoggedIn());
+	}
+}
