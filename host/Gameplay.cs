@@ -1,8 +1,6 @@
 // The gameplay scene the game loads by name, the prefab content its data files cannot state, and the board commands.
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using LorvaTor;
 using LorvaTor.ScreenModule;
 using UnityEngine;
 using UnityEngine.EventSystems;

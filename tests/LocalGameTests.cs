@@ -102,12 +102,9 @@ public class LocalGameTests
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 
-	[Fact]
-	public void PassAndPlayAlternatesPlayersAndEndsOnAMasterTakenOrATempleReached()
+	// Plays both sides until the game is won, checking that they take turns; wins first, then captures, else any move.
+	static PlayerState PlayToTheEnd(System.Random aRandom)
 	{
-		Boot();
-		Run("click MainMenuScreen OnPassNPlayTriggered", "wait 2", "click PassNPlayGameScreen OnOkButtonTriggered");
-		var lRandom = new System.Random(4);
 		PlayerState lLast = null;
 		WaitUntil(() => HumanToPlay);
 		while (Board.GetGameWinner() == null)
@@ -116,7 +113,6 @@ public class LocalGameTests
 			WaitUntil(() => HumanToPlay);
 			Assert.NotSame(lLast, Board.CurrentPlayer);
 			lLast = Board.CurrentPlayer;
-			// Wins first, then captures, else any move.
 			Vector2 lTemple = lLast.IsInverseSide ? new Vector2(2, 0) : new Vector2(2, 4);
 			Func<(int Card, Vector2 From, Vector2 To), int> lScore = m => Board.GetPawnAtPosition(m.To) == null
 				? (Board.GetPawnAtPosition(m.From).IsKingPawn && m.To.Equals(lTemple) ? 2 : 0) : (Board.GetPawnAtPosition(m.To).IsKingPawn ? 2 : 1);
@@ -124,17 +120,33 @@ public class LocalGameTests
 			if (lMoves.Count == 0)
 				Run("click HUDScreen OnFirstCardClicked");
 			else
-				Play(lMoves.Where(m => lScore(m) == lMoves.Max(lScore)).OrderBy(m => lRandom.Next()).First());
+				Play(lMoves.Where(m => lScore(m) == lMoves.Max(lScore)).OrderBy(m => aRandom.Next()).First());
 			WaitUntil(() => Flow.Moves.Count > 0 && Flow.Moves.Last().PlayerLocalID == Game.GameInfo.GetLocalIDWithPlayer(lLast.Player) && Flow.State != GameFlow.EGameFlowState.ExecutingEvent);
 		}
-
 		PlayerState lWinner = Board.GetGameWinner();
 		PlayerState lLoser = Board.Players.First(p => p != lWinner);
 		Assert.Same(lLast, lWinner);
 		Assert.True(!lLoser.PlayerPawns.Contains(lLoser.KingPawn) || Board.GetPawnPosition(lWinner.KingPawn).Equals(lWinner.IsInverseSide ? new Vector2(2, 0) : new Vector2(2, 4)));
 		WaitUntil(() => Shown(EScreen.ResultScreen));
+		return lWinner;
+	}
+
+	[Fact]
+	public void PassAndPlayAlternatesPlayersEndsOnAMasterTakenOrATempleReachedAndRematches()
+	{
+		Boot();
+		Run("click MainMenuScreen OnPassNPlayTriggered", "wait 2", "click PassNPlayGameScreen OnOkButtonTriggered");
+		var lRandom = new System.Random(4);
+		PlayToTheEnd(lRandom);
 		Assert.Equal(1, Configuration.Settings.TotalPassNPlayGamesPlayed);
 		Assert.Null(Configuration.LocalSave);
+
+		Run("click ResultScreen OnYesButtonTrigger");
+		WaitUntil(() => HumanToPlay && Flow.Moves.Count == 0);
+		Assert.Equal(ELaunchMethod.rematch, Game.GameInfo.LaunchMethod);
+		Assert.True(Game.GameInfo.IsPassAndPlayGame());
+		PlayToTheEnd(lRandom);
+		Assert.Equal(2, Configuration.Settings.TotalPassNPlayGamesPlayed);
 
 		Run("click ResultScreen OnNoButtonTrigger", "wait 3");
 		Assert.True(Shown(EScreen.MainMenuScreen));

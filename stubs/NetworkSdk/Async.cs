@@ -68,7 +68,11 @@ namespace com.zenmerix.async
 	[ProtoContract] public class ActionCommitedRequest { }
 	[ProtoContract] public class MulticastDataRequest { }
 	[ProtoContract] public class ClientDataRequest { }
-	[ProtoContract] public class MulticastChatRequest { }
+	[ProtoContract] public class MulticastChatRequest
+	{
+		[ProtoMember(1)] public long game_id;
+		[ProtoMember(2)] public ChatHistoryEntry entry;
+	}
 	[ProtoContract] public class ClientChatRequest { }
 	[ProtoContract] public class ClientChatBlockedRequest
 	{
@@ -83,7 +87,11 @@ namespace com.zenmerix.async
 		[ProtoMember(3)] public long timestamp;
 		[ProtoMember(4)] public int player_id;
 	}
-	[ProtoContract] public class ClientChatHistoryRequest { }
+	[ProtoContract] public class ClientChatHistoryRequest
+	{
+		[ProtoMember(1)] public long game_id;
+		[ProtoMember(2)] public List<ChatHistoryEntry> entries = new List<ChatHistoryEntry>();
+	}
 	[ProtoContract] public class PlayerTimeoutRequest
 	{
 		public enum PlayerStatus { }
@@ -92,7 +100,10 @@ namespace com.zenmerix.async
 	[ProtoContract] public class PlayerPresenceUpdateRequest { }
 	[ProtoContract] public class GameOverRequest { }
 	[ProtoContract] public class GameOutcomeRequest { }
-	[ProtoContract] public class GameOutcomeConfirmationRequest { }
+	[ProtoContract] public class GameOutcomeConfirmationRequest
+	{
+		[ProtoMember(1)] public long game_id;
+	}
 	[ProtoContract] public class GameAbortRequest { }
 	[ProtoContract] public class GameAbortedRequest { }
 	[ProtoContract] public class GameAbortedConfirmationRequest { }
@@ -104,42 +115,69 @@ namespace com.zenmerix.async
 	}
 	[ProtoContract] public class WaitingMessagesRequest
 	{
+		[ProtoMember(1)] public List<StatusReport> games = new List<StatusReport>();
 		[ProtoContract] public class GameMessages { }
 	}
 	[ProtoContract] public class WhatsNewPussycatRequest { }
-	[ProtoContract] public class GameStatusReportRequest { }
+	[ProtoContract] public class GameStatusReportRequest
+	{
+		[ProtoMember(1)] public StatusReport report;
+	}
 	[ProtoContract] public class AsyncBuddyListRequest { }
-	[ProtoContract] public class AsyncBuddyListContentRequest { }
+	[ProtoContract] public class AsyncBuddyListContentRequest
+	{
+		[ProtoMember(1)] public List<Player> players = new List<Player>();
+	}
 	[ProtoContract] public class AsyncBuddyPresencePartialUpdateRequest { }
 	[ProtoContract] public class AsyncBuddyManagementRequest
 	{
 		public enum Operation { }
 	}
-	[ProtoContract] public class AsyncBuddyAddedRequest { }
-	[ProtoContract] public class AsyncBuddyRemovedRequest { }
+	[ProtoContract] public class AsyncBuddyAddedRequest
+	{
+		[ProtoMember(1)] public Player player;
+	}
+	[ProtoContract] public class AsyncBuddyRemovedRequest
+	{
+		[ProtoMember(1)] public Player player;
+	}
 	[ProtoContract] public class SubscribePresenceServiceRequest { }
 	[ProtoContract] public class UnsubscribePresenceServiceRequest { }
 	[ProtoContract] public class RegisterPresenceRequest { }
 	[ProtoContract] public class UnregisterPresenceRequest { }
 	[ProtoContract] public class SwitchedToGameRequest { }
 	[ProtoContract] public class EnterLobbyRequest { }
-	[ProtoContract] public class LobbyEnteredRequest { }
+	[ProtoContract] public class LobbyEnteredRequest
+	{
+		[ProtoMember(1)] public List<Player> players = new List<Player>();
+	}
 	[ProtoContract] public class ExitLobbyRequest { }
 	[ProtoContract] public class LobbyExitedRequest { }
 	[ProtoContract] public class LobbyPlayerListRequest { }
 	[ProtoContract] public class AskPlayerInfoRequest { }
 	[ProtoContract] public class LobbyPlayerInfoRequest { }
 	[ProtoContract] public class LobbyCreateGameRequest { }
-	[ProtoContract] public class LobbyGameCreatedRequest { }
+	[ProtoContract] public class LobbyGameCreatedRequest
+	{
+		[ProtoMember(1)] public GameDetails game;
+	}
 	[ProtoContract] public class LobbyGameListRequest { }
-	[ProtoContract] public class GameList { }
+	[ProtoContract] public class GameList
+	{
+		[ProtoMember(1)] public List<GameDetails> games = new List<GameDetails>();
+	}
 	[ProtoContract] public class LobbyJoinGameRequest { }
 	[ProtoContract] public class LobbyNewPlayerRequest { }
 	[ProtoContract] public class LobbyJoinDeniedRequest
 	{
 		[ProtoMember(1)] public long game_id;
 		[ProtoMember(2)] public JoinError cause;
-		public enum JoinError { }
+		public enum JoinError
+		{
+			NONE,
+			GAME_NOT_FOUND,
+			GAME_FULL
+		}
 	}
 	[ProtoContract] public class LobbyLeaveGameRequest { }
 	[ProtoContract] public class LobbyPlayerLeftGameRequest { }
@@ -163,13 +201,22 @@ namespace com.zenmerix.async
 		[ProtoMember(1)] public List<StatusReport.PlayerClock> clock = new List<StatusReport.PlayerClock>();
 	}
 	[ProtoContract] public class AsyncIgnoreListRequest { }
-	[ProtoContract] public class AsyncIgnoreListContentRequest { }
+	[ProtoContract] public class AsyncIgnoreListContentRequest
+	{
+		[ProtoMember(1)] public List<Player> players = new List<Player>();
+	}
 	[ProtoContract] public class AsyncIgnoreManagementRequest
 	{
 		public enum Operation { }
 	}
-	[ProtoContract] public class AsyncIgnoreAddedRequest { }
-	[ProtoContract] public class AsyncIgnoreRemovedRequest { }
+	[ProtoContract] public class AsyncIgnoreAddedRequest
+	{
+		[ProtoMember(1)] public Player player;
+	}
+	[ProtoContract] public class AsyncIgnoreRemovedRequest
+	{
+		[ProtoMember(1)] public Player player;
+	}
 	[ProtoContract] public class UserDataUpdateRequiredRequest { }
 	[ProtoContract] public class UpdateUserDataRequest { }
 	[ProtoContract] public class UserDataUpdatedRequest { }

@@ -1,5 +1,7 @@
-// Stands in for the network SDK's async client: its connection state, connect events and clock requests.
+// Stands in for the network SDK's async client and, behind it, the game server (in process, state in memory).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using AsmodeeNet.Foundation;
 using ProtoBuf.Meta;
 
@@ -17,7 +19,10 @@ namespace com.zenmerix.async
 	}
 
 	/// <summary>
-	/// Client of the game server, which runs in this process for the one player here; clock requests get no reply yet.
+	/// Client of the game server, which runs in this process for the one player here: the lobby, its games, buddy
+	/// and ignore lists, chat and clocks are kept in memory for as long as the program runs. Each request is
+	/// answered on the next frame, as the server's requests to this client (RequestReceivedEvent). Nobody else is
+	/// online; a test may add an opponent (the internal members at the end).
 	/// </summary>
 	public class AsyncConnection
 	{
@@ -36,6 +41,26 @@ namespace com.zenmerix.async
 		public event Action<AsyncConnectedRequest> AsyncConnectedEvent;
 		public event Action<AsyncConnectionErrorRequest> AsyncConnectionErrorEvent;
 		public event Action<ClocksStatusRequest> ClocksStatusEvent;
+
+		/// <summary>
+		/// The server's other requests to this client: LobbyEnteredRequest, GameList, LobbyGameCreatedRequest,
+		/// LobbyJoinDeniedRequest, GameStatusReportRequest (a game started or changed), WaitingMessagesRequest
+		/// (the started games), GameForfeitedRequest, GameOutcomeConfirmationRequest, the buddy and ignore
+		/// requests, MulticastChatRequest and ClientChatHistoryRequest.
+		/// </summary>
+		public event Action<object> RequestReceivedEvent;
+
+		/// <summary>Chat history key of the main lobby; a game's chat is keyed by its game id.</summary>
+		public const long LOBBY_CHAT = 0;
+
+		// Games open (waiting for players) or started; a game leaves the list when it ends.
+		private readonly List<StatusReport> m_Games = new List<StatusReport>();
+		private readonly Dictionary<long, List<ChatHistoryEntry>> m_Chats = new Dictionary<long, List<ChatHistoryEntry>>();
+		private readonly Dictionary<int, List<Player>> m_Buddies = new Dictionary<int, List<Player>>();
+		private readonly Dictionary<int, List<Player>> m_Ignored = new Dictionary<int, List<Player>>();
+		// When the player to play got the turn, to run down his clock.
+		private readonly Dictionary<long, DateTime> m_TurnStart = new Dictionary<long, DateTime>();
+		private long m_NextGameId = 1;
 
 		/// <summary>
 		/// Connects as the account signed in to the account service (its session stands for the sign-in token). The
@@ -62,15 +87,7 @@ namespace com.zenmerix.async
 					return;
 				}
 				ConnectionState = ConnectionState.Connected;
-				Player = new Player
-				{
-					w_w_w_id = lAccount.UserId,
-					name = lAccount.LoginName,
-					karma = lAccount.Karma,
-					rank_score = lAccount.Score,
-					nb_games = lAccount.NbGames,
-					avatar = new Avatar { image = lAccount.Avatar.Substring(lAccount.Avatar.LastIndexOf('/') + 1) }
-				};
+				Player = PlayerOf(lAccount);
 				if (AsyncConnectedEvent != null)
 				{
 					AsyncConnectedEvent(new AsyncConnectedRequest());
@@ -94,11 +111,406 @@ namespace com.zenmerix.async
 		}
 
 		/// <summary>
-		/// Asks for the clocks of game aGameId. The server's answer, ClocksStatusEvent, comes with the in-process
-		/// server (issue 8); until then nothing answers.
+		/// Asks for the clocks of game aGameId, in the order of its players: ClocksStatusEvent.
 		/// </summary>
 		public void GetClocksRequest(long aGameId)
 		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			if (lGame == null)
+			{
+				return;
+			}
+			RunClock(lGame);
+			ClocksStatusRequest lClocks = new ClocksStatusRequest { clock = lGame.clock };
+			CoreApplication.Post(() =>
+			{
+				if (ClocksStatusEvent != null)
+				{
+					ClocksStatusEvent(Copy(lClocks));
+				}
+			});
 		}
+
+		#region Lobby and games
+
+		/// <summary>
+		/// Enters the main lobby: its players, the open games, the buddy and ignore lists.
+		/// </summary>
+		public void EnterLobby()
+		{
+			Send(Player.w_w_w_id, new LobbyEnteredRequest { players = new List<Player> { Player } });
+			Send(Player.w_w_w_id, GameListOf());
+			Send(Player.w_w_w_id, new AsyncBuddyListContentRequest { players = ListOf(m_Buddies, Player.w_w_w_id) });
+			Send(Player.w_w_w_id, new AsyncIgnoreListContentRequest { players = ListOf(m_Ignored, Player.w_w_w_id) });
+		}
+
+		/// <summary>
+		/// Opens a game seating the connected player as player 1; it starts once max_players have joined.
+		/// </summary>
+		public void CreateGame(GameConfiguration aConfiguration)
+		{
+			StatusReport lGame = new StatusReport { game_id = m_NextGameId++, configuration = aConfiguration };
+			m_Games.Add(lGame);
+			Seat(lGame, Player);
+			Send(Player.w_w_w_id, new LobbyGameCreatedRequest { game = DetailsOf(lGame) });
+			Send(Player.w_w_w_id, GameListOf());
+		}
+
+		/// <summary>
+		/// Joins an open game, or rejoins a started one of the connected player (its report comes again).
+		/// </summary>
+		public void JoinGame(long aGameId)
+		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			if (lGame != null && lGame.players.Exists(p => p.w_w_w_id == Player.w_w_w_id))
+			{
+				if (lGame.players.Count == lGame.configuration.max_players)
+				{
+					Send(Player.w_w_w_id, new GameStatusReportRequest { report = lGame });
+				}
+			}
+			else if (lGame == null || lGame.players.Count >= lGame.configuration.max_players)
+			{
+				LobbyJoinDeniedRequest.JoinError lCause = lGame == null ? LobbyJoinDeniedRequest.JoinError.GAME_NOT_FOUND : LobbyJoinDeniedRequest.JoinError.GAME_FULL;
+				Send(Player.w_w_w_id, new LobbyJoinDeniedRequest { game_id = aGameId, cause = lCause });
+			}
+			else
+			{
+				Seat(lGame, Player);
+			}
+		}
+
+		/// <summary>
+		/// Leaving a game that has not started closes it; a started game keeps its seat for a later return.
+		/// </summary>
+		public void LeaveGame(long aGameId)
+		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			if (lGame != null && lGame.players.Count < lGame.configuration.max_players)
+			{
+				m_Games.Remove(lGame);
+				Send(Player.w_w_w_id, GameListOf());
+			}
+		}
+
+		/// <summary>
+		/// The started games of the connected player: WaitingMessagesRequest.
+		/// </summary>
+		public void GetStartedGames()
+		{
+			WaitingMessagesRequest lGames = new WaitingMessagesRequest();
+			lGames.games.AddRange(m_Games.Where(g => g.players.Count == g.configuration.max_players && g.players.Exists(p => p.w_w_w_id == Player.w_w_w_id)));
+			Send(Player.w_w_w_id, lGames);
+		}
+
+		/// <summary>
+		/// Stores the game's data as the connected player wrote it; aNextPlayerIds, when given, passes the turn
+		/// to its first player. The other players get the new report.
+		/// </summary>
+		public void SendGameData(long aGameId, byte[] aData, List<int> aNextPlayerIds)
+		{
+			Commit(Player.w_w_w_id, aGameId, aData, aNextPlayerIds);
+		}
+
+		/// <summary>
+		/// The connected player gives up: the game ends and every player of it is told.
+		/// </summary>
+		public void ForfeitGame(long aGameId)
+		{
+			Forfeit(Player.w_w_w_id, aGameId);
+		}
+
+		/// <summary>
+		/// The game's outcome as the winner's client reports it: the game ends; the outcome is confirmed.
+		/// </summary>
+		public void GameOver(long aGameId)
+		{
+			m_Games.RemoveAll(g => g.game_id == aGameId);
+			Send(Player.w_w_w_id, new GameOutcomeConfirmationRequest { game_id = aGameId });
+		}
+
+		#endregion
+
+		#region Buddies, ignore list and chat
+
+		public void AddBuddy(int aWwwId)
+		{
+			Manage(m_Buddies, aWwwId, true, p => new AsyncBuddyAddedRequest { player = p });
+		}
+
+		public void RemoveBuddy(int aWwwId)
+		{
+			Manage(m_Buddies, aWwwId, false, p => new AsyncBuddyRemovedRequest { player = p });
+		}
+
+		public void AddIgnore(int aWwwId)
+		{
+			Manage(m_Ignored, aWwwId, true, p => new AsyncIgnoreAddedRequest { player = p });
+		}
+
+		public void RemoveIgnore(int aWwwId)
+		{
+			Manage(m_Ignored, aWwwId, false, p => new AsyncIgnoreRemovedRequest { player = p });
+		}
+
+		public void GetBuddyList()
+		{
+			Send(Player.w_w_w_id, new AsyncBuddyListContentRequest { players = ListOf(m_Buddies, Player.w_w_w_id) });
+		}
+
+		public void GetIgnoreList()
+		{
+			Send(Player.w_w_w_id, new AsyncIgnoreListContentRequest { players = ListOf(m_Ignored, Player.w_w_w_id) });
+		}
+
+		/// <summary>
+		/// Says aText in the lobby (LOBBY_CHAT) or in game aChatId: every player there gets it.
+		/// </summary>
+		public void SendChat(long aChatId, string aText)
+		{
+			Chat(Player, aChatId, aText);
+		}
+
+		public void GetChatHistory(long aChatId)
+		{
+			List<ChatHistoryEntry> lEntries;
+			m_Chats.TryGetValue(aChatId, out lEntries);
+			Send(Player.w_w_w_id, new ClientChatHistoryRequest { game_id = aChatId, entries = lEntries ?? new List<ChatHistoryEntry>() });
+		}
+
+		#endregion
+
+		#region Server side
+
+		private static Player PlayerOf(Account aAccount)
+		{
+			return new Player
+			{
+				w_w_w_id = aAccount.UserId,
+				name = aAccount.LoginName,
+				karma = aAccount.Karma,
+				rank_score = aAccount.Score,
+				nb_games = aAccount.NbGames,
+				avatar = new Avatar { image = aAccount.Avatar.Substring(aAccount.Avatar.LastIndexOf('/') + 1) }
+			};
+		}
+
+		/// <summary>
+		/// A copy of a message as it would cross the network, so that neither side shares objects with the other.
+		/// </summary>
+		private static T Copy<T>(T aRequest)
+		{
+			return (T)RuntimeTypeModel.Default.DeepClone(aRequest);
+		}
+
+		/// <summary>
+		/// Delivers aRequest to player aWwwId on the next frame: the connected player gets it through
+		/// RequestReceivedEvent, a test's opponent in OpponentReceived.
+		/// </summary>
+		private void Send(int aWwwId, object aRequest)
+		{
+			object lRequest = Copy(aRequest);
+			if (m_Opponents.Exists(p => p.w_w_w_id == aWwwId))
+			{
+				OpponentReceived.Add(lRequest);
+				return;
+			}
+			CoreApplication.Post(() =>
+			{
+				if (Player != null && Player.w_w_w_id == aWwwId && RequestReceivedEvent != null)
+				{
+					RequestReceivedEvent(lRequest);
+				}
+			});
+		}
+
+		private static GameDetails DetailsOf(StatusReport aGame)
+		{
+			return new GameDetails { game_id = aGame.game_id, players = aGame.players, configuration = aGame.configuration };
+		}
+
+		private GameList GameListOf()
+		{
+			return new GameList { games = m_Games.Where(g => g.players.Count < g.configuration.max_players).Select(DetailsOf).ToList() };
+		}
+
+		private static List<Player> ListOf(Dictionary<int, List<Player>> aLists, int aWwwId)
+		{
+			List<Player> lList;
+			if (!aLists.TryGetValue(aWwwId, out lList))
+			{
+				aLists[aWwwId] = lList = new List<Player>();
+			}
+			return lList;
+		}
+
+		/// <summary>
+		/// Seats aPlayer as the game's next player id; the game starts when it is full: turn order by seat, each
+		/// clock at the game's timeout, and every player gets its report.
+		/// </summary>
+		private void Seat(StatusReport aGame, Player aPlayer)
+		{
+			Player lSeated = Copy(aPlayer);
+			lSeated.id = aGame.players.Count + 1;
+			aGame.players.Add(lSeated);
+			if (aGame.players.Count < aGame.configuration.max_players)
+			{
+				return;
+			}
+			aGame.next_player_ids = aGame.players.Select(p => p.id).ToList();
+			aGame.turn_id = aGame.active_player = aGame.next_player_ids[0];
+			aGame.clock = aGame.players.Select(p => new StatusReport.PlayerClock { player_id = p.id, clock = new GameClock { remaining = aGame.configuration.timeout * 1000L } }).ToList();
+			m_TurnStart[aGame.game_id] = DateTime.UtcNow;
+			foreach (Player lPlayer in aGame.players)
+			{
+				Send(lPlayer.w_w_w_id, new GameStatusReportRequest { report = aGame });
+			}
+			if (Player != null)
+			{
+				Send(Player.w_w_w_id, GameListOf());
+			}
+		}
+
+		/// <summary>
+		/// Runs down the clock of the player to play, from when he got the turn, and marks him timed out at zero.
+		/// </summary>
+		private void RunClock(StatusReport aGame)
+		{
+			DateTime lNow = DateTime.UtcNow;
+			StatusReport.PlayerClock lClock = aGame.clock.Find(c => c.player_id == aGame.active_player);
+			lClock.clock.remaining = Math.Max(0, lClock.clock.remaining - (long)(lNow - m_TurnStart[aGame.game_id]).TotalMilliseconds);
+			m_TurnStart[aGame.game_id] = lNow;
+			if (lClock.clock.remaining == 0 && !aGame.timed_out_players.Contains(lClock.player_id))
+			{
+				aGame.timed_out_players.Add(lClock.player_id);
+			}
+		}
+
+		private void Commit(int aSenderWwwId, long aGameId, byte[] aData, List<int> aNextPlayerIds)
+		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			if (lGame == null)
+			{
+				return;
+			}
+			lGame.data = aData;
+			if (aNextPlayerIds != null && aNextPlayerIds.Count > 0)
+			{
+				RunClock(lGame);
+				lGame.next_player_ids = new List<int>(aNextPlayerIds);
+				lGame.turn_id = lGame.active_player = aNextPlayerIds[0];
+			}
+			foreach (Player lPlayer in lGame.players.Where(p => p.w_w_w_id != aSenderWwwId))
+			{
+				Send(lPlayer.w_w_w_id, new GameStatusReportRequest { report = lGame });
+			}
+		}
+
+		private void Forfeit(int aWwwId, long aGameId)
+		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			if (lGame == null)
+			{
+				return;
+			}
+			m_Games.Remove(lGame);
+			GameForfeitedRequest lForfeit = new GameForfeitedRequest { game_id = aGameId, player_id = lGame.players.First(p => p.w_w_w_id == aWwwId).id };
+			foreach (Player lPlayer in lGame.players)
+			{
+				Send(lPlayer.w_w_w_id, lForfeit);
+			}
+		}
+
+		/// <summary>
+		/// Adds or removes player aWwwId (a known account or a test's opponent) in a list of the connected player
+		/// and tells him with the request aAnswer makes. An unknown player, or himself, changes nothing.
+		/// </summary>
+		private void Manage(Dictionary<int, List<Player>> aLists, int aWwwId, bool aAdd, Func<Player, object> aAnswer)
+		{
+			List<Player> lList = ListOf(aLists, Player.w_w_w_id);
+			Player lPlayer = lList.Find(p => p.w_w_w_id == aWwwId);
+			if (aAdd && lPlayer == null && aWwwId != Player.w_w_w_id)
+			{
+				lPlayer = m_Opponents.Find(p => p.w_w_w_id == aWwwId);
+				Account lAccount = Accounts.Load().Find(aWwwId);
+				lPlayer = lPlayer ?? (lAccount == null ? null : PlayerOf(lAccount));
+				if (lPlayer != null)
+				{
+					lList.Add(lPlayer);
+					Send(Player.w_w_w_id, aAnswer(lPlayer));
+				}
+			}
+			else if (!aAdd && lPlayer != null)
+			{
+				lList.Remove(lPlayer);
+				Send(Player.w_w_w_id, aAnswer(lPlayer));
+			}
+		}
+
+		private void Chat(Player aFrom, long aChatId, string aText)
+		{
+			ChatHistoryEntry lEntry = new ChatHistoryEntry { from = aFrom.name, text = aText, timestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), player_id = aFrom.w_w_w_id };
+			List<ChatHistoryEntry> lHistory;
+			if (!m_Chats.TryGetValue(aChatId, out lHistory))
+			{
+				m_Chats[aChatId] = lHistory = new List<ChatHistoryEntry>();
+			}
+			lHistory.Add(lEntry);
+			StatusReport lGame = m_Games.Find(g => g.game_id == aChatId);
+			IEnumerable<Player> lTo = lGame != null ? lGame.players : m_Opponents.Concat(Player == null ? new Player[0] : new[] { Player });
+			foreach (Player lPlayer in lTo)
+			{
+				Send(lPlayer.w_w_w_id, new MulticastChatRequest { game_id = aChatId, entry = lEntry });
+			}
+		}
+
+		#endregion
+
+		#region A test's opponent
+
+		// Players a test brought online besides the connected one.
+		private readonly List<Player> m_Opponents = new List<Player>();
+
+		/// <summary>
+		/// What the server sent to a test's opponents, oldest first.
+		/// </summary>
+		internal readonly List<object> OpponentReceived = new List<object>();
+
+		/// <summary>
+		/// The game aGameId as the server holds it (null once ended).
+		/// </summary>
+		internal StatusReport Game(long aGameId)
+		{
+			return m_Games.Find(g => g.game_id == aGameId);
+		}
+
+		/// <summary>
+		/// Brings account aUserId online and has it join the connected player's open game; returns its seat.
+		/// </summary>
+		internal Player OpponentJoins(int aUserId)
+		{
+			Player lOpponent = PlayerOf(Accounts.Load().Find(aUserId));
+			m_Opponents.Add(lOpponent);
+			StatusReport lGame = m_Games.First(g => g.players.Count < g.configuration.max_players && g.players.Exists(p => p.w_w_w_id == Player.w_w_w_id));
+			Seat(lGame, lOpponent);
+			return lGame.players.Last();
+		}
+
+		internal void OpponentSends(int aUserId, long aGameId, byte[] aData, List<int> aNextPlayerIds)
+		{
+			Commit(aUserId, aGameId, aData, aNextPlayerIds);
+		}
+
+		internal void OpponentChats(int aUserId, long aChatId, string aText)
+		{
+			Chat(m_Opponents.Find(p => p.w_w_w_id == aUserId), aChatId, aText);
+		}
+
+		internal void OpponentForfeits(int aUserId, long aGameId)
+		{
+			Forfeit(aUserId, aGameId);
+		}
+
+		#endregion
 	}
 }

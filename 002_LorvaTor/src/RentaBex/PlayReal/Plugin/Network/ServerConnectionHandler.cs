@@ -22,6 +22,8 @@ namespace RentaBex.PlayReal.Plugin.Network
 		private readonly NetworkParameters m_NetworkParameters;
 		private bool m_IsLoggedIn;
 		private Action m_OnConnected;
+		// The players invited to the game being created (their answer is awaited in its lobby).
+		private List<int> m_InvitedPlayersWwwId = new List<int>();
 
 		public ServerConnectionHandler(NetworkParameters aNetworkParameters)
 		{
@@ -129,6 +131,8 @@ namespace RentaBex.PlayReal.Plugin.Network
 			ServerConnection.AsyncConnectedEvent += OnServerConnected;
 			ServerConnection.AsyncConnectionErrorEvent -= OnServerConnectionError;
 			ServerConnection.AsyncConnectionErrorEvent += OnServerConnectionError;
+			ServerConnection.RequestReceivedEvent -= OnRequestReceived;
+			ServerConnection.RequestReceivedEvent += OnRequestReceived;
 			ServerConnection.Connect();
 		}
 
@@ -143,6 +147,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 			Player = lPlayer;
 			AsmodeeManager.Instance.RestApi.GetUserRankInfo(MyWwwId, aRank => lPlayer.RankInfo = aRank);
 			m_IsLoggedIn = true;
+			ServerConnection.EnterLobby();
 
 			if (LoginSuccessEvent != null)
 				LoginSuccessEvent();
@@ -168,7 +173,14 @@ namespace RentaBex.PlayReal.Plugin.Network
 			m_OnConnected = null;
 			ServerConnection.Disconnect();
 			Persistence.ConnectedPlayer = null;
+			Persistence.CurrentGameDetails = null;
 			Player = null;
+			FriendList.Clear();
+			IgnoreList.Clear();
+			MainLobbyPlayerList.Clear();
+			GameList.Clear();
+			StartedGamesList.Clear();
+			StartedAndJoinableGameList.Clear();
 
 			if (lWasLoggedIn && OnLoginStatusChanged != null)
 				OnLoginStatusChanged(false);
@@ -186,7 +198,31 @@ namespace RentaBex.PlayReal.Plugin.Network
 		public GameConfigurationData CreateGame(string aName, List<int> aPlayerOrder, int aMinKarma, int aMinRank, bool aRated, int aTimeout, List<EStoreProductId> aDLCs, string aPassword = "", List<int> aInvitedPlayersWwwId = null, bool aIsRematch = false, bool aUnknown = false)
 		{
 			if (GameInfo.IsOnline)
-				throw new NotImplementedException("issue 8");
+			{
+				// The game's own data travels in the configuration: the dealt cards, the turn order
+				// (by player id, the seat in the server game) and the decks.
+				GameConfigurationData lOnlineData = new GameConfigurationData
+				{
+					GameInfoData = GameInfo.GetGameInfoByteData(),
+					PlayerOrder = aPlayerOrder.ToArray(),
+					IsRematch = aIsRematch,
+					Priority = DateTime.UtcNow.Ticks,
+					UseBaseDeck = OnitamaApplicationManager.Instance.Configuration.Settings.UseBaseDeck,
+					UsedDLCs = aDLCs == null ? new int[0] : aDLCs.Select(d => (int)d).ToArray()
+				};
+				m_InvitedPlayersWwwId = aInvitedPlayersWwwId == null ? new List<int>() : new List<int>(aInvitedPlayersWwwId);
+				ServerConnection.CreateGame(new GameConfiguration
+				{
+					name = aName,
+					timeout = aTimeout,
+					min_karma = aMinKarma,
+					min_rankscore = aMinRank,
+					rated = aRated,
+					max_players = aPlayerOrder.Count,
+					data = ByteConverter.ObjectToByteArray(lOnlineData)
+				});
+				return lOnlineData;
+			}
 
 			// Offline the game starts at once, the first player of the order playing for himself.
 			// A saved game (ReloadingGame) gets its moves back from the LocalSave when the
@@ -206,30 +242,33 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public void JoinGame(long aGameId, string aPassword = "")
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.JoinGame(aGameId);
 		}
 
 		/// <summary>
-		/// Offline no server game is joined: there is nothing to leave.
+		/// Leaves the server game being played or waited for (a game not started yet is closed);
+		/// offline no server game is joined, so there is nothing to leave.
 		/// </summary>
 		public void LeaveGame(bool aCancel = false, bool aCanceledByPlayer = false)
 		{
-			if (GameInfo.IsOnline)
-				throw new NotImplementedException("issue 8");
+			if (Persistence.CurrentGameDetails == null)
+				return;
+			ServerConnection.LeaveGame(Persistence.CurrentGameDetails.game_id);
+			Persistence.CurrentGameDetails = null;
 		}
 
 		/// <summary>
-		/// Offline a finished game has nobody to tell.
+		/// Online the game is left; offline a finished game has nobody to tell.
 		/// </summary>
 		public void AbortGame()
 		{
 			if (GameInfo.IsOnline)
-				throw new NotImplementedException("issue 8");
+				LeaveGame(true);
 		}
 
 		public void ForfeitGame(long aGameId)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.ForfeitGame(aGameId);
 		}
 
 		/// <summary>
@@ -238,38 +277,47 @@ namespace RentaBex.PlayReal.Plugin.Network
 		/// </summary>
 		public void EndTurn()
 		{
-			if (GameInfo.IsOnline)
-				throw new NotImplementedException("issue 8");
-
 			// The player to play leads NextPlayers (GameFlow cycles it on each PlayerChange).
 			List<int> lNextPlayers = GameInfo.GameState.Base.NextPlayers;
 			int lNextId = lNextPlayers[1 % lNextPlayers.Count];
 			GameInfo.GameState.AddEvent(new PlayerChange(lNextId, lNextId), false);
+
+			// Online the server gets the state with the turn change, and passes the turn on.
+			if (GameInfo.IsOnline)
+			{
+				List<int> lNext = lNextPlayers.Skip(1).Concat(lNextPlayers.Take(1)).ToList();
+				ServerConnection.SendGameData(GameInfo.GameID, GameStateData(), lNext);
+			}
 		}
 
 		public void GameOver(GameInfo aGameInfo, List<Tuple<int, int>> aOutcome)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.GameOver(aGameInfo.GameID);
 		}
 
 		public void SendMessage(MessageType aType, List<int> aRecipientsWwwId)
 		{
-			throw new NotImplementedException("issue 8");
+			// The server keeps the game state and hands it to the other players.
+			ServerConnection.SendGameData(GameInfo.GameID, GameStateData(), null);
 		}
 
 		public void AcceptInvite(GameDetails aGame)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.JoinGame(aGame.game_id);
 		}
 
 		public void DeclineInvite(GameDetails aGame)
 		{
-			throw new NotImplementedException("issue 8");
+			RematchGameInviteList.RemoveAll(g => g.game_id == aGame.game_id);
 		}
 
+		/// <summary>
+		/// The player with server id aPlayerId (one who left the game) is played by the AI from now on.
+		/// </summary>
 		public void ReplaceWithRobot(int aPlayerId, bool aFirst, bool aSecond)
 		{
-			throw new NotImplementedException("issue 8");
+			Player lPlayer = GameInfo.GetPlayerWithLocalId(aPlayerId);
+			GameInfo.AddPlayer(lPlayer, GameInfo.GetPlayerPosWithWwwId(lPlayer.DowPlayer.w_w_w_id), EAgentType.AI);
 		}
 
 		/// <summary>
@@ -287,7 +335,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public void GetStartedGameList()
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.GetStartedGames();
 		}
 
 		/// <summary>
@@ -309,32 +357,32 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public void AddFriend(int aWwwId)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.AddBuddy(aWwwId);
 		}
 
 		public void RemoveFriend(int aWwwId)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.RemoveBuddy(aWwwId);
 		}
 
 		public void AddIgnore(int aWwwId)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.AddIgnore(aWwwId);
 		}
 
 		public void RemoveIgnore(int aWwwId)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.RemoveIgnore(aWwwId);
 		}
 
 		public void GetFriendList()
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.GetBuddyList();
 		}
 
 		public void GetIgnoreList()
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.GetIgnoreList();
 		}
 
 		public void GetLobbyChatMessageHistory()
@@ -342,22 +390,22 @@ namespace RentaBex.PlayReal.Plugin.Network
 			// Offline there is no lobby, so no history to ask for.
 			if (!m_IsLoggedIn)
 				return;
-			throw new NotImplementedException("issue 8");
+			ServerConnection.GetChatHistory(AsyncConnection.LOBBY_CHAT);
 		}
 
 		public void GetGameChatMessageHistory(long aGameId)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.GetChatHistory(aGameId);
 		}
 
 		public void SendLobbyChatMessage(string aMsg)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.SendChat(AsyncConnection.LOBBY_CHAT, aMsg);
 		}
 
 		public void SendGameChatMessage(string aMsg)
 		{
-			throw new NotImplementedException("issue 8");
+			ServerConnection.SendChat(Persistence.CurrentGameDetails.game_id, aMsg);
 		}
 
 		#endregion
