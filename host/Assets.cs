@@ -19,6 +19,7 @@ namespace Host
 	/// them (public or [SerializeField]; the engine's own components: their properties). A field holding an engine object
 	/// takes "@Name" for another asset file, a component type name for a prefab whose root carries that component, or an
 	/// inline {"$type": ...} object: in a prefab's component, a child object of it, unless the field is named ...Prefab.
+	/// An object may also carry "$with": [more component type names] and "$children": [inline objects under it].
 	/// </summary>
 	public class Assets
 	{
@@ -73,7 +74,19 @@ namespace Host
 			object lTarget = aTarget is GameObject lPrefab ? Root(lPrefab, FindType((string)aData["$type"])) : aTarget;
 			JObject lFields = (JObject)aData.DeepClone();
 			lFields.Remove("$type");
-			m_Owners.Push((lTarget as Component)?.gameObject);
+			GameObject lObject = (lTarget as Component)?.gameObject;
+			// "$with": more components on the object; "$children": inline objects under it.
+			foreach (string lWith in (lFields["$with"] ?? new JArray()).Values<string>())
+			{
+				lObject.AddComponent(FindType(lWith));
+			}
+			m_Owners.Push(lObject);
+			foreach (JObject lChild in (lFields["$children"] ?? new JArray()).Children<JObject>())
+			{
+				Reference(lChild, typeof(GameObject), "$children");
+			}
+			lFields.Remove("$with");
+			lFields.Remove("$children");
 			using (JsonReader lReader = lFields.CreateReader())
 			{
 				m_Serializer.Populate(lReader, lTarget);
@@ -168,7 +181,8 @@ namespace Host
 
 			public ReferenceConverter(Assets aAssets) { m_Assets = aAssets; }
 
-			public override bool CanConvert(Type aType) { return typeof(UnityEngine.Object).IsAssignableFrom(aType); }
+			// Also an abstract class's object (the engine's serialized references), given inline with its "$type".
+			public override bool CanConvert(Type aType) { return typeof(UnityEngine.Object).IsAssignableFrom(aType) || aType.IsAbstract && !aType.IsInterface; }
 
 			public override object ReadJson(JsonReader aReader, Type aType, object aExisting, JsonSerializer aSerializer)
 			{

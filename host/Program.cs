@@ -65,6 +65,7 @@ namespace Host
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("NetworkChecker"));
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("VersionManager"));
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("OnitamaApplicationManager"));
+				UnityEngine.Object.Instantiate((GameObject)Assets.Load("TutorialManager"));
 			});
 			Engine.LoadScene("Boot");
 		}

@@ -4,12 +4,14 @@ using System.Collections.Generic;
 namespace LorvaTor.TutorialModule
 {
 	/// <summary>
-	/// A way out of a tutorial step, taken when all its dependencies are satisfied.
+	/// A way out of a tutorial step, taken when all its dependencies are satisfied: the step is
+	/// left and the tutorial goes on from TargetStepIndex.
 	/// </summary>
 	[Serializable]
 	public class TutorialStepJump
 	{
 		public List<TutorialDependency> Dependencies = new List<TutorialDependency>();
+		public byte TargetStepIndex;
 
 		public void SetUpDependencies()
 		{
@@ -31,7 +33,9 @@ namespace LorvaTor.TutorialModule
 		{
 			if (Dependencies.Count > 0 && Dependencies.TrueForAll(d => d.Verify()))
 			{
-				throw new NotImplementedException("issue 5");
+				Tutorial lTutorial = MonoSingleton<TutorialManager>.Instance.CurrentTutorial;
+				lTutorial.QuitTutorial();
+				lTutorial.StartTutorial(TargetStepIndex);
 			}
 		}
 	}

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using AsmodeeNet.Foundation;
 using com.zenmerix.async;
 using LorvaTor.EltaVio;
 using RentaBex.PlayReal.Game.Domain.GameState.Events;
 using RentaBex.PlayReal.Game.Domain.Message;
+using RentaBex.PlayReal.Plugin.Domain.GameState;
 using UnityEngine;
 using GameInfo = LorvaTor.EltaVio.GameInfo;
 using Player = LorvaTor.EltaVio.Player;
@@ -24,6 +26,8 @@ namespace RentaBex.PlayReal.Plugin.Network
 		private Action m_OnConnected;
 		// The players invited to the game being created (their answer is awaited in its lobby).
 		private List<int> m_InvitedPlayersWwwId = new List<int>();
+		// The game asked to join, whose report starts it here.
+		private long m_JoiningGameId = -1;
 
 		public ServerConnectionHandler(NetworkParameters aNetworkParameters)
 		{
@@ -242,6 +246,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public void JoinGame(long aGameId, string aPassword = "")
 		{
+			m_JoiningGameId = aGameId;
 			ServerConnection.JoinGame(aGameId);
 		}
 
@@ -303,7 +308,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public void AcceptInvite(GameDetails aGame)
 		{
-			ServerConnection.JoinGame(aGame.game_id);
+			JoinGame(aGame.game_id);
 		}
 
 		public void DeclineInvite(GameDetails aGame)
@@ -406,6 +411,199 @@ namespace RentaBex.PlayReal.Plugin.Network
 		public void SendGameChatMessage(string aMsg)
 		{
 			ServerConnection.SendChat(Persistence.CurrentGameDetails.game_id, aMsg);
+		}
+
+		#endregion
+
+		#region The server's requests
+
+		/// <summary>
+		/// The game state as it travels: GameStateBase written with the game's model.
+		/// </summary>
+		private byte[] GameStateData()
+		{
+			using (MemoryStream lStream = new MemoryStream())
+			{
+				ServerConnection.GameDataModel.Serialize(lStream, GameInfo.GameState.Base);
+				return lStream.ToArray();
+			}
+		}
+
+		/// <summary>
+		/// The chat shown: the game's while an online game is played, else the main lobby's.
+		/// </summary>
+		private long CurrentChatId
+		{
+			get
+			{
+				bool lInGame = GameManager.IsInstantiated && GameManager.Instance.CurrentGame != null && GameInfo.IsOnline && Persistence.CurrentGameDetails != null;
+				return lInGame ? Persistence.CurrentGameDetails.game_id : AsyncConnection.LOBBY_CHAT;
+			}
+		}
+
+		private Player PlayerOf(com.zenmerix.Player aPlayer)
+		{
+			bool lInLobby = MainLobbyPlayerList.Exists(p => p.DowPlayer.w_w_w_id == aPlayer.w_w_w_id);
+			return new Player(aPlayer, lInLobby ? EPlayerPresence.Present : EPlayerPresence.Absent);
+		}
+
+		private static void Raise(Action aEvent)
+		{
+			if (aEvent != null)
+				aEvent();
+		}
+
+		/// <summary>
+		/// Adds (or removes) aPlayer in aList and raises aEvent with it.
+		/// </summary>
+		private void Change(List<Player> aList, com.zenmerix.Player aPlayer, bool aAdd, Action<Player> aEvent)
+		{
+			Player lPlayer = aList.Find(p => p.DowPlayer.w_w_w_id == aPlayer.w_w_w_id) ?? PlayerOf(aPlayer);
+			aList.Remove(lPlayer);
+			if (aAdd)
+				aList.Add(lPlayer);
+			if (aEvent != null)
+				aEvent(lPlayer);
+		}
+
+		private void OnRequestReceived(object aRequest)
+		{
+			if (aRequest is LobbyEnteredRequest)
+			{
+				MainLobbyPlayerList.Clear();
+				MainLobbyPlayerList.AddRange(((LobbyEnteredRequest)aRequest).players.Select(p => new Player(p, EPlayerPresence.Present)));
+				Raise(OnMainLobbyEnteredEvent);
+				GetLobbyChatMessageHistory();
+			}
+			else if (aRequest is GameList)
+			{
+				GameList = ((GameList)aRequest).games;
+				Raise(GameListReceivedEvent);
+			}
+			else if (aRequest is LobbyGameCreatedRequest)
+			{
+				// The game waited for in the lobby: its id is the game info's from now on.
+				GameDetails lGame = ((LobbyGameCreatedRequest)aRequest).game;
+				Persistence.CurrentGameDetails = lGame;
+				GameInfo.SetGameInfo(lGame.configuration, lGame.game_id);
+				if (m_InvitedPlayersWwwId.Count > 0 && OnInviteGameDetailsReceivedForInviter != null)
+					OnInviteGameDetailsReceivedForInviter(lGame);
+			}
+			else if (aRequest is LobbyJoinDeniedRequest)
+			{
+				if (OnJoinGameDenied != null)
+					OnJoinGameDenied((LobbyJoinDeniedRequest)aRequest);
+			}
+			else if (aRequest is GameStatusReportRequest)
+			{
+				OnStatusReport(((GameStatusReportRequest)aRequest).report);
+			}
+			else if (aRequest is WaitingMessagesRequest)
+			{
+				StartedGamesList = ((WaitingMessagesRequest)aRequest).games;
+				StartedAndJoinableGameList = new List<StatusReport>(StartedGamesList);
+				Raise(StartedGameListReceivedEvent);
+			}
+			else if (aRequest is GameForfeitedRequest)
+			{
+				OnGameForfeited((GameForfeitedRequest)aRequest);
+			}
+			else if (aRequest is GameOutcomeConfirmationRequest)
+			{
+				if (OnGameOutcomeConfirmationSent != null)
+					OnGameOutcomeConfirmationSent(((GameOutcomeConfirmationRequest)aRequest).game_id);
+			}
+			else if (aRequest is AsyncBuddyListContentRequest)
+			{
+				FriendList = ((AsyncBuddyListContentRequest)aRequest).players.Select(PlayerOf).ToList();
+				Raise(FriendListReceivedEvent);
+			}
+			else if (aRequest is AsyncIgnoreListContentRequest)
+			{
+				IgnoreList = ((AsyncIgnoreListContentRequest)aRequest).players.Select(PlayerOf).ToList();
+				Raise(IgnoreListReceivedEvent);
+			}
+			else if (aRequest is AsyncBuddyAddedRequest)
+				Change(FriendList, ((AsyncBuddyAddedRequest)aRequest).player, true, FriendAddedEvent);
+			else if (aRequest is AsyncBuddyRemovedRequest)
+				Change(FriendList, ((AsyncBuddyRemovedRequest)aRequest).player, false, FriendRemovedEvent);
+			else if (aRequest is AsyncIgnoreAddedRequest)
+				Change(IgnoreList, ((AsyncIgnoreAddedRequest)aRequest).player, true, IgnoreAddedEvent);
+			else if (aRequest is AsyncIgnoreRemovedRequest)
+				Change(IgnoreList, ((AsyncIgnoreRemovedRequest)aRequest).player, false, IgnoreRemovedEvent);
+			else if (aRequest is MulticastChatRequest)
+			{
+				MulticastChatRequest lChat = (MulticastChatRequest)aRequest;
+				if (lChat.game_id == CurrentChatId && ChatMessageReceivedEvent != null)
+					ChatMessageReceivedEvent(lChat.entry, true);
+			}
+			else if (aRequest is ClientChatHistoryRequest)
+			{
+				ClientChatHistoryRequest lHistory = (ClientChatHistoryRequest)aRequest;
+				foreach (ChatHistoryEntry lEntry in lHistory.entries.Where(e => lHistory.game_id == CurrentChatId && ChatMessageReceivedEvent != null))
+					ChatMessageReceivedEvent(lEntry, false);
+			}
+		}
+
+		/// <summary>
+		/// A game created or joined here starts: its players are seated from the report and the screen
+		/// that waits for it takes over. A report of the game being played brings the other players'
+		/// moves: the events the game state has not got yet are queued for GameFlow.
+		/// </summary>
+		private void OnStatusReport(StatusReport aReport)
+		{
+			StartedGamesList.RemoveAll(g => g.game_id == aReport.game_id);
+			StartedGamesList.Add(aReport);
+			bool lIsCurrent = Persistence.CurrentGameDetails != null && Persistence.CurrentGameDetails.game_id == aReport.game_id;
+			if (lIsCurrent && Persistence.CurrentGameDetails is StatusReport)
+			{
+				Persistence.CurrentGameDetails = aReport;
+				if (aReport.data != null)
+				{
+					GameStateBase lState = (GameStateBase)ServerConnection.GameDataModel.Deserialize(new MemoryStream(aReport.data), new GameStateBase(), typeof(GameStateBase));
+					List<IEvent> lEvents = GameInfo.GameState.Base.Events;
+					lEvents.AddRange(lState.Events.Skip(lEvents.Count));
+				}
+			}
+			else if (lIsCurrent || m_JoiningGameId == aReport.game_id)
+			{
+				m_JoiningGameId = -1;
+				Persistence.CurrentGameDetails = aReport;
+				GameInfo.LoadGame(aReport);
+				GameInfo.SetGameInfo(aReport.configuration, aReport.game_id);
+				if (GameStartEvent != null)
+					GameStartEvent(ByteConverter.ByteArrayToObject<GameConfigurationData>(aReport.configuration.data));
+			}
+			else
+				return;
+			foreach (StatusReport.PlayerClock lClock in aReport.clock)
+				GameInfo.GetPlayerWithLocalId(lClock.player_id).Clock = lClock.clock;
+		}
+
+		/// <summary>
+		/// A player of the game being played gave up: the connected one (the game is aborted here and
+		/// goes offline) or the other one (the game pauses, and GameFlow reports the win).
+		/// </summary>
+		private void OnGameForfeited(GameForfeitedRequest aRequest)
+		{
+			StartedGamesList.RemoveAll(g => g.game_id == aRequest.game_id);
+			StartedAndJoinableGameList.RemoveAll(g => g.game_id == aRequest.game_id);
+			if (Persistence.CurrentGameDetails == null || Persistence.CurrentGameDetails.game_id != aRequest.game_id)
+				return;
+			bool lIsMe = aRequest.player_id == MyLocalId;
+			if (lIsMe)
+				GameInfo.MePlayerHasForfeited = true;
+			else
+				GameInfo.OtherPlayerHasForfeited = true;
+			if (PlayerForfeitedEvent != null)
+				PlayerForfeitedEvent(aRequest);
+			if (lIsMe)
+			{
+				Persistence.CurrentGameDetails = null;
+				Raise(GameAbortedEvent);
+			}
+			else if (GameManager.IsInstantiated && GameManager.Instance.CurrentGame != null && GameManager.Instance.CurrentGame.GameFlow != null)
+				GameManager.Instance.CurrentGame.GameFlow.PauseGame();
 		}
 
 		#endregion
