@@ -11,8 +11,10 @@ using RentaBex.PlayReal.Plugin.Domain.GameState;
 using UnityEngine;
 using Xunit;
 
-public class OnlineTests
+public class OnlineTests : IDisposable
 {
+	public void Dispose() => File.WriteAllText("/tmp/online2-out.txt", m_Out.ToString()); // DEBUG
+
 	readonly StringWriter m_Out = new StringWriter();
 
 	static RentaBex.PlayReal.Plugin.Network.ServerConnectionHandler Handler => AsmodeeManager.Instance.ServerConnection;
@@ -44,6 +46,15 @@ public class OnlineTests
 	// Boots, registers alice (bob is an account that is not online), and creates an online game from the browser.
 	int BootAndCreateGame()
 	{
+		int lBob = BootAndBrowse();
+		Run("click ServerBrowserScreen OnCreateOnlineGameTriggered", "wait 2",
+			"click OnlineGameScreen OnGameNameChanged Dojo", "click OnlineGameScreen OnCreateGameButtonTriggered", "wait 1");
+		return lBob;
+	}
+
+	// Boots, registers alice, adds the account bob, and opens the server browser; returns bob's user id.
+	int BootAndBrowse()
+	{
 		Program.Out = m_Out;
 		Program.Boot(Program.DataFolder(), Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid())).FullName);
 		Run("wait 5", "click GenericPopup DefaultNoButton", "wait 2", "click MainMenuScreen OnOnlineTriggered", "wait 1",
@@ -54,8 +65,7 @@ public class OnlineTests
 		lAccounts.All.Add(new Account { UserId = lAccounts.NextUserId, LoginName = "bob" });
 		lAccounts.NextUserId++;
 		lAccounts.Save();
-		Run("click MainMenuScreen OnOnlineTriggered", "wait 2", "click ServerBrowserScreen OnCreateOnlineGameTriggered", "wait 2",
-			"click OnlineGameScreen OnGameNameChanged Dojo", "click OnlineGameScreen OnCreateGameButtonTriggered", "wait 1");
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 2");
 		return lAccounts.NextUserId - 1;
 	}
 
@@ -130,6 +140,44 @@ public class OnlineTests
 		Handler.RemoveFriend(lBob);
 		Run("wait 1");
 		Assert.DoesNotContain(Handler.FriendList, p => p.DowPlayer.w_w_w_id == lBob);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	// An open game as bob's client makes it: five cards dealt, bob (player 1) first.
+	static GameConfiguration BobsGame(string aName)
+	{
+		OnitamaGameInfo lInfo = new OnitamaGameInfo { IsOnline = true };
+		lInfo.SetupNewGameInfo();
+		GameConfigurationData lData = new GameConfigurationData { GameInfoData = lInfo.GetGameInfoByteData(), PlayerOrder = new[] { 1, 2 }, UsedDLCs = new int[0] };
+		return new GameConfiguration { name = aName, timeout = 900, max_players = 2, data = ByteConverter.ObjectToByteArray(lData) };
+	}
+
+	[Fact]
+	public void AGameListedInTheBrowserIsJoinedFromItsRowAndStarts()
+	{
+		int lBob = BootAndBrowse();
+		long lId = Server.OpponentCreates(lBob, BobsGame("Bob's dojo"));
+		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
+		WaitUntil(() => Game != null && Game.GameFlow != null && Game.GameFlow.IsGameStarted && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		Assert.Equal((lId, true, 2), (Game.GameInfo.GameID, Game.GameInfo.IsOnline, Handler.MyLocalId));
+		Assert.Equal(2, Server.Game(lId).players.Count);
+		Assert.False(Board.CurrentPlayer.IsMe);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void QuickMatchOpensAGameThatStartsWhenAnOpponentJoins()
+	{
+		int lBob = BootAndBrowse();
+		Run("back", "wait 2", "click MainMenuScreen OnQuickMatchTriggered", "wait 2");
+		Assert.True(Shown(EScreen.MatchmakingScreen));
+		long lId = Handler.Persistence.CurrentGameDetails.game_id;
+		Assert.Equal(1, Server.Game(lId).players.Count);
+
+		Server.OpponentJoins(lBob);
+		WaitUntil(() => Game != null && Game.GameFlow != null && Game.GameFlow.IsGameStarted && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		Assert.Equal((lId, ELaunchMethod.EQuick), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.False(Shown(EScreen.MatchmakingScreen));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 }

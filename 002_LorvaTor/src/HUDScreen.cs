@@ -123,10 +123,11 @@ public class HUDScreen : BaseScreen
 	}
 
 	/// <summary>
-	/// Marks the one card the tutorial lets the player pick; null clears the mark.
+	/// Marks the one card the tutorial lets the player pick, and allows only that one; null clears both.
 	/// </summary>
 	public void TutorialOnlyAllowCardToBeSelected(string aCardId)
 	{
+		GameManager.Instance.CurrentGame.GameFlow.TutorialCardSelectionConstraint(aCardId == null ? new System.Collections.Generic.List<string>() : new System.Collections.Generic.List<string> { aCardId });
 		foreach (ActionCardLayout lCard in TopHudPlayer.Cards.Concat(BottomHudPlayer.Cards))
 			lCard.TutorialSetOnlyCardAllowed(aCardId);
 	}

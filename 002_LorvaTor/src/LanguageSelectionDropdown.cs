@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 using LorvaTor.Localization;
 using UnityEngine;
 
@@ -23,9 +21,6 @@ public class LanguageSelectionDropdown : DropdownComponent
 	public void Initialize(Action aOnElementSelectedCallback)
 	{
 		m_OnElementSelectedCallback = aOnElementSelectedCallback;
-
-		// Pivot at the top so the list grows and shrinks downward from the header.
-		((RectTransform)DropDownListTemplate.transform).pivot = new Vector2(0.5f, 1f);
 
 		UpdateSelection();
 	}
@@ -66,47 +61,11 @@ public class LanguageSelectionDropdown : DropdownComponent
 
 	protected override void HideDropdownList()
 	{
-		DropdownArrowAnimator.SetBool("DropdownActive", false);
-		ShadowContainer.GetComponent<Animator>().SetBool("ShowShadow", false);
-
-		var templateRT = (RectTransform)DropDownListTemplate.transform;
-		templateRT.anchorMin = new Vector2(0f, 0f);
-		templateRT.anchorMax = new Vector2(1f, 1f);
-
-		// Collapses the list, then puts the dropdown back under its own parent, out of the shadow.
-		DOTweenAnimation = DOTween.Sequence().Append(templateRT.DOSizeDelta(Vector2.zero, DropdownTime))
-		                                     .Join(templateRT.DOAnchorPos3D(Vector3.zero, DropdownTime))
-		                                     .AppendCallback(() =>
-		                                     {
-			                                     DropdownListContent.SetActive(false);
-			                                     transform.SetParent(OpponentDropdownInitParent, true);
-			                                     transform.SetAsLastSibling();
-			                                     ShadowContainer.gameObject.SetActive(false);
-		                                     });
+		DropdownListContent.SetActive(false);
 	}
 
 	protected override void ShowDropdownList()
 	{
 		DropdownListContent.SetActive(true);
-		DropdownArrowAnimator.SetBool("DropdownActive", true);
-		ShadowContainer.gameObject.SetActive(true);
-		ShadowContainer.GetComponent<Animator>().SetBool("ShowShadow", true);
-
-		// Moved into the shadow container so it draws above the shadow overlay.
-		transform.SetParent(ShadowContainer.transform, true);
-
-		StartCoroutine(ShowDropdownCoroutine());
-	}
-
-	private IEnumerator ShowDropdownCoroutine()
-	{
-		// Waits one frame so layout has sized the content before its height is read.
-		yield return new WaitForEndOfFrame();
-
-		var templateRT = (RectTransform)DropDownListTemplate.transform;
-		templateRT.anchorMin = new Vector2(0f, 1f);
-		templateRT.anchorMax = new Vector2(1f, 1f);
-
-		DOTweenAnimation = DOTween.Sequence().Append(templateRT.DOSizeDelta(new Vector2(templateRT.sizeDelta.x, (DropdownListContent.transform as RectTransform).sizeDelta.y), DropdownTime));
 	}
 }

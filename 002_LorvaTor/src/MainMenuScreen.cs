@@ -21,6 +21,14 @@ public class MainMenuScreen : PlayMenuScreen
 		ShowForSignedInPlayer(EScreen.PlayerProfileScreen);
 	}
 
+	/// <summary>
+	/// Quick match: the search for an opponent's game, or one of the player's own that an opponent joins.
+	/// </summary>
+	public void OnQuickMatchTriggered()
+	{
+		ShowForSignedInPlayer(EScreen.MatchmakingScreen);
+	}
+
 	public void OnLeaderboardTriggered()
 	{
 		ShowForSignedInPlayer(EScreen.LeaderboardScreen);

@@ -228,7 +228,7 @@ public class MatchmakingWorker : MonoBehaviour
                 AsmodeeManager.Instance.ServerConnection.GetStartedGameList();
             }
 
-            yield return new WaitForSeconds(m_TimeWaitPerReset);
+            yield return new WaitForSeconds(m_TimeWaitPerReset / 1000f);
         }
 
         if (m_CreatedGame)

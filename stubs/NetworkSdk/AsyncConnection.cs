@@ -194,6 +194,14 @@ namespace com.zenmerix.async
 		}
 
 		/// <summary>
+		/// The open games: GameList.
+		/// </summary>
+		public void GetGameList()
+		{
+			Send(Player.w_w_w_id, GameListOf());
+		}
+
+		/// <summary>
 		/// The started games of the connected player: WaitingMessagesRequest.
 		/// </summary>
 		public void GetStartedGames()
@@ -489,11 +497,36 @@ namespace com.zenmerix.async
 		/// </summary>
 		internal Player OpponentJoins(int aUserId)
 		{
-			Player lOpponent = PlayerOf(Accounts.Load().Find(aUserId));
-			m_Opponents.Add(lOpponent);
+			Player lOpponent = Online(aUserId);
 			StatusReport lGame = m_Games.First(g => g.players.Count < g.configuration.max_players && g.players.Exists(p => p.w_w_w_id == Player.w_w_w_id));
 			Seat(lGame, lOpponent);
 			return lGame.players.Last();
+		}
+
+		/// <summary>
+		/// Brings account aUserId online and has it open a game (aConfiguration as its client would make it), seated
+		/// as player 1; returns the game's id.
+		/// </summary>
+		internal long OpponentCreates(int aUserId, GameConfiguration aConfiguration)
+		{
+			StatusReport lGame = new StatusReport { game_id = m_NextGameId++, configuration = aConfiguration };
+			m_Games.Add(lGame);
+			Seat(lGame, Online(aUserId));
+			if (Player != null)
+			{
+				Send(Player.w_w_w_id, GameListOf());
+			}
+			return lGame.game_id;
+		}
+
+		private Player Online(int aUserId)
+		{
+			Player lOpponent = m_Opponents.Find(p => p.w_w_w_id == aUserId);
+			if (lOpponent == null)
+			{
+				m_Opponents.Add(lOpponent = PlayerOf(Accounts.Load().Find(aUserId)));
+			}
+			return lOpponent;
 		}
 
 		internal void OpponentSends(int aUserId, long aGameId, byte[] aData, List<int> aNextPlayerIds)

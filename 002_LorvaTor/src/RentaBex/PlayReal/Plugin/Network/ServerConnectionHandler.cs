@@ -338,9 +338,13 @@ namespace RentaBex.PlayReal.Plugin.Network
 			return StartedGamesList.Exists(g => g.game_id == aGameId);
 		}
 
+		/// <summary>
+		/// Asks for the player's started games and the open games (the quick match searches among these).
+		/// </summary>
 		public void GetStartedGameList()
 		{
 			ServerConnection.GetStartedGames();
+			ServerConnection.GetGameList();
 		}
 
 		/// <summary>

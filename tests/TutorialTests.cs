@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using LorvaTor.TutorialModule;
+using Xunit;
+
+public class TutorialTests
+{
+	readonly StringWriter m_Out = new StringWriter();
+
+	static Tutorial Tutorial => TutorialManager.Instance.CurrentTutorial;
+	static string Step => Tutorial.CurrentStep.TutorialStepName;
+
+	// A first boot, the tutorial offer accepted, until the tutorial shows its first step.
+	void BootIntoTutorial()
+	{
+		Program.Out = m_Out;
+		Program.Boot(Program.DataFolder(), Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid())).FullName);
+		Run("wait 5", "click GenericPopup DefaultYesButton", "wait 12");
+		Assert.True(Tutorial.TutorialIsOngoing);
+		Assert.Equal("Welcome", Step);
+	}
+
+	static void Run(params string[] aLines)
+	{
+		foreach (string lLine in aLines)
+			Program.Run(lLine);
+	}
+
+	[Fact]
+	public void TheTutorialRunsToItsEndAndBackToTheMenu()
+	{
+		BootIntoTutorial();
+		Run("click TutorialScreen OnTextBoxButtonTriggeredHandler", "wait 6");
+		Assert.Equal("SelectPawn", Step);
+		Run("tap 1 0", "click HUDScreen OnSecondCardClicked", "tap 1 2", "wait 6");
+		Assert.Equal("CapturePawn", Step);
+		Run("tap 1 2", "tap 2 3", "wait 6");
+
+		Assert.False(TutorialManager.Instance.IsTutorialActive());
+		Assert.True(OnitamaApplicationManager.Instance.Configuration.Profile.IsTutorialCompleted);
+		Assert.Contains("\"IsTutorialCompleted\": true", File.ReadAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "OnitamaConfiguration.json")));
+		Run("click ResultScreen OnNoButtonTrigger", "wait 5");
+		Assert.Contains(Program.ShownScreens(), s => s.ScreenEnumValue == EScreen.MainMenuScreen);
+	}
+
+	[Fact]
+	public void AnotherPawnOrCardDoesNotAdvanceIt()
+	{
+		BootIntoTutorial();
+		Run("click TutorialScreen OnTextBoxButtonTriggeredHandler", "wait 6");
+		Run("tap 0 0", "tap 2 0", "wait 1");
+		Assert.Equal("SelectPawn", Step);
+		Run("tap 1 0", "click HUDScreen OnFirstCardClicked", "wait 1");
+		Assert.Equal("SelectCard", Step);
+		Run("click HUDScreen OnSecondCardClicked", "click HUDScreen OnFirstCardClicked", "tap 1 1", "wait 1");
+		Assert.Equal("SelectSquare", Step);
+		Assert.Equal("tiger", GameManager.Instance.CurrentGame.Board.State.CurrentPlayer.SelectedCard.CardID);
+	}
+}
