@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Host;
@@ -8,31 +7,14 @@ using LorvaTor.EltaVio;
 using UnityEngine;
 using Xunit;
 
-public class AccountTests
+public class AccountTests : GameDriver
 {
-	readonly StringWriter m_Out = new StringWriter();
-	readonly string m_Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid())).FullName;
+	readonly string m_Folder = NewFolder();
 
 	static AsmodeeManager Manager => AsmodeeManager.Instance;
 
-	// Boots on this test's persistent folder up to the main menu (declining the tutorial when it is offered).
-	void Boot()
-	{
-		Program.Out = m_Out;
-		Program.Boot(Program.DataFolder(), m_Folder);
-		Program.Run("wait 5");
-		if (Program.ShownScreens().Any(s => s.ScreenEnumValue == EScreen.GenericPopup))
-			Program.Run("click GenericPopup DefaultNoButton");
-		Program.Run("wait 2");
-	}
-
-	void Run(params string[] aLines)
-	{
-		foreach (string lLine in aLines)
-			Program.Run(lLine);
-	}
-
-	static bool Shown(EScreen aScreen) => Program.ShownScreens().Any(s => s.ScreenEnumValue == aScreen);
+	// Boots on this test's persistent folder up to the main menu.
+	void Boot() => Boot(m_Folder);
 
 	static bool LoginErrorShown() =>
 		((GameObject)typeof(LoginScreen).GetField("ErrorMessageText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Program.Find("LoginScreen"))).activeSelf;

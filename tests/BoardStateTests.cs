@@ -5,9 +5,6 @@ using RentaBex.PlayReal.Plugin.Network;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in is one static world: tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class BoardStateTests
 {
 	// Two players as the game's GameInfo creates them, pawns on their home rows, and a board of grid squares.

@@ -5,30 +5,23 @@ using System.Linq;
 using Host;
 using Xunit;
 
-public class BootTests
+public class BootTests : GameDriver
 {
-	readonly StringWriter m_Out = new StringWriter();
-
 	// Boots on a fresh persistent folder holding aConfiguration (when given) and runs the first 5 seconds.
-	string Boot(string aConfiguration = null)
+	string BootWith(string aConfiguration = null)
 	{
-		string lFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid())).FullName;
+		string lFolder = NewFolder();
 		if (aConfiguration != null)
 			File.WriteAllText(Path.Combine(lFolder, "OnitamaConfiguration.json"), aConfiguration);
-		Program.Out = m_Out;
-		Program.Boot(Program.DataFolder(), lFolder);
-		Program.Run("wait 5");
-		return lFolder;
+		return Boot(lFolder, false);
 	}
 
 	static List<EScreen> Screens() => Program.ShownScreens().Select(s => s.ScreenEnumValue).ToList();
 
-	static BaseConfiguration Configuration => OnitamaApplicationManager.Instance.Configuration;
-
 	[Fact]
 	public void FirstBootOffersTheTutorialThenTheMainMenu()
 	{
-		string lFolder = Boot();
+		string lFolder = BootWith();
 		Assert.Contains(EScreen.GenericPopup, Screens());
 		Assert.DoesNotContain(EScreen.MainMenuScreen, Screens());
 		Assert.True(File.Exists(Path.Combine(lFolder, "OnitamaConfiguration.json")));
@@ -43,7 +36,7 @@ public class BootTests
 	[Fact]
 	public void LaterBootGoesToTheMainMenu()
 	{
-		Boot("{\"Settings\": {\"BootCount\": 1, \"Language\": \"French\"}}");
+		BootWith("{\"Settings\": {\"BootCount\": 1, \"Language\": \"French\"}}");
 		Assert.Equal(1, Configuration.Settings.BootCount);
 		Assert.Equal("French", LorvaTor.Localization.LocalizationInterface.Language);
 		Assert.Contains(EScreen.MainMenuScreen, Screens());
@@ -57,7 +50,7 @@ public class BootTests
 	[InlineData("{\"Settings\": {\"BootCount\": 1}, \"LocalSave\": {\"Version\": ", 0)]
 	public void OldOrCorruptSaveIsDropped(string aConfiguration, int aBootCount)
 	{
-		string lFolder = Boot(aConfiguration);
+		string lFolder = BootWith(aConfiguration);
 		Assert.Null(Configuration.LocalSave);
 		Assert.Equal(aBootCount, Configuration.Settings.BootCount);
 		Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(lFolder, "OnitamaConfiguration.json")));

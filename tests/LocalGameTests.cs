@@ -1,50 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using Host;
 using LorvaTor.EltaVio;
 using UnityEngine;
 using Xunit;
 
-public class LocalGameTests
+public class LocalGameTests : GameDriver
 {
-	readonly StringWriter m_Out = new StringWriter();
-
 	static OnitamaGame Game => GameManager.Instance.CurrentGame;
 	static BoardState Board => Game.Board.State;
 	static GameFlow Flow => Game.GameFlow;
-	static BaseConfiguration Configuration => OnitamaApplicationManager.Instance.Configuration;
-
-	// Boots on aFolder (a new one when null), declines the tutorial offer and waits on the main menu.
-	string Boot(string aFolder = null)
-	{
-		aFolder = aFolder ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "local-" + Guid.NewGuid())).FullName;
-		Program.Out = m_Out;
-		Program.Boot(Program.DataFolder(), aFolder);
-		Run("wait 5", "click GenericPopup DefaultNoButton", "wait 2");
-		return aFolder;
-	}
-
-	static void Run(params string[] aLines)
-	{
-		foreach (string lLine in aLines)
-			Program.Run(lLine);
-	}
-
-	// Runs the game until aDone holds; the AI thinks on threads, in real time.
-	static void WaitUntil(Func<bool> aDone)
-	{
-		Stopwatch lClock = Stopwatch.StartNew();
-		while (!aDone())
-		{
-			Assert.True(lClock.Elapsed.TotalSeconds < 60, "the game did not get there");
-			Program.Wait(0.1f);
-		}
-	}
-
-	static bool Shown(EScreen aScreen) => Program.ShownScreens().Any(s => s.ScreenEnumValue == aScreen);
 
 	// A human may touch the board: the game runs, nothing is queued and the last move is not his.
 	static bool HumanToPlay => Game != null && Flow != null && Flow.IsGameStarted && Flow.State == GameFlow.EGameFlowState.WaitingForNextEvent

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using AsmodeeNet.Foundation;
@@ -11,34 +10,19 @@ using RentaBex.PlayReal.Plugin.Domain.GameState;
 using UnityEngine;
 using Xunit;
 
-public class OnlineTests : IDisposable
+public class OnlineTests : GameDriver
 {
-	public void Dispose() => File.WriteAllText("/tmp/online2-out.txt", m_Out.ToString()); // DEBUG
-
-	readonly StringWriter m_Out = new StringWriter();
-
 	static RentaBex.PlayReal.Plugin.Network.ServerConnectionHandler Handler => AsmodeeManager.Instance.ServerConnection;
 	static AsyncConnection Server => Handler.ServerConnection;
 	static OnitamaGame Game => GameManager.Instance.CurrentGame;
 	static BoardState Board => Game.Board.State;
 
-	static void Run(params string[] aLines)
+	static byte[] Write(GameStateBase aState)
 	{
-		foreach (string lLine in aLines)
-			Program.Run(lLine);
+		MemoryStream lStream = new MemoryStream();
+		Server.GameDataModel.Serialize(lStream, aState);
+		return lStream.ToArray();
 	}
-
-	static void WaitUntil(Func<bool> aDone)
-	{
-		Stopwatch lClock = Stopwatch.StartNew();
-		while (!aDone())
-		{
-			Assert.True(lClock.Elapsed.TotalSeconds < 60, "the game did not get there");
-			Program.Wait(0.1f);
-		}
-	}
-
-	static bool Shown(EScreen aScreen) => Program.ShownScreens().Any(s => s.ScreenEnumValue == aScreen);
 
 	static GameStateBase Read(byte[] aData) =>
 		(GameStateBase)Server.GameDataModel.Deserialize(new MemoryStream(aData), new GameStateBase(), typeof(GameStateBase));
@@ -55,9 +39,8 @@ public class OnlineTests : IDisposable
 	// Boots, registers alice, adds the account bob, and opens the server browser; returns bob's user id.
 	int BootAndBrowse()
 	{
-		Program.Out = m_Out;
-		Program.Boot(Program.DataFolder(), Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid())).FullName);
-		Run("wait 5", "click GenericPopup DefaultNoButton", "wait 2", "click MainMenuScreen OnOnlineTriggered", "wait 1",
+		Boot();
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1",
 			"click LoginScreen OnRegisterButtonTriggered", "wait 1", "click RegisterScreen OnUsernameModified alice",
 			"click RegisterScreen OnEmailModified alice@example.com", "click RegisterScreen OnPasswordModified secret",
 			"click RegisterScreen OnPasswordConfirmationModified secret", "click RegisterScreen OnRegisterButtonTriggerd", "wait 2");
@@ -70,24 +53,48 @@ public class OnlineTests : IDisposable
 	}
 
 	// Bob's move as his client would send it: the server's state, read and written back through SoldeLix.
-	static void BobPlays(int aBob)
+	static void BobPlays(int aBob, Action aAfterSending = null)
 	{
 		PlayerState lBob = Board.Players.First(p => !p.IsMe);
 		var lMove = (from lCard in lBob.Cards from lPawn in lBob.PlayerPawns where !lPawn.IsKingPawn
 					 from lTo in Board.GetAllPossiblePositions(lPawn, lCard)
 					 select (lCard, From: Board.GetPawnPosition(lPawn), To: lTo)).First();
 		int lBobId = Game.GameInfo.GetLocalIDWithPlayer(lBob.Player), lAliceId = Handler.MyLocalId;
-		GameStateBase lState = Read(Server.Game(Game.GameInfo.GameID).data ?? new byte[0]);
+		// Before any move the server has no state yet: bob's client starts from the one both clients set up.
+		GameStateBase lState = Read(Server.Game(Game.GameInfo.GameID).data ?? Write(Game.GameInfo.GameState.Base));
 		lState.Events = lState.Events ?? new System.Collections.Generic.List<RentaBex.PlayReal.Plugin.Domain.GameState.IEvent>();
 		lState.Events.Add(new MovePawn(lBobId, (int)lMove.From.x, (int)lMove.From.y, (int)lMove.To.x, (int)lMove.To.y, lMove.lCard.CardID));
 		lState.Events.Add(new PlayerChange(lAliceId, lAliceId));
-		MemoryStream lStream = new MemoryStream();
-		Server.GameDataModel.Serialize(lStream, lState);
 		int lCount = Game.GameFlow.Moves.Count;
-		Server.OpponentSends(aBob, Game.GameInfo.GameID, lStream.ToArray(), new System.Collections.Generic.List<int> { lAliceId, lBobId });
-		WaitUntil(() => Game.GameFlow.Moves.Count == lCount + 1 && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		Server.OpponentSends(aBob, Game.GameInfo.GameID, Write(lState), new System.Collections.Generic.List<int> { lAliceId, lBobId });
+		aAfterSending?.Invoke();
+		WaitUntil(() => Game.GameFlow.Moves.Count == lCount + 1 && !Game.GameInfo.GameState.IsThereWaitingEvent() && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
 		Assert.Equal(lBob.PlayerColor, Board.GetPawnAtPosition(lMove.To).Color);
 	}
+
+	// Alice's move with the first of her cards that moves a pawn, as she would make it; returns where it went.
+	static Vector2 AlicePlays(bool aWait = true)
+	{
+		PlayerState lAlice = Board.CurrentPlayer;
+		var lMove = (from i in Enumerable.Range(0, 2) from lPawn in lAlice.PlayerPawns where !lPawn.IsKingPawn
+					 from lTo in Board.GetAllPossiblePositions(lPawn, lAlice.Cards[i]) select (i, From: Board.GetPawnPosition(lPawn), To: lTo)).First();
+		Run(lMove.i == 0 ? "click HUDScreen OnFirstCardClicked" : "click HUDScreen OnSecondCardClicked", $"tap {lMove.From.x} {lMove.From.y}", $"tap {lMove.To.x} {lMove.To.y}");
+		if (aWait)
+			WaitUntil(() => !Board.CurrentPlayer.IsMe && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		return lMove.To;
+	}
+
+	static string BoardText()
+	{
+		TextWriter lOut = Program.Out;
+		Program.Out = new StringWriter();
+		Program.Run("board");
+		string lText = Program.Out.ToString();
+		Program.Out = lOut;
+		return lText;
+	}
+
+	static void WaitForOnlineGame() => WaitUntil(() => Game != null && Game.GameFlow != null && Game.GameFlow.IsGameStarted && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
 
 	[Fact]
 	public void CreatedGameIsListedAndStartsWhenAnOpponentJoinsThenMovesTravelBothWaysAndForfeitEndsIt()
@@ -98,19 +105,15 @@ public class OnlineTests : IDisposable
 		Assert.Contains(Handler.GameList, g => g.game_id == lId && g.configuration.name == "Dojo");
 
 		Server.OpponentJoins(lBob);
-		WaitUntil(() => Game != null && Game.GameFlow != null && Game.GameFlow.IsGameStarted && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		WaitForOnlineGame();
 		Assert.True(Game.GameInfo.IsOnline);
 		if (!Board.CurrentPlayer.IsMe)
 			BobPlays(lBob);
 
 		// Alice's move reaches the server as the game state.
-		PlayerState lAlice = Board.CurrentPlayer;
-		var lMove = (from i in Enumerable.Range(0, 2) from lPawn in lAlice.PlayerPawns where !lPawn.IsKingPawn
-					 from lTo in Board.GetAllPossiblePositions(lPawn, lAlice.Cards[i]) select (i, From: Board.GetPawnPosition(lPawn), To: lTo)).First();
-		Run(lMove.i == 0 ? "click HUDScreen OnFirstCardClicked" : "click HUDScreen OnSecondCardClicked", $"tap {lMove.From.x} {lMove.From.y}", $"tap {lMove.To.x} {lMove.To.y}");
-		WaitUntil(() => !Board.CurrentPlayer.IsMe && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		Vector2 lTo = AlicePlays();
 		MovePawn lSent = Read(Server.Game(lId).data).Events.OfType<MovePawn>().Last();
-		Assert.Equal(((int)lMove.To.x, (int)lMove.To.y, Handler.MyLocalId), (lSent.EndXPos, lSent.EndYPos, lSent.PlayerLocalId));
+		Assert.Equal(((int)lTo.x, (int)lTo.y, Handler.MyLocalId), (lSent.EndXPos, lSent.EndYPos, lSent.PlayerLocalId));
 
 		// Bob's move comes back and is played.
 		BobPlays(lBob);
@@ -158,7 +161,7 @@ public class OnlineTests : IDisposable
 		int lBob = BootAndBrowse();
 		long lId = Server.OpponentCreates(lBob, BobsGame("Bob's dojo"));
 		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
-		WaitUntil(() => Game != null && Game.GameFlow != null && Game.GameFlow.IsGameStarted && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		WaitForOnlineGame();
 		Assert.Equal((lId, true, 2), (Game.GameInfo.GameID, Game.GameInfo.IsOnline, Handler.MyLocalId));
 		Assert.Equal(2, Server.Game(lId).players.Count);
 		Assert.False(Board.CurrentPlayer.IsMe);
@@ -175,9 +178,115 @@ public class OnlineTests : IDisposable
 		Assert.Equal(1, Server.Game(lId).players.Count);
 
 		Server.OpponentJoins(lBob);
-		WaitUntil(() => Game != null && Game.GameFlow != null && Game.GameFlow.IsGameStarted && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		WaitForOnlineGame();
 		Assert.Equal((lId, ELaunchMethod.EQuick), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
 		Assert.False(Shown(EScreen.MatchmakingScreen));
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void AnInvitationDeclinedTellsTheInviterAndOneAcceptedStarts()
+	{
+		int lBob = BootAndBrowse();
+		long lFirst = Server.OpponentInvites(lBob, BobsGame("Duel"));
+		Run("wait 0.5");
+		Assert.True(Shown(EScreen.JoinGameScreen));
+		Assert.DoesNotContain(Handler.GameList, g => g.game_id == lFirst);
+		Run("click JoinGameScreen OnBackButtonClick", "wait 0.5");
+		Assert.False(Shown(EScreen.JoinGameScreen));
+		Assert.Contains(Server.OpponentReceived.OfType<InvitationAnsweredRequest>(), a => a.game_id == lFirst && !a.accept);
+
+		long lSecond = Server.OpponentInvites(lBob, BobsGame("Duel again"));
+		Run("wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
+		WaitForOnlineGame();
+		Assert.Equal((lSecond, ELaunchMethod.FriendGame), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.Contains(Server.OpponentReceived.OfType<InvitationAnsweredRequest>(), a => a.game_id == lSecond && a.accept);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void AStartedOnlineGameLeftForTheMenuIsResumedWithItsMoves()
+	{
+		int lBob = BootAndCreateGame();
+		long lId = Handler.Persistence.CurrentGameDetails.game_id;
+		Server.OpponentJoins(lBob);
+		WaitForOnlineGame();
+		if (Board.CurrentPlayer.IsMe)
+			AlicePlays();
+		else
+			BobPlays(lBob);
+		string lBoard = BoardText();
+		Run("click OptionScreen OnMainMenuButtonTriggered");
+		WaitUntil(() => Shown(EScreen.MainMenuScreen) && Game == null);
+
+		Run("click OptionScreen OnResumeGamesButtonTriggered", "wait 1", "click ResumeGamesGameInfo#1 OnSelectGameTriggered");
+		WaitForOnlineGame();
+		WaitUntil(() => Game.GameFlow.Moves.Count == 1 && !Game.GameInfo.GameState.IsThereWaitingEvent() && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		Assert.Equal((lId, ELaunchMethod.resume, lBoard), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod, BoardText()));
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void SigningInElsewhereShowsThePopupLogsOutAndLeavesTheOnlineGame()
+	{
+		int lBob = BootAndCreateGame();
+		Server.OpponentJoins(lBob);
+		WaitForOnlineGame();
+		Server.SignedInElsewhere();
+		Run("wait 0.5", "show GenericPopup");
+		Assert.Contains("ErrorMsg/AlreadyLoggedIn", m_Out.ToString());
+		Assert.False(AsmodeeManager.Instance.IsLoggedIn());
+		Run("click GenericPopup DefaultYesButton");
+		WaitUntil(() => Shown(EScreen.MainMenuScreen) && Game == null);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void AfterAnOnlineWinARematchAcceptedByTheOpponentStartsANewGame()
+	{
+		int lBob = BootAndCreateGame();
+		Server.OpponentJoins(lBob);
+		WaitForOnlineGame();
+		if (!Board.CurrentPlayer.IsMe)
+			BobPlays(lBob);
+		// Alice takes bob's master with the debug cheat, then any move of hers wins.
+		Vector2 lMaster = Board.GetPawnPosition(Board.Players.First(p => !p.IsMe).PlayerPawns.First(p => p.IsKingPawn));
+		GameFlow.InstaKillActive = true;
+		Run($"tap {lMaster.x} {lMaster.y}");
+		GameFlow.InstaKillActive = false;
+		AlicePlays(false);
+		WaitUntil(() => Shown(EScreen.ResultScreen));
+
+		// Alice (seat 1) invites bob to the rematch; he accepts.
+		Run("wait 1", "click ResultScreen OnYesButtonTrigger", "wait 0.5");
+		GameDetails lRematch = Server.OpponentReceived.OfType<InvitationRequest>().Last().game;
+		OnitamaGame lFirstGame = Game;
+		Server.OpponentAnswers(lBob, lRematch.game_id, true);
+		WaitUntil(() => Game != null && Game != lFirstGame && Game.GameFlow != null && Game.GameFlow.IsGameStarted);
+		Assert.Equal((lRematch.game_id, ELaunchMethod.rematch), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void AMoveMadeWhileTheAppIsPausedIsPlayedOnResume()
+	{
+		int lBob = BootAndCreateGame();
+		Server.OpponentJoins(lBob);
+		WaitForOnlineGame();
+		if (Board.CurrentPlayer.IsMe)
+			AlicePlays();
+		int lAliceId = Handler.MyLocalId;
+		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", true);
+		Run("wait 0.5");
+		Assert.Equal(ConnectionState.Disconnected, Server.ConnectionState);
+		// Bob plays while alice is away; she comes back.
+		BobPlays(lBob, () =>
+		{
+			Run("wait 0.5");
+			UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", false);
+		});
+		Assert.Equal(lAliceId, Handler.MyLocalId);
+		Assert.True(Board.CurrentPlayer.IsMe);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 }

@@ -1,30 +1,10 @@
 using System;
-using System.IO;
 using Host;
 using LorvaTor.Localization;
 using Xunit;
 
-public class OptionsTests
+public class OptionsTests : GameDriver
 {
-	readonly StringWriter m_Out = new StringWriter();
-
-	static BaseConfiguration Configuration => OnitamaApplicationManager.Instance.Configuration;
-
-	// Boots on aFolder (a new one when null), declines the tutorial offer and waits on the main menu.
-	string Boot(string aFolder = null)
-	{
-		aFolder = aFolder ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "options-" + Guid.NewGuid())).FullName;
-		Program.Out = m_Out;
-		Program.Boot(Program.DataFolder(), aFolder);
-		Run("wait 5", "click GenericPopup DefaultNoButton", "wait 2");
-		return aFolder;
-	}
-
-	static void Run(params string[] aLines)
-	{
-		foreach (string lLine in aLines)
-			Program.Run(lLine);
-	}
 
 	[Fact]
 	public void MusicVolumeIsAppliedAndReadBackAfterARestart()

@@ -1,35 +1,13 @@
 using System;
-using System.IO;
 using System.Linq;
 using Billing;
 using Host;
 using LorvaTor.StoreModule;
 using Xunit;
 
-public class StoreTests
+public class StoreTests : GameDriver
 {
-	readonly StringWriter m_Out = new StringWriter();
-
 	public StoreTests() => PlatformStore.Reset();
-
-	// Boots past the tutorial offer to the main menu; a new persistent folder unless one is given.
-	string Boot(string aFolder = null)
-	{
-		aFolder ??= Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "store-" + Guid.NewGuid())).FullName;
-		string lConfiguration = Path.Combine(aFolder, "OnitamaConfiguration.json");
-		if (!File.Exists(lConfiguration))
-			File.WriteAllText(lConfiguration, "{\"Settings\": {\"BootCount\": 1}}");
-		Program.Out = m_Out;
-		Program.Boot(Program.DataFolder(), aFolder);
-		Run("wait 5");
-		return aFolder;
-	}
-
-	static void Run(params string[] aLines)
-	{
-		foreach (string lLine in aLines)
-			Program.Run(lLine);
-	}
 
 	static StoreProductData Product(EStoreProductId aId) => StoreManager.Instance.GetProduct(aId);
 	static ApplicationSettings Settings => OnitamaApplicationManager.Instance.Configuration.Settings;

@@ -5,27 +5,18 @@ using Host;
 using LorvaTor.TutorialModule;
 using Xunit;
 
-public class TutorialTests
+public class TutorialTests : GameDriver
 {
-	readonly StringWriter m_Out = new StringWriter();
-
 	static Tutorial Tutorial => TutorialManager.Instance.CurrentTutorial;
 	static string Step => Tutorial.CurrentStep.TutorialStepName;
 
 	// A first boot, the tutorial offer accepted, until the tutorial shows its first step.
 	void BootIntoTutorial()
 	{
-		Program.Out = m_Out;
-		Program.Boot(Program.DataFolder(), Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid())).FullName);
-		Run("wait 5", "click GenericPopup DefaultYesButton", "wait 12");
+		Boot(null, false);
+		Run("click GenericPopup DefaultYesButton", "wait 12");
 		Assert.True(Tutorial.TutorialIsOngoing);
 		Assert.Equal("Welcome", Step);
-	}
-
-	static void Run(params string[] aLines)
-	{
-		foreach (string lLine in aLines)
-			Program.Run(lLine);
 	}
 
 	[Fact]

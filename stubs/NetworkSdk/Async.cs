@@ -290,7 +290,10 @@ namespace com.zenmerix.async
 	[ProtoContract] public class LeaveGameRequest { }
 	[ProtoContract] public class ChangeVisibilityRequest { }
 	[ProtoContract] public class InitiateInvitationRequest { }
-	[ProtoContract] public class InvitationRequest { }
+	[ProtoContract] public class InvitationRequest
+	{
+		[ProtoMember(1)] public GameDetails game;
+	}
 	[ProtoContract] public class InvitationCancelledRequest { }
 	[ProtoContract] public class InvitationDeniedRequest { }
 	[ProtoContract] public class InvitationAcceptedRequest { }

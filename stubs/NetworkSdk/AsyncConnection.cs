@@ -45,8 +45,9 @@ namespace com.zenmerix.async
 		/// <summary>
 		/// The server's other requests to this client: LobbyEnteredRequest, GameList, LobbyGameCreatedRequest,
 		/// LobbyJoinDeniedRequest, GameStatusReportRequest (a game started or changed), WaitingMessagesRequest
-		/// (the started games), GameForfeitedRequest, GameOutcomeConfirmationRequest, the buddy and ignore
-		/// requests, MulticastChatRequest and ClientChatHistoryRequest.
+		/// (the started games), InvitationRequest, InvitationAnsweredRequest, GameForfeitedRequest,
+		/// GameOutcomeConfirmationRequest, the buddy and ignore requests, MulticastChatRequest, ClientChatHistoryRequest,
+		/// and KickRequest (the account signed in elsewhere; the connection is then closed).
 		/// </summary>
 		public event Action<object> RequestReceivedEvent;
 
@@ -60,6 +61,8 @@ namespace com.zenmerix.async
 		private readonly Dictionary<int, List<Player>> m_Ignored = new Dictionary<int, List<Player>>();
 		// When the player to play got the turn, to run down his clock.
 		private readonly Dictionary<long, DateTime> m_TurnStart = new Dictionary<long, DateTime>();
+		// The players invited to a game, by game id; such a game is not listed.
+		private readonly Dictionary<long, List<int>> m_Invitees = new Dictionary<long, List<int>>();
 		private long m_NextGameId = 1;
 
 		/// <summary>
@@ -145,15 +148,23 @@ namespace com.zenmerix.async
 		}
 
 		/// <summary>
-		/// Opens a game seating the connected player as player 1; it starts once max_players have joined.
+		/// Opens a game seating the connected player as player 1; it starts once max_players have joined. Invited
+		/// players (by w_w_w_id) get an InvitationRequest, and the game is not listed.
 		/// </summary>
-		public void CreateGame(GameConfiguration aConfiguration)
+		public void CreateGame(GameConfiguration aConfiguration, List<int> aInvitees = null)
 		{
-			StatusReport lGame = new StatusReport { game_id = m_NextGameId++, configuration = aConfiguration };
-			m_Games.Add(lGame);
-			Seat(lGame, Player);
+			StatusReport lGame = Open(Player, aConfiguration, aInvitees);
 			Send(Player.w_w_w_id, new LobbyGameCreatedRequest { game = DetailsOf(lGame) });
 			Send(Player.w_w_w_id, GameListOf());
+		}
+
+		/// <summary>
+		/// Answers an invitation to game aGameId: the game's players and the connected player get an
+		/// InvitationAnsweredRequest; accepted, the connected player is seated (see Seat).
+		/// </summary>
+		public void AnswerInvitation(long aGameId, bool aAccept)
+		{
+			Answer(Player, aGameId, aAccept);
 		}
 
 		/// <summary>
@@ -206,9 +217,7 @@ namespace com.zenmerix.async
 		/// </summary>
 		public void GetStartedGames()
 		{
-			WaitingMessagesRequest lGames = new WaitingMessagesRequest();
-			lGames.games.AddRange(m_Games.Where(g => g.players.Count == g.configuration.max_players && g.players.Exists(p => p.w_w_w_id == Player.w_w_w_id)));
-			Send(Player.w_w_w_id, lGames);
+			Send(Player.w_w_w_id, StartedGamesOf(Player.w_w_w_id));
 		}
 
 		/// <summary>
@@ -339,7 +348,48 @@ namespace com.zenmerix.async
 
 		private GameList GameListOf()
 		{
-			return new GameList { games = m_Games.Where(g => g.players.Count < g.configuration.max_players).Select(DetailsOf).ToList() };
+			return new GameList { games = m_Games.Where(g => g.players.Count < g.configuration.max_players && !m_Invitees.ContainsKey(g.game_id)).Select(DetailsOf).ToList() };
+		}
+
+		private WaitingMessagesRequest StartedGamesOf(int aWwwId)
+		{
+			WaitingMessagesRequest lGames = new WaitingMessagesRequest();
+			lGames.games.AddRange(m_Games.Where(g => g.players.Count == g.configuration.max_players && g.players.Exists(p => p.w_w_w_id == aWwwId)));
+			return lGames;
+		}
+
+		private StatusReport Open(Player aCreator, GameConfiguration aConfiguration, List<int> aInvitees)
+		{
+			StatusReport lGame = new StatusReport { game_id = m_NextGameId++, configuration = aConfiguration };
+			m_Games.Add(lGame);
+			Seat(lGame, aCreator);
+			if (aInvitees != null && aInvitees.Count > 0)
+			{
+				m_Invitees[lGame.game_id] = new List<int>(aInvitees);
+				foreach (int lInvitee in aInvitees)
+				{
+					Send(lInvitee, new InvitationRequest { game = DetailsOf(lGame) });
+				}
+			}
+			return lGame;
+		}
+
+		private void Answer(Player aInvitee, long aGameId, bool aAccept)
+		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			List<int> lInvitees;
+			if (lGame == null || !m_Invitees.TryGetValue(aGameId, out lInvitees) || !lInvitees.Remove(aInvitee.w_w_w_id))
+			{
+				return;
+			}
+			foreach (Player lTo in lGame.players.Concat(new[] { aInvitee }))
+			{
+				Send(lTo.w_w_w_id, new InvitationAnsweredRequest { invitee = aInvitee, accept = aAccept, game_id = aGameId });
+			}
+			if (aAccept)
+			{
+				Seat(lGame, aInvitee);
+			}
 		}
 
 		private static List<Player> ListOf(Dictionary<int, List<Player>> aLists, int aWwwId)
@@ -354,7 +404,7 @@ namespace com.zenmerix.async
 
 		/// <summary>
 		/// Seats aPlayer as the game's next player id; the game starts when it is full: turn order by seat, each
-		/// clock at the game's timeout, and every player gets its report.
+		/// clock at the game's timeout, and every player gets its report, then his started games.
 		/// </summary>
 		private void Seat(StatusReport aGame, Player aPlayer)
 		{
@@ -372,6 +422,7 @@ namespace com.zenmerix.async
 			foreach (Player lPlayer in aGame.players)
 			{
 				Send(lPlayer.w_w_w_id, new GameStatusReportRequest { report = aGame });
+				Send(lPlayer.w_w_w_id, StartedGamesOf(lPlayer.w_w_w_id));
 			}
 			if (Player != null)
 			{
@@ -509,14 +560,22 @@ namespace com.zenmerix.async
 		/// </summary>
 		internal long OpponentCreates(int aUserId, GameConfiguration aConfiguration)
 		{
-			StatusReport lGame = new StatusReport { game_id = m_NextGameId++, configuration = aConfiguration };
-			m_Games.Add(lGame);
-			Seat(lGame, Online(aUserId));
-			if (Player != null)
-			{
-				Send(Player.w_w_w_id, GameListOf());
-			}
+			StatusReport lGame = Open(Online(aUserId), aConfiguration, null);
+			Send(Player.w_w_w_id, GameListOf());
 			return lGame.game_id;
+		}
+
+		/// <summary>
+		/// As OpponentCreates, a game to which the connected player is invited.
+		/// </summary>
+		internal long OpponentInvites(int aUserId, GameConfiguration aConfiguration)
+		{
+			return Open(Online(aUserId), aConfiguration, new List<int> { Player.w_w_w_id }).game_id;
+		}
+
+		internal void OpponentAnswers(int aUserId, long aGameId, bool aAccept)
+		{
+			Answer(Online(aUserId), aGameId, aAccept);
 		}
 
 		private Player Online(int aUserId)
@@ -527,6 +586,23 @@ namespace com.zenmerix.async
 				m_Opponents.Add(lOpponent = PlayerOf(Accounts.Load().Find(aUserId)));
 			}
 			return lOpponent;
+		}
+
+		/// <summary>
+		/// The connected player's account signs in on another device: this connection gets a KickRequest and is
+		/// closed.
+		/// </summary>
+		internal void SignedInElsewhere()
+		{
+			int lWwwId = Player.w_w_w_id;
+			Send(lWwwId, new KickRequest());
+			CoreApplication.Post(() =>
+			{
+				if (Player != null && Player.w_w_w_id == lWwwId)
+				{
+					Disconnect();
+				}
+			});
 		}
 
 		internal void OpponentSends(int aUserId, long aGameId, byte[] aData, List<int> aNextPlayerIds)

@@ -28,9 +28,16 @@ namespace LorvaTor
 			get { return s_Instance != null; }
 		}
 
+		/// <summary>
+		/// A manager at the root of its scene lives on through scene loads, with what hangs under it.
+		/// </summary>
 		protected virtual void Awake()
 		{
 			s_Instance = (T)this;
+			if (transform.parent == null)
+			{
+				DontDestroyOnLoad(gameObject);
+			}
 		}
 
 		protected virtual void OnDestroy()

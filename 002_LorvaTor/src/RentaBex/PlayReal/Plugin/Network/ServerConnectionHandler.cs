@@ -5,6 +5,7 @@ using System.Linq;
 using AsmodeeNet.Foundation;
 using com.zenmerix.async;
 using LorvaTor.EltaVio;
+using LorvaTor.ScreenModule;
 using RentaBex.PlayReal.Game.Domain.GameState.Events;
 using RentaBex.PlayReal.Game.Domain.Message;
 using RentaBex.PlayReal.Plugin.Domain.GameState;
@@ -146,12 +147,15 @@ namespace RentaBex.PlayReal.Plugin.Network
 		/// </summary>
 		private void OnServerConnected(AsyncConnectedRequest aRequest)
 		{
-			Persistence.ConnectedPlayer = ServerConnection.Player;
+			// Connected again after a pause, the player keeps his seat in the game being played.
+			if (Persistence.ConnectedPlayer == null || Persistence.ConnectedPlayer.w_w_w_id != ServerConnection.Player.w_w_w_id)
+				Persistence.ConnectedPlayer = ServerConnection.Player;
 			OnitamaPlayer lPlayer = new OnitamaPlayer(ServerConnection.Player, EPlayerPresence.Present);
 			Player = lPlayer;
 			AsmodeeManager.Instance.RestApi.GetUserRankInfo(MyWwwId, aRank => lPlayer.RankInfo = aRank);
 			m_IsLoggedIn = true;
 			ServerConnection.EnterLobby();
+			ServerConnection.GetStartedGames();
 
 			if (LoginSuccessEvent != null)
 				LoginSuccessEvent();
@@ -224,7 +228,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 					rated = aRated,
 					max_players = aPlayerOrder.Count,
 					data = ByteConverter.ObjectToByteArray(lOnlineData)
-				});
+				}, m_InvitedPlayersWwwId);
 				return lOnlineData;
 			}
 
@@ -306,14 +310,20 @@ namespace RentaBex.PlayReal.Plugin.Network
 			ServerConnection.SendGameData(GameInfo.GameID, GameStateData(), null);
 		}
 
+		/// <summary>
+		/// Accepted, the player is seated in the invitation's game, which then starts: the started games come, among
+		/// which the accepting screens find it to join it.
+		/// </summary>
 		public void AcceptInvite(GameDetails aGame)
 		{
-			JoinGame(aGame.game_id);
+			RematchGameInviteList.RemoveAll(g => g.game_id == aGame.game_id);
+			ServerConnection.AnswerInvitation(aGame.game_id, true);
 		}
 
 		public void DeclineInvite(GameDetails aGame)
 		{
 			RematchGameInviteList.RemoveAll(g => g.game_id == aGame.game_id);
+			ServerConnection.AnswerInvitation(aGame.game_id, false);
 		}
 
 		/// <summary>
@@ -493,6 +503,20 @@ namespace RentaBex.PlayReal.Plugin.Network
 				if (m_InvitedPlayersWwwId.Count > 0 && OnInviteGameDetailsReceivedForInviter != null)
 					OnInviteGameDetailsReceivedForInviter(lGame);
 			}
+			else if (aRequest is InvitationRequest)
+			{
+				// A rematch invitation waits for the result screen; another one is shown to be accepted or declined.
+				GameDetails lGame = ((InvitationRequest)aRequest).game;
+				if (ByteConverter.ByteArrayToObject<GameConfigurationData>(lGame.configuration.data).IsRematch)
+					RematchGameInviteList.Add(lGame);
+				else
+					((JoinGameScreen)ScreenManager.Instance.ShowScreen(EScreen.JoinGameScreen)).Initialize(lGame);
+			}
+			else if (aRequest is InvitationAnsweredRequest)
+			{
+				if (OnInviteAnswerReceived != null)
+					OnInviteAnswerReceived((InvitationAnsweredRequest)aRequest);
+			}
 			else if (aRequest is LobbyJoinDeniedRequest)
 			{
 				if (OnJoinGameDenied != null)
@@ -514,6 +538,8 @@ namespace RentaBex.PlayReal.Plugin.Network
 			}
 			else if (aRequest is GameOutcomeConfirmationRequest)
 			{
+				StartedGamesList.RemoveAll(g => g.game_id == ((GameOutcomeConfirmationRequest)aRequest).game_id);
+				StartedAndJoinableGameList.RemoveAll(g => g.game_id == ((GameOutcomeConfirmationRequest)aRequest).game_id);
 				if (OnGameOutcomeConfirmationSent != null)
 					OnGameOutcomeConfirmationSent(((GameOutcomeConfirmationRequest)aRequest).game_id);
 			}
@@ -535,6 +561,11 @@ namespace RentaBex.PlayReal.Plugin.Network
 				Change(IgnoreList, ((AsyncIgnoreAddedRequest)aRequest).player, true, IgnoreAddedEvent);
 			else if (aRequest is AsyncIgnoreRemovedRequest)
 				Change(IgnoreList, ((AsyncIgnoreRemovedRequest)aRequest).player, false, IgnoreRemovedEvent);
+			else if (aRequest is KickRequest)
+			{
+				// The account signed in on another device, which ends this session.
+				Raise(OnDuplicateSessionErrorEvent);
+			}
 			else if (aRequest is MulticastChatRequest)
 			{
 				MulticastChatRequest lChat = (MulticastChatRequest)aRequest;
@@ -550,16 +581,19 @@ namespace RentaBex.PlayReal.Plugin.Network
 		}
 
 		/// <summary>
-		/// A game created or joined here starts: its players are seated from the report and the screen
-		/// that waits for it takes over. A report of the game being played brings the other players'
-		/// moves: the events the game state has not got yet are queued for GameFlow.
+		/// A game created or joined here starts (joining the game being played starts it again): its
+		/// players are seated from the report and the screen that waits for it takes over. A report of
+		/// the game being played brings the other players' moves: the events the game state has not
+		/// got yet are queued for GameFlow.
 		/// </summary>
 		private void OnStatusReport(StatusReport aReport)
 		{
 			StartedGamesList.RemoveAll(g => g.game_id == aReport.game_id);
 			StartedGamesList.Add(aReport);
+			StartedAndJoinableGameList.RemoveAll(g => g.game_id == aReport.game_id);
+			StartedAndJoinableGameList.Add(aReport);
 			bool lIsCurrent = Persistence.CurrentGameDetails != null && Persistence.CurrentGameDetails.game_id == aReport.game_id;
-			if (lIsCurrent && Persistence.CurrentGameDetails is StatusReport)
+			if (lIsCurrent && Persistence.CurrentGameDetails is StatusReport && m_JoiningGameId != aReport.game_id)
 			{
 				Persistence.CurrentGameDetails = aReport;
 				if (aReport.data != null)
@@ -573,15 +607,26 @@ namespace RentaBex.PlayReal.Plugin.Network
 			{
 				m_JoiningGameId = -1;
 				Persistence.CurrentGameDetails = aReport;
-				GameInfo.LoadGame(aReport);
+				GameConfigurationData lData = ByteConverter.ByteArrayToObject<GameConfigurationData>(aReport.configuration.data);
+				LoadGame(aReport, lData);
+				// A game with moves already (one resumed) replays them first.
+				GameInfo.ReloadingGame = aReport.data != null;
 				GameInfo.SetGameInfo(aReport.configuration, aReport.game_id);
 				if (GameStartEvent != null)
-					GameStartEvent(ByteConverter.ByteArrayToObject<GameConfigurationData>(aReport.configuration.data));
+					GameStartEvent(lData);
 			}
 			else
 				return;
 			foreach (StatusReport.PlayerClock lClock in aReport.clock)
 				GameInfo.GetPlayerWithLocalId(lClock.player_id).Clock = lClock.clock;
+		}
+
+		/// <summary>
+		/// Seats the players of a game that starts, or is resumed, from its report; aData is the game's own data.
+		/// </summary>
+		protected virtual void LoadGame(StatusReport aReport, GameConfigurationData aData)
+		{
+			GameInfo.LoadGame(aReport);
 		}
 
 		/// <summary>
