@@ -95,4 +95,23 @@ public class AccountTests : GameDriver
 		Assert.False(Manager.RestApi.IsAuthenticated);
 		Assert.False(Manager.IsLoggedIn());
 	}
+
+	[Fact]
+	public void TheProfileSavedToTheCloudComesBackOnAnotherDevice()
+	{
+		Boot();
+		Register("carol", "secret");
+		Configuration.Profile.GamesWon = 3;
+		Configuration.Profile.LastSaveTime = 5;
+		OnitamaApplicationManager.Instance.SaveGameConfiguration(true);
+		Run("wait 1");
+
+		// Another device: the same account signs in by itself, on a configuration of its own.
+		string lOther = NewFolder();
+		System.IO.File.Copy(System.IO.Path.Combine(m_Folder, "accounts.json"), System.IO.Path.Combine(lOther, "accounts.json"));
+		Boot(lOther);
+		Run("wait 2");
+		Assert.True(Manager.IsLoggedIn());
+		Assert.Equal(3, Configuration.Profile.GamesWon);
+	}
 }
