@@ -9,6 +9,12 @@ namespace Host
 		private static HttpListener s_Listener;
 
 		/// <summary>
+		/// False while the device's network is down (a test sets it): the ping address answers 503, which the game's
+		/// connectivity check reads as no network.
+		/// </summary>
+		public static bool Up = true;
+
+		/// <summary>
 		/// Answers every request to aUrl's host and port with 204 from now on, once per process. While the port is taken
 		/// (another start program answers there), that one answers, and the next boot tries again.
 		/// </summary>
@@ -36,7 +42,7 @@ namespace Host
 		{
 			HttpListenerContext lContext = s_Listener.EndGetContext(aResult);
 			s_Listener.BeginGetContext(Answer, null);
-			lContext.Response.StatusCode = 204;
+			lContext.Response.StatusCode = Up ? 204 : 503;
 			lContext.Response.Close();
 		}
 	}

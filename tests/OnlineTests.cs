@@ -147,11 +147,11 @@ public class OnlineTests : GameDriver
 	}
 
 	// An open game as bob's client makes it: five cards dealt, bob (player 1) first.
-	static GameConfiguration BobsGame(string aName)
+	static GameConfiguration BobsGame(string aName, bool aIsRematch = false)
 	{
 		OnitamaGameInfo lInfo = new OnitamaGameInfo { IsOnline = true };
 		lInfo.SetupNewGameInfo();
-		GameConfigurationData lData = new GameConfigurationData { GameInfoData = lInfo.GetGameInfoByteData(), PlayerOrder = new[] { 1, 2 }, UsedDLCs = new int[0] };
+		GameConfigurationData lData = new GameConfigurationData { GameInfoData = lInfo.GetGameInfoByteData(), PlayerOrder = new[] { 1, 2 }, UsedDLCs = new int[0], IsRematch = aIsRematch };
 		return new GameConfiguration { name = aName, timeout = 900, max_players = 2, data = ByteConverter.ObjectToByteArray(lData) };
 	}
 
@@ -205,6 +205,87 @@ public class OnlineTests : GameDriver
 	}
 
 	[Fact]
+	public void AFriendInvitedFromTheCreateScreenDeclinesThenAcceptsAndTheGameStarts()
+	{
+		int lBob = BootAndBrowse();
+		Server.Online(lBob);
+		Handler.AddFriend(lBob);
+		// Bob, online and a friend, was the friend picked last time: the create screen picks him again.
+		Configuration.OnlineGameParameters.SelectedFriendWwwId = lBob;
+		Run("wait 0.5", "click ServerBrowserScreen OnCreateOnlineGameTriggered", "wait 2", "click OnlineGameScreen OnCreateGameButtonTriggered", "wait 1");
+		GameDetails lFirst = Server.OpponentReceived.OfType<InvitationRequest>().Last().game;
+		Server.OpponentAnswers(lBob, lFirst.game_id, false);
+		Run("wait 0.5", "show GenericPopup");
+		Assert.Contains("Menus/OpponentDeclinedInvitation", m_Out.ToString());
+		Assert.Null(Server.Game(lFirst.game_id));
+
+		// Back in the browser; a new game, bob still picked, and he accepts.
+		Run("click GenericPopup DefaultYesButton", "wait 1", "click ServerBrowserScreen OnCreateOnlineGameTriggered", "wait 2",
+			"click OnlineGameScreen OnCreateGameButtonTriggered", "wait 1");
+		GameDetails lSecond = Server.OpponentReceived.OfType<InvitationRequest>().Last().game;
+		Assert.NotEqual(lFirst.game_id, lSecond.game_id);
+		Server.OpponentAnswers(lBob, lSecond.game_id, true);
+		WaitForOnlineGame();
+		Assert.Equal((lSecond.game_id, ELaunchMethod.EInvite), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void AnOpponentWhoseClockRanOutWhileTheAppWasPausedLosesAndTheAIPlaysOnForHim()
+	{
+		int lBob = BootAndBrowse();
+		// Bob's game gives each player a minute; bob (player 1) is to play first.
+		GameConfiguration lConfiguration = BobsGame("Blitz");
+		lConfiguration.timeout = 60;
+		long lId = Server.OpponentCreates(lBob, lConfiguration);
+		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
+		WaitForOnlineGame();
+		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", true);
+		Run("wait 61");
+		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", false);
+		// Back, the server's clocks say bob ran out: alice wins, and her client ends the game on the server.
+		WaitUntil(() => Shown(EScreen.ResultScreen));
+		Assert.True(Game.GameInfo.OtherPlayerHasForfeited);
+		Assert.Null(Server.Game(lId));
+
+		// She plays on against the AI in bob's seat: it makes bob's move.
+		Run("click ResultScreen OnYesButtonTrigger");
+		WaitUntil(() => Game.GameFlow.Moves.Count == 1 && Board.CurrentPlayer.IsMe && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
+		Assert.False(Game.GameInfo.IsOnline);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void TheOpponentLeavingTheGameIsCountedAndLosingTheNetworkQuitsToTheMenu()
+	{
+		int lBob = BootAndCreateGame();
+		long lId = Handler.Persistence.CurrentGameDetails.game_id;
+		Server.OpponentJoins(lBob);
+		WaitForOnlineGame();
+		// Bob comes to the game, leaves it (a hot leave), comes back and leaves again.
+		foreach (bool lInGame in new[] { true, false, true, false })
+			Server.OpponentPresence(lBob, lId, lInGame);
+		Run("wait 0.5");
+		Assert.Equal(2, Game.PlayerHotleaveCount);
+		Assert.Equal(EPlayerPresence.Absent, Game.GameInfo.GetPlayerWithWwwId(lBob).Presence);
+
+		// The device's network goes down: a popup says so and leads back to the menu.
+		PingAnswer.Up = false;
+		try
+		{
+			Run("wait 3", "show GenericPopup");
+		}
+		finally
+		{
+			PingAnswer.Up = true;
+		}
+		Assert.Contains("ErrorMsg/NoConnection", m_Out.ToString());
+		Run("click GenericPopup DefaultYesButton");
+		WaitUntil(() => Shown(EScreen.MainMenuScreen) && Game == null);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
 	public void AStartedOnlineGameLeftForTheMenuIsResumedWithItsMoves()
 	{
 		int lBob = BootAndCreateGame();
@@ -247,15 +328,7 @@ public class OnlineTests : GameDriver
 		int lBob = BootAndCreateGame();
 		Server.OpponentJoins(lBob);
 		WaitForOnlineGame();
-		if (!Board.CurrentPlayer.IsMe)
-			BobPlays(lBob);
-		// Alice takes bob's master with the debug cheat, then any move of hers wins.
-		Vector2 lMaster = Board.GetPawnPosition(Board.Players.First(p => !p.IsMe).PlayerPawns.First(p => p.IsKingPawn));
-		GameFlow.InstaKillActive = true;
-		Run($"tap {lMaster.x} {lMaster.y}");
-		GameFlow.InstaKillActive = false;
-		AlicePlays(false);
-		WaitUntil(() => Shown(EScreen.ResultScreen));
+		AliceWins(lBob);
 
 		// Alice (seat 1) invites bob to the rematch; he accepts.
 		Run("wait 1", "click ResultScreen OnYesButtonTrigger", "wait 0.5");
@@ -264,6 +337,38 @@ public class OnlineTests : GameDriver
 		Server.OpponentAnswers(lBob, lRematch.game_id, true);
 		WaitUntil(() => Game != null && Game != lFirstGame && Game.GameFlow != null && Game.GameFlow.IsGameStarted);
 		Assert.Equal((lRematch.game_id, ELaunchMethod.rematch), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	// Alice takes bob's master with the debug cheat, then any move of hers wins.
+	static void AliceWins(int aBob)
+	{
+		if (!Board.CurrentPlayer.IsMe)
+			BobPlays(aBob);
+		Vector2 lMaster = Board.GetPawnPosition(Board.Players.First(p => !p.IsMe).PlayerPawns.First(p => p.IsKingPawn));
+		GameFlow.InstaKillActive = true;
+		Run($"tap {lMaster.x} {lMaster.y}");
+		GameFlow.InstaKillActive = false;
+		AlicePlays(false);
+		WaitUntil(() => Shown(EScreen.ResultScreen));
+	}
+
+	[Fact]
+	public void AfterAnOnlineWinTheOpponentsRematchInvitationIsAcceptedWithYes()
+	{
+		int lBob = BootAndBrowse();
+		Server.OpponentCreates(lBob, BobsGame("Bob's dojo"));
+		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
+		WaitForOnlineGame();
+		AliceWins(lBob);
+
+		// Bob (seat 1) invites alice (seat 2) to the rematch; her Yes accepts it.
+		long lRematch = Server.OpponentInvites(lBob, BobsGame("Bob's dojo", true));
+		OnitamaGame lFirstGame = Game;
+		Run("wait 1", "click ResultScreen OnYesButtonTrigger");
+		WaitUntil(() => Game != null && Game != lFirstGame && Game.GameFlow != null && Game.GameFlow.IsGameStarted);
+		Assert.Equal((lRematch, ELaunchMethod.rematch, 2), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod, Handler.MyLocalId));
+		Assert.Contains(Server.OpponentReceived.OfType<InvitationAnsweredRequest>(), a => a.game_id == lRematch && a.accept);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 

@@ -97,7 +97,12 @@ namespace com.zenmerix.async
 		public enum PlayerStatus { }
 	}
 	[ProtoContract] public class ErrorRequest { }
-	[ProtoContract] public class PlayerPresenceUpdateRequest { }
+	[ProtoContract] public class PlayerPresenceUpdateRequest
+	{
+		[ProtoMember(1)] public long game_id;
+		[ProtoMember(2)] public int player_id;
+		[ProtoMember(3)] public bool in_game;
+	}
 	[ProtoContract] public class GameOverRequest { }
 	[ProtoContract] public class GameOutcomeRequest { }
 	[ProtoContract] public class GameOutcomeConfirmationRequest
@@ -167,7 +172,10 @@ namespace com.zenmerix.async
 		[ProtoMember(1)] public List<GameDetails> games = new List<GameDetails>();
 	}
 	[ProtoContract] public class LobbyJoinGameRequest { }
-	[ProtoContract] public class LobbyNewPlayerRequest { }
+	[ProtoContract] public class LobbyNewPlayerRequest
+	{
+		[ProtoMember(1)] public Player player;
+	}
 	[ProtoContract] public class LobbyJoinDeniedRequest
 	{
 		[ProtoMember(1)] public long game_id;

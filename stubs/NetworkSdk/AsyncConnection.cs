@@ -43,11 +43,12 @@ namespace com.zenmerix.async
 		public event Action<ClocksStatusRequest> ClocksStatusEvent;
 
 		/// <summary>
-		/// The server's other requests to this client: LobbyEnteredRequest, GameList, LobbyGameCreatedRequest,
-		/// LobbyJoinDeniedRequest, GameStatusReportRequest (a game started or changed), WaitingMessagesRequest
-		/// (the started games), InvitationRequest, InvitationAnsweredRequest, GameForfeitedRequest,
-		/// GameOutcomeConfirmationRequest, the buddy and ignore requests, MulticastChatRequest, ClientChatHistoryRequest,
-		/// and KickRequest (the account signed in elsewhere; the connection is then closed).
+		/// The server's other requests to this client: LobbyEnteredRequest, LobbyNewPlayerRequest (a player came online),
+		/// GameList, LobbyGameCreatedRequest, LobbyJoinDeniedRequest, GameStatusReportRequest (a game started or changed),
+		/// WaitingMessagesRequest (the started games), InvitationRequest, InvitationAnsweredRequest, GameForfeitedRequest,
+		/// GameOutcomeConfirmationRequest, PlayerPresenceUpdateRequest (a player came to or left a game), the buddy and
+		/// ignore requests, MulticastChatRequest, ClientChatHistoryRequest, and KickRequest (the account signed in
+		/// elsewhere; the connection is then closed).
 		/// </summary>
 		public event Action<object> RequestReceivedEvent;
 
@@ -59,8 +60,9 @@ namespace com.zenmerix.async
 		private readonly Dictionary<long, List<ChatHistoryEntry>> m_Chats = new Dictionary<long, List<ChatHistoryEntry>>();
 		private readonly Dictionary<int, List<Player>> m_Buddies = new Dictionary<int, List<Player>>();
 		private readonly Dictionary<int, List<Player>> m_Ignored = new Dictionary<int, List<Player>>();
-		// When the player to play got the turn, to run down his clock.
-		private readonly Dictionary<long, DateTime> m_TurnStart = new Dictionary<long, DateTime>();
+		// When the player to play got the turn, to run down his clock: the server's time is the program's (seconds since
+		// it started, UnityEngine.Time.realtimeSinceStartup), so that waiting in the program runs the clocks down.
+		private readonly Dictionary<long, float> m_TurnStart = new Dictionary<long, float>();
 		// The players invited to a game, by game id; such a game is not listed.
 		private readonly Dictionary<long, List<int>> m_Invitees = new Dictionary<long, List<int>>();
 		private long m_NextGameId = 1;
@@ -141,7 +143,7 @@ namespace com.zenmerix.async
 		/// </summary>
 		public void EnterLobby()
 		{
-			Send(Player.w_w_w_id, new LobbyEnteredRequest { players = new List<Player> { Player } });
+			Send(Player.w_w_w_id, new LobbyEnteredRequest { players = new List<Player> { Player }.Concat(m_Opponents).ToList() });
 			Send(Player.w_w_w_id, GameListOf());
 			Send(Player.w_w_w_id, new AsyncBuddyListContentRequest { players = ListOf(m_Buddies, Player.w_w_w_id) });
 			Send(Player.w_w_w_id, new AsyncIgnoreListContentRequest { players = ListOf(m_Ignored, Player.w_w_w_id) });
@@ -418,7 +420,7 @@ namespace com.zenmerix.async
 			aGame.next_player_ids = aGame.players.Select(p => p.id).ToList();
 			aGame.turn_id = aGame.active_player = aGame.next_player_ids[0];
 			aGame.clock = aGame.players.Select(p => new StatusReport.PlayerClock { player_id = p.id, clock = new GameClock { remaining = aGame.configuration.timeout * 1000L } }).ToList();
-			m_TurnStart[aGame.game_id] = DateTime.UtcNow;
+			m_TurnStart[aGame.game_id] = UnityEngine.Time.realtimeSinceStartup;
 			foreach (Player lPlayer in aGame.players)
 			{
 				Send(lPlayer.w_w_w_id, new GameStatusReportRequest { report = aGame });
@@ -435,9 +437,9 @@ namespace com.zenmerix.async
 		/// </summary>
 		private void RunClock(StatusReport aGame)
 		{
-			DateTime lNow = DateTime.UtcNow;
+			float lNow = UnityEngine.Time.realtimeSinceStartup;
 			StatusReport.PlayerClock lClock = aGame.clock.Find(c => c.player_id == aGame.active_player);
-			lClock.clock.remaining = Math.Max(0, lClock.clock.remaining - (long)(lNow - m_TurnStart[aGame.game_id]).TotalMilliseconds);
+			lClock.clock.remaining = Math.Max(0, lClock.clock.remaining - (long)((lNow - m_TurnStart[aGame.game_id]) * 1000));
 			m_TurnStart[aGame.game_id] = lNow;
 			if (lClock.clock.remaining == 0 && !aGame.timed_out_players.Contains(lClock.player_id))
 			{
@@ -578,12 +580,19 @@ namespace com.zenmerix.async
 			Answer(Online(aUserId), aGameId, aAccept);
 		}
 
-		private Player Online(int aUserId)
+		/// <summary>
+		/// Brings account aUserId online, in the main lobby: the connected player gets a LobbyNewPlayerRequest.
+		/// </summary>
+		internal Player Online(int aUserId)
 		{
 			Player lOpponent = m_Opponents.Find(p => p.w_w_w_id == aUserId);
 			if (lOpponent == null)
 			{
 				m_Opponents.Add(lOpponent = PlayerOf(Accounts.Load().Find(aUserId)));
+				if (Player != null)
+				{
+					Send(Player.w_w_w_id, new LobbyNewPlayerRequest { player = lOpponent });
+				}
 			}
 			return lOpponent;
 		}
@@ -618,6 +627,20 @@ namespace com.zenmerix.async
 		internal void OpponentForfeits(int aUserId, long aGameId)
 		{
 			Forfeit(aUserId, aGameId);
+		}
+
+		/// <summary>
+		/// The opponent's client leaves game aGameId's screen (aInGame false) or comes back to it: the game's other
+		/// players get a PlayerPresenceUpdateRequest.
+		/// </summary>
+		internal void OpponentPresence(int aUserId, long aGameId, bool aInGame)
+		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			int lId = lGame.players.First(p => p.w_w_w_id == aUserId).id;
+			foreach (Player lPlayer in lGame.players.Where(p => p.w_w_w_id != aUserId))
+			{
+				Send(lPlayer.w_w_w_id, new PlayerPresenceUpdateRequest { game_id = aGameId, player_id = lId, in_game = aInGame });
+			}
 		}
 
 		#endregion

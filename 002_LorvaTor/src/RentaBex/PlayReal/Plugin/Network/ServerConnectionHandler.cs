@@ -489,6 +489,8 @@ namespace RentaBex.PlayReal.Plugin.Network
 				Raise(OnMainLobbyEnteredEvent);
 				GetLobbyChatMessageHistory();
 			}
+			else if (aRequest is LobbyNewPlayerRequest)
+				Change(MainLobbyPlayerList, ((LobbyNewPlayerRequest)aRequest).player, true, PlayerInMainLobbyAdded);
 			else if (aRequest is GameList)
 			{
 				GameList = ((GameList)aRequest).games;
@@ -532,6 +534,8 @@ namespace RentaBex.PlayReal.Plugin.Network
 				StartedAndJoinableGameList = new List<StatusReport>(StartedGamesList);
 				Raise(StartedGameListReceivedEvent);
 			}
+			else if (aRequest is PlayerPresenceUpdateRequest)
+				OnPresenceUpdate((PlayerPresenceUpdateRequest)aRequest);
 			else if (aRequest is GameForfeitedRequest)
 			{
 				OnGameForfeited((GameForfeitedRequest)aRequest);
@@ -619,6 +623,19 @@ namespace RentaBex.PlayReal.Plugin.Network
 				return;
 			foreach (StatusReport.PlayerClock lClock in aReport.clock)
 				GameInfo.GetPlayerWithLocalId(lClock.player_id).Clock = lClock.clock;
+		}
+
+		/// <summary>
+		/// A player of the game being played comes to it or leaves it.
+		/// </summary>
+		private void OnPresenceUpdate(PlayerPresenceUpdateRequest aRequest)
+		{
+			if (Persistence.CurrentGameDetails == null || Persistence.CurrentGameDetails.game_id != aRequest.game_id)
+				return;
+			Player lPlayer = GameInfo.GetPlayerWithLocalId(aRequest.player_id);
+			lPlayer.Presence = aRequest.in_game ? EPlayerPresence.InGame : EPlayerPresence.Absent;
+			if (OnUpdatePlayerPresence != null)
+				OnUpdatePlayerPresence(lPlayer);
 		}
 
 		/// <summary>
