@@ -1,6 +1,5 @@
 // The start: does the engine's part for the game (data, scenes, frames) and reads a user's commands (see README.md).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

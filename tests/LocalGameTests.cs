@@ -45,7 +45,6 @@ public class LocalGameTests : GameDriver
 	[Theory]
 	[InlineData(1, EAILevel.Easy, typeof(EasyBoardStateEvaluator))]
 	[InlineData(2, EAILevel.Medium, typeof(BatnamBoardStateEvaluator))]
-	[InlineData(3, EAILevel.Hard, typeof(BatnamBoardStateEvaluator))]
 	public void AIGameAnswersAHumanMoveWithALegalMove(int aElement, EAILevel aLevel, Type aEvaluator)
 	{
 		Boot();

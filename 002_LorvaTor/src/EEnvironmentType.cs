@@ -3,6 +3,5 @@
 /// </summary>
 public enum EEnvironmentType
 {
-	Production,
-	Staging
+	Production
 }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using DG.Tweening;
 using LorvaTor.ScreenModule;
-using UnityEngine;
 
 /// <summary>
 /// In-game HUD: both players' cards (the top and the bottom panel follow the board side), the

@@ -69,14 +69,11 @@ namespace AsmodeeNet.Foundation
 	{
 	}
 
-	/// <summary>Analytics go nowhere; the current screen is kept.</summary>
+	/// <summary>Analytics go nowhere.</summary>
 	public class AnalyticsManager
 	{
-		public string CurrentScreen { get; private set; }
-
 		public void SetCurrentScreen(string aScreen, string aSource, Dictionary<string, object> aProperties)
 		{
-			CurrentScreen = aScreen;
 		}
 	}
 }

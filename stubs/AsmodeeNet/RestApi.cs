@@ -36,14 +36,8 @@ namespace AsmodeeNet.RestApi
 		public int Rank { get; set; }
 	}
 
-	public class FetchGameRank
+	public class FetchGameRank : FetchRank
 	{
-		public int Id { get; set; }
-		public string Name { get; set; }
-		public int Karma { get; set; }
-		public int Score { get; set; }
-		public int NbGames { get; set; }
-		public int Rank { get; set; }
 	}
 
 	public class PaginatedResult<T>

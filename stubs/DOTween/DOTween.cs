@@ -188,15 +188,6 @@ namespace DG.Tweening
 			}
 		}
 
-		/// <summary>Runs every playing tween to its end (and those their callbacks start), for tests.</summary>
-		public static void CompleteAll()
-		{
-			for (int i = 0; i < 100 && s_Active.Count > 0; i++)
-			{
-				Update(float.MaxValue / 4);
-			}
-		}
-
 		internal static T Register<T>(T aTween) where T : Tween
 		{
 			s_Active.Add(aTween);

@@ -1,4 +1,4 @@
-// Stands in for the OneSignal push SDK: keeps the sent tags and the subscription choice, receives no notification.
+// Stands in for the OneSignal push SDK: keeps the sent tags, receives no notification.
 // The SDK's model classes (OSNotification, OSNotificationOpenedResult...) come from OSNotification.cs.
 using System;
 using System.Collections.Generic;
@@ -7,8 +7,6 @@ public class OneSignal
 {
 	public enum OSInFocusDisplayOption
 	{
-		None,
-		InAppAlert,
 		Notification
 	}
 
@@ -53,12 +51,8 @@ public class OneSignal
 		Tags[key] = value;
 	}
 
-	/// <summary>Whether this device takes notifications (the user's choice), for tests.</summary>
-	public static bool Subscribed = true;
-
 	public static void SetSubscription(bool enable)
 	{
-		Subscribed = enable;
 	}
 }
 
@@ -68,5 +62,4 @@ public class OSNotificationPayload
 
 public enum OSNotificationPermission
 {
-	NotDetermined
 }

@@ -31,16 +31,14 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; }
 
 		public Vector3 origin { get; set; }
-		public Vector3 direction { get; set; }
 	}
 
 	public struct RaycastHit
 	{
 		public Transform transform { get; internal set; }
-		public Collider collider { get; internal set; }
 	}
 
 	public static class Physics
@@ -54,7 +52,7 @@ namespace UnityEngine
 				Vector3 lCenter = lBox.transform.position + lBox.center;
 				if (Math.Abs(ray.origin.x - lCenter.x) <= lBox.size.x / 2f && Math.Abs(ray.origin.z - lCenter.z) <= lBox.size.z / 2f)
 				{
-					lHits.Add(new RaycastHit { transform = lBox.transform, collider = lBox });
+					lHits.Add(new RaycastHit { transform = lBox.transform });
 				}
 			}
 			return lHits.ToArray();
@@ -114,23 +112,16 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-
 		private Material() {}
 
 		public Material(Material source)
 		{
 			if ((object)source == null) return;
 			name = source.name;
-			foreach (KeyValuePair<string, Color> lColor in source.m_Colors) m_Colors[lColor.Key] = lColor.Value;
-			foreach (KeyValuePair<string, float> lFloat in source.m_Floats) m_Floats[lFloat.Key] = lFloat.Value;
 		}
 
-		public void SetColor(string name, Color value) { m_Colors[name] = value; }
-		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public Color GetColor(string name) { Color lColor; m_Colors.TryGetValue(name, out lColor); return lColor; }
-		public float GetFloat(string name) { float lValue; m_Floats.TryGetValue(name, out lValue); return lValue; }
+		public void SetColor(string name, Color value) {}
+		public void SetFloat(string name, float value) {}
 	}
 
 	public sealed class Sprite : Object
@@ -148,31 +139,14 @@ namespace UnityEngine
 
 	public class RectOffset {}
 
-	// A parameter store: there are no clips, so every awaited state counts as reached.
+	// Parameters only reach the host's hook: there are no clips, so every awaited state counts as reached.
 	public sealed class Animator : Behaviour
 	{
-		private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
-
-		public void SetTrigger(string name) { Set(name, true); }
-		public void SetBool(string name, bool value) { Set(name, value); }
-		public void SetInteger(string name, int value) { Set(name, value); }
-		public void SetFloat(string name, float value) { Set(name, value); }
-		public bool GetBool(string name) => Get<bool>(name);
-		public int GetInteger(string name) => Get<int>(name);
-		public float GetFloat(string name) => Get<float>(name);
+		public void SetTrigger(string name) { Engine.RaiseAnimatorParameterSet(this, name); }
+		public void SetBool(string name, bool value) { Engine.RaiseAnimatorParameterSet(this, name); }
+		public void SetInteger(string name, int value) { Engine.RaiseAnimatorParameterSet(this, name); }
+		public void SetFloat(string name, float value) { Engine.RaiseAnimatorParameterSet(this, name); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
-
-		private T Get<T>(string aName)
-		{
-			object lValue;
-			return m_Parameters.TryGetValue(aName, out lValue) && lValue is T ? (T)lValue : default(T);
-		}
-
-		private void Set(string aName, object aValue)
-		{
-			m_Parameters[aName] = aValue;
-			Engine.RaiseAnimatorParameterSet(this, aName);
-		}
 	}
 
 	public struct AnimatorStateInfo

@@ -85,12 +85,6 @@ namespace UnityEngine.StandIn
 			Input.EndFrame();
 		}
 
-		public static void SetMouse(Vector2 aPosition, bool aPressed)
-		{
-			Input.s_MousePosition = aPosition;
-			Input.s_Button = aPressed;
-		}
-
 		// One call per finger per frame: a new finger begins, a held one moves or stays, a released one ends.
 		public static void SetTouch(int aFingerId, Vector2 aPosition, bool aDown)
 		{
@@ -112,9 +106,6 @@ namespace UnityEngine.StandIn
 			if (aPressed) Input.s_Keys.Add(aKey);
 			else Input.s_Keys.Remove(aKey);
 		}
-
-		// Axis values (e.g. "Mouse ScrollWheel") last one frame.
-		public static void SetAxis(string aAxisName, float aValue) { Input.s_Axes[aAxisName] = aValue; }
 
 		// Sends a message such as OnApplicationPause(bool) or OnApplicationFocus(bool) to every running MonoBehaviour.
 		public static void Broadcast(string aMessage, object aArgument = null)
@@ -186,11 +177,9 @@ namespace UnityEngine.StandIn
 			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
-			Input.s_Button = Input.s_PreviousButton = false;
 			Input.s_Touches.Clear();
 			Input.s_Keys.Clear();
 			Input.s_PreviousKeys.Clear();
-			Input.s_Axes.Clear();
 			Resetting?.Invoke();
 		}
 

@@ -69,38 +69,29 @@ namespace UnityEngine
 		public static string deviceUniqueIdentifier => Engine.DeviceId;
 	}
 
-	// State set by the host through Engine.SetMouse/SetTouch/SetKey/SetAxis; "down" and "up" last one frame.
+	// State set by the host through Engine.SetTouch/SetKey (no mouse, no axes); "down" and "up" last one frame.
 	public static class Input
 	{
-		internal static Vector3 s_MousePosition;
-		internal static bool s_Button, s_PreviousButton;
 		internal static readonly List<Touch> s_Touches = new List<Touch>();
 		internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PreviousKeys = new HashSet<KeyCode>();
-		internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
-		public static Vector3 mousePosition => s_MousePosition;
+		public static Vector3 mousePosition => default(Vector3);
 		public static bool mousePresent => Engine.MousePresent;
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static int touchCount => s_Touches.Count;
 		public static Touch[] touches => s_Touches.ToArray();
-		public static bool GetMouseButton(int button) => button == 0 && s_Button;
-		public static bool GetMouseButtonDown(int button) => button == 0 && s_Button && !s_PreviousButton;
-		public static bool GetMouseButtonUp(int button) => button == 0 && !s_Button && s_PreviousButton;
+		public static bool GetMouseButton(int button) => false;
+		public static bool GetMouseButtonDown(int button) => false;
+		public static bool GetMouseButtonUp(int button) => false;
 		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key) && !s_PreviousKeys.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => !s_Keys.Contains(key) && s_PreviousKeys.Contains(key);
 
-		public static float GetAxis(string axisName)
-		{
-			float lValue;
-			return s_Axes.TryGetValue(axisName, out lValue) ? lValue : 0f;
-		}
+		public static float GetAxis(string axisName) => 0f;
 
 		internal static void EndFrame()
 		{
-			s_PreviousButton = s_Button;
 			s_PreviousKeys.Clear();
 			s_PreviousKeys.UnionWith(s_Keys);
-			s_Axes.Clear();
 			s_Touches.RemoveAll(aTouch => aTouch.phase == TouchPhase.Ended || aTouch.phase == TouchPhase.Canceled);
 			for (int i = 0; i < s_Touches.Count; i++) s_Touches[i] = new Touch { fingerId = s_Touches[i].fingerId, position = s_Touches[i].position, phase = TouchPhase.Stationary };
 		}
@@ -174,7 +165,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
 	}
 
 	public abstract class CustomYieldInstruction : IEnumerator

@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
 	// Loads and unloads run at the start of the next frame, as in the engine.
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Engine.QueueSceneOp(sceneName, mode == LoadSceneMode.Additive, false); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Engine.QueueSceneOp(sceneName, mode == LoadSceneMode.Additive, false);
 		public static AsyncOperation UnloadSceneAsync(string sceneName) => Engine.QueueSceneOp(sceneName, true, true);
 	}

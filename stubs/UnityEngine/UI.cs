@@ -36,7 +36,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{
@@ -120,11 +119,9 @@ namespace UnityEngine.UI
 
 	public class Dropdown : Behaviour
 	{
-		private List<string> m_Options = new List<string>();
-
 		public int value { get; set; }
-		public void ClearOptions() { m_Options.Clear(); }
-		public void AddOptions(List<string> options) { m_Options.AddRange(options); }
+		public void ClearOptions() {}
+		public void AddOptions(List<string> options) {}
 	}
 
 	public class LayoutElement : Behaviour

@@ -22,7 +22,6 @@ namespace RentaBex.PlayReal.Plugin.Network
 	/// </summary>
 	public class ServerConnectionHandler
 	{
-		private readonly NetworkParameters m_NetworkParameters;
 		private bool m_IsLoggedIn;
 		private Action m_OnConnected;
 		// The players invited to the game being created (their answer is awaited in its lobby).
@@ -32,7 +31,6 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public ServerConnectionHandler(NetworkParameters aNetworkParameters)
 		{
-			m_NetworkParameters = aNetworkParameters;
 			ServerConnection = new AsyncConnection();
 			// The game's precompiled protobuf model: it reads and writes the game state payloads.
 			ServerConnection.GameDataModel = new SoldeLix();
