@@ -51,7 +51,7 @@ public class AccountTests : GameDriver
 		Assert.True(Manager.IsLoggedIn());
 		Assert.False(Shown(EScreen.LoginScreen));
 		Assert.Equal("alice", Manager.ServerConnection.Player.DowPlayer.name);
-		Assert.Equal("alice", OnitamaApplicationManager.Instance.Configuration.LoginParams.Username);
+		Assert.Equal("alice", Configuration.LoginParams.Username);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 
 		// The next start signs in by itself; after a log out it does not.

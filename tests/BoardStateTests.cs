@@ -8,7 +8,7 @@ using Xunit;
 public class BoardStateTests
 {
 	// Two players as the game's GameInfo creates them, pawns on their home rows, and a board of grid squares.
-	internal static BoardState NewBoard(out PlayerState aBlue, out PlayerState aRed)
+	static BoardState NewBoard(out PlayerState aBlue, out PlayerState aRed)
 	{
 		AsmodeeManager.Instance.ServerConnection = new OnitamaServerConnectionHandler(new AsmodeeNet.Foundation.NetworkParameters());
 		GameInfo lInfo = AsmodeeManager.Instance.ServerConnection.GameInfo;
@@ -64,5 +64,13 @@ public class BoardStateTests
 		Assert.DoesNotContain(lTarget, lRed.PlayerPawns);
 		Assert.Same(lSpare, lBlue.Cards[0]);
 		Assert.Same(lLeap, lBoard.LeftOverCard);
+	}
+
+	[Fact]
+	public void AMoveOffTheBoardOrOntoAnOwnPawnIsRefused()
+	{
+		BoardState lBoard = NewBoard(out PlayerState lBlue, out _);
+		// The corner pawn: left and back are off the board, right is its own pawn.
+		Assert.Empty(lBoard.GetAllPossiblePositions(lBlue.PlayerPawns[0], Card("Sideways", -1, 0, 1, 0, 0, -1)));
 	}
 }

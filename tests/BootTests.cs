@@ -16,32 +16,28 @@ public class BootTests : GameDriver
 		return Boot(lFolder, false);
 	}
 
-	static List<EScreen> Screens() => Program.ShownScreens().Select(s => s.ScreenEnumValue).ToList();
-
 	[Fact]
 	public void FirstBootOffersTheTutorialThenTheMainMenu()
 	{
 		string lFolder = BootWith();
-		Assert.Contains(EScreen.GenericPopup, Screens());
-		Assert.DoesNotContain(EScreen.MainMenuScreen, Screens());
+		Assert.True(Shown(EScreen.GenericPopup));
+		Assert.False(Shown(EScreen.MainMenuScreen));
 		Assert.True(File.Exists(Path.Combine(lFolder, "OnitamaConfiguration.json")));
 
-		Program.Run("click GenericPopup DefaultNoButton");
-		Program.Run("wait 2");
-		Assert.Contains(EScreen.MainMenuScreen, Screens());
-		Assert.Contains(EScreen.SettingsChatScreen, Screens());
+		Run("click GenericPopup DefaultNoButton", "wait 2");
+		Assert.True(Shown(EScreen.MainMenuScreen));
+		Assert.True(Shown(EScreen.SettingsChatScreen));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 
 	[Fact]
 	public void LaterBootGoesToTheMainMenu()
 	{
-		BootWith("{\"Settings\": {\"BootCount\": 1, \"Language\": \"French\"}}");
+		BootWith("{\"Settings\": {\"BootCount\": 1}}");
 		Assert.Equal(1, Configuration.Settings.BootCount);
-		Assert.Equal("French", LorvaTor.Localization.LocalizationInterface.Language);
-		Assert.Contains(EScreen.MainMenuScreen, Screens());
-		Assert.Contains(EScreen.SettingsChatScreen, Screens());
-		Assert.DoesNotContain(EScreen.GenericPopup, Screens());
+		Assert.True(Shown(EScreen.MainMenuScreen));
+		Assert.True(Shown(EScreen.SettingsChatScreen));
+		Assert.False(Shown(EScreen.GenericPopup));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Host;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in is one static world: tests run one at a time.
@@ -14,6 +16,8 @@ public abstract class GameDriver
 	protected readonly StringWriter m_Out = new StringWriter();
 
 	protected static BaseConfiguration Configuration => OnitamaApplicationManager.Instance.Configuration;
+	protected static OnitamaGame Game => GameManager.Instance.CurrentGame;
+	protected static BoardState Board => Game.Board.State;
 
 	protected static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid())).FullName;
 
@@ -50,5 +54,24 @@ public abstract class GameDriver
 			Assert.True(lClock.Elapsed.TotalSeconds < 60, "the game did not get there");
 			Program.Wait(0.1f);
 		}
+	}
+
+	// Every legal move of aPlayer: card index, pawn square, target square.
+	protected static List<(int Card, Vector2 From, Vector2 To)> LegalMoves(PlayerState aPlayer)
+	{
+		return (from i in Enumerable.Range(0, aPlayer.Cards.Count)
+				from lPawn in aPlayer.PlayerPawns
+				from lTarget in Board.GetAllPossiblePositions(lPawn, aPlayer.Cards[i])
+				select (i, Board.GetPawnPosition(lPawn), lTarget)).ToList();
+	}
+
+	// A student's move of aPlayer, that keeps the master home.
+	protected static (int Card, Vector2 From, Vector2 To) StudentMove(PlayerState aPlayer) => LegalMoves(aPlayer).First(m => !Board.GetPawnAtPosition(m.From).IsKingPawn);
+
+	// The user's move: the card button, then the pawn, then the square.
+	protected static void Play((int Card, Vector2 From, Vector2 To) aMove)
+	{
+		Run(aMove.Card == 0 ? "click HUDScreen OnFirstCardClicked" : "click HUDScreen OnSecondCardClicked",
+			$"tap {aMove.From.x} {aMove.From.y}", $"tap {aMove.To.x} {aMove.To.y}");
 	}
 }

@@ -8,33 +8,12 @@ using Xunit;
 
 public class LocalGameTests : GameDriver
 {
-	static OnitamaGame Game => GameManager.Instance.CurrentGame;
-	static BoardState Board => Game.Board.State;
 	static GameFlow Flow => Game.GameFlow;
 
 	// A human may touch the board: the game runs, nothing is queued and the last move is not his.
 	static bool HumanToPlay => Game != null && Flow != null && Flow.IsGameStarted && Flow.State == GameFlow.EGameFlowState.WaitingForNextEvent
 		&& !Game.GameInfo.GameState.IsThereWaitingEvent() && Board.CurrentPlayer.IsHuman
 		&& (Flow.Moves.Count == 0 || Flow.Moves.Last().PlayerLocalID != Game.GameInfo.GetLocalIDWithPlayer(Board.CurrentPlayer.Player));
-
-	// Every legal move of the player to play: card index, pawn square, target square.
-	static List<(int Card, Vector2 From, Vector2 To)> LegalMoves(PlayerState aPlayer)
-	{
-		return (from i in Enumerable.Range(0, aPlayer.Cards.Count)
-				from lPawn in aPlayer.PlayerPawns
-				from lTarget in Board.GetAllPossiblePositions(lPawn, aPlayer.Cards[i])
-				select (i, Board.GetPawnPosition(lPawn), lTarget)).ToList();
-	}
-
-	// A student's move, that keeps the master home.
-	static (int Card, Vector2 From, Vector2 To) StudentMove() => LegalMoves(Board.CurrentPlayer).First(m => !Board.GetPawnAtPosition(m.From).IsKingPawn);
-
-	// The user's move: the card button, then the pawn, then the square.
-	static void Play((int Card, Vector2 From, Vector2 To) aMove)
-	{
-		Run(aMove.Card == 0 ? "click HUDScreen OnFirstCardClicked" : "click HUDScreen OnSecondCardClicked",
-			$"tap {aMove.From.x} {aMove.From.y}", $"tap {aMove.To.x} {aMove.To.y}");
-	}
 
 	static void StartAIGame(int aLevel)
 	{
@@ -54,7 +33,7 @@ public class LocalGameTests : GameDriver
 		Assert.IsType(aEvaluator, lAI.Settings.GetBoardStateEvaluatorInstance(lAI.Settings));
 
 		int lCount = Flow.Moves.Count;
-		Play(StudentMove());
+		Play(StudentMove(Board.CurrentPlayer));
 		WaitUntil(() => Flow.Moves.Count == lCount + 1 && Flow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
 		PlayerState lAIState = Board.Players.First(p => !p.IsHuman);
 		var lLegal = LegalMoves(lAIState).Select(m => (lAIState.Cards[m.Card].CardID, m.From, m.To)).ToList();
@@ -127,7 +106,7 @@ public class LocalGameTests : GameDriver
 		for (int i = 0; i < 2; i++)
 		{
 			int lCount = Flow.Moves.Count;
-			Play(StudentMove());
+			Play(StudentMove(Board.CurrentPlayer));
 			WaitUntil(() => Flow.Moves.Count == lCount + 2 && HumanToPlay);
 		}
 		List<string> lMoves = Flow.Moves.Select(m => m.CardUsed + m.InitialPosition + m.TargetPosition).ToList();
@@ -144,19 +123,6 @@ public class LocalGameTests : GameDriver
 		Assert.Equal(lCards, string.Join(",", Board.Players.SelectMany(p => p.Cards).Select(c => c.CardID)));
 		Assert.Equal(ELaunchMethod.resume, Game.GameInfo.LaunchMethod);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
-	}
-
-	[Fact]
-	public void AMoveOffTheBoardOrOntoAnOwnPawnIsRefused()
-	{
-		BoardState lBoard = BoardStateTests.NewBoard(out PlayerState lBlue, out PlayerState lRed);
-		ActionCard lCard = BoardStateTests.Card("Sideways", -1, 0, 1, 0, 0, -1);
-		// The corner pawn: left and back are off the board, right is its own pawn.
-		Assert.Empty(lBoard.GetAllPossiblePositions(lBlue.PlayerPawns[0], lCard));
-		Assert.False(lBoard.CanPawnMoveAtPosition(lBlue.PlayerPawns[0], new Vector2(1, 0)));
-		Assert.True(lBoard.CanPawnMoveAtPosition(lBlue.PlayerPawns[0], new Vector2(0, 4)));
-		lBlue.GiveCards(new List<ActionCard> { lCard, lCard });
-		Assert.False(lBoard.CanPlayerPlay(lBlue));
 	}
 
 	[Fact]

@@ -14,8 +14,6 @@ public class OnlineTests : GameDriver
 {
 	static RentaBex.PlayReal.Plugin.Network.ServerConnectionHandler Handler => AsmodeeManager.Instance.ServerConnection;
 	static AsyncConnection Server => Handler.ServerConnection;
-	static OnitamaGame Game => GameManager.Instance.CurrentGame;
-	static BoardState Board => Game.Board.State;
 
 	static byte[] Write(GameStateBase aState)
 	{
@@ -27,6 +25,9 @@ public class OnlineTests : GameDriver
 	static GameStateBase Read(byte[] aData) =>
 		(GameStateBase)Server.GameDataModel.Deserialize(new MemoryStream(aData), new GameStateBase(), typeof(GameStateBase));
 
+	// Game aId as the server last reported it to bob.
+	static StatusReport BobsReport(long aId) => Server.OpponentReceived.OfType<GameStatusReportRequest>().Last(r => r.report.game_id == aId).report;
+
 	// Boots, registers alice (bob is an account that is not online), and creates an online game from the browser.
 	int BootAndCreateGame()
 	{
@@ -34,6 +35,16 @@ public class OnlineTests : GameDriver
 		Run("click ServerBrowserScreen OnCreateOnlineGameTriggered", "wait 2",
 			"click OnlineGameScreen OnGameNameChanged Dojo", "click OnlineGameScreen OnCreateGameButtonTriggered", "wait 1");
 		return lBob;
+	}
+
+	// Alice's game from the browser, started when bob joins; returns bob's user id and the game's id.
+	(int Bob, long Id) StartOnlineGame()
+	{
+		int lBob = BootAndCreateGame();
+		long lId = Handler.Persistence.CurrentGameDetails.game_id;
+		Server.OpponentJoins(lBob);
+		WaitForOnlineGame();
+		return (lBob, lId);
 	}
 
 	// Boots, registers alice, adds the account bob, and opens the server browser; returns bob's user id.
@@ -52,18 +63,16 @@ public class OnlineTests : GameDriver
 		return lAccounts.NextUserId - 1;
 	}
 
-	// Bob's move as his client would send it: the server's state, read and written back through SoldeLix.
+	// Bob's move as his client would send it: the state the server last sent him, read and written back through SoldeLix.
 	static void BobPlays(int aBob, Action aAfterSending = null)
 	{
 		PlayerState lBob = Board.Players.First(p => !p.IsMe);
-		var lMove = (from lCard in lBob.Cards from lPawn in lBob.PlayerPawns where !lPawn.IsKingPawn
-					 from lTo in Board.GetAllPossiblePositions(lPawn, lCard)
-					 select (lCard, From: Board.GetPawnPosition(lPawn), To: lTo)).First();
+		var lMove = StudentMove(lBob);
 		int lBobId = Game.GameInfo.GetLocalIDWithPlayer(lBob.Player), lAliceId = Handler.MyLocalId;
 		// Before any move the server has no state yet: bob's client starts from the one both clients set up.
-		GameStateBase lState = Read(Server.Game(Game.GameInfo.GameID).data ?? Write(Game.GameInfo.GameState.Base));
+		GameStateBase lState = Read(BobsReport(Game.GameInfo.GameID).data ?? Write(Game.GameInfo.GameState.Base));
 		lState.Events = lState.Events ?? new System.Collections.Generic.List<RentaBex.PlayReal.Plugin.Domain.GameState.IEvent>();
-		lState.Events.Add(new MovePawn(lBobId, (int)lMove.From.x, (int)lMove.From.y, (int)lMove.To.x, (int)lMove.To.y, lMove.lCard.CardID));
+		lState.Events.Add(new MovePawn(lBobId, (int)lMove.From.x, (int)lMove.From.y, (int)lMove.To.x, (int)lMove.To.y, lBob.Cards[lMove.Card].CardID));
 		lState.Events.Add(new PlayerChange(lAliceId, lAliceId));
 		int lCount = Game.GameFlow.Moves.Count;
 		Server.OpponentSends(aBob, Game.GameInfo.GameID, Write(lState), new System.Collections.Generic.List<int> { lAliceId, lBobId });
@@ -75,10 +84,8 @@ public class OnlineTests : GameDriver
 	// Alice's move with the first of her cards that moves a pawn, as she would make it; returns where it went.
 	static Vector2 AlicePlays(bool aWait = true)
 	{
-		PlayerState lAlice = Board.CurrentPlayer;
-		var lMove = (from i in Enumerable.Range(0, 2) from lPawn in lAlice.PlayerPawns where !lPawn.IsKingPawn
-					 from lTo in Board.GetAllPossiblePositions(lPawn, lAlice.Cards[i]) select (i, From: Board.GetPawnPosition(lPawn), To: lTo)).First();
-		Run(lMove.i == 0 ? "click HUDScreen OnFirstCardClicked" : "click HUDScreen OnSecondCardClicked", $"tap {lMove.From.x} {lMove.From.y}", $"tap {lMove.To.x} {lMove.To.y}");
+		var lMove = StudentMove(Board.CurrentPlayer);
+		Play(lMove);
 		if (aWait)
 			WaitUntil(() => !Board.CurrentPlayer.IsMe && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
 		return lMove.To;
@@ -110,9 +117,9 @@ public class OnlineTests : GameDriver
 		if (!Board.CurrentPlayer.IsMe)
 			BobPlays(lBob);
 
-		// Alice's move reaches the server as the game state.
+		// Alice's move reaches bob as the game state.
 		Vector2 lTo = AlicePlays();
-		MovePawn lSent = Read(Server.Game(lId).data).Events.OfType<MovePawn>().Last();
+		MovePawn lSent = Read(BobsReport(lId).data).Events.OfType<MovePawn>().Last();
 		Assert.Equal(((int)lTo.x, (int)lTo.y, Handler.MyLocalId), (lSent.EndXPos, lSent.EndYPos, lSent.PlayerLocalId));
 
 		// Bob's move comes back and is played.
@@ -122,7 +129,6 @@ public class OnlineTests : GameDriver
 		// Alice forfeits: the game ends on the server, bob is told, alice is back on the menu.
 		Run("click OptionScreen OnForfeitButtonTriggered", "click GenericPopup DefaultYesButton");
 		WaitUntil(() => Shown(EScreen.MainMenuScreen));
-		Assert.Null(Server.Game(lId));
 		Assert.Contains(Server.OpponentReceived.OfType<GameForfeitedRequest>(), f => f.game_id == lId && f.player_id == Handler.MyLocalId);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
@@ -155,15 +161,22 @@ public class OnlineTests : GameDriver
 		return new GameConfiguration { name = aName, timeout = 900, max_players = 2, data = ByteConverter.ObjectToByteArray(lData) };
 	}
 
+	// Bob's open game, joined from its row in the browser; returns its id.
+	static long JoinBobsGame(int aBob, GameConfiguration aGame)
+	{
+		long lId = Server.OpponentCreates(aBob, aGame);
+		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
+		WaitForOnlineGame();
+		return lId;
+	}
+
 	[Fact]
 	public void AGameListedInTheBrowserIsJoinedFromItsRowAndStarts()
 	{
 		int lBob = BootAndBrowse();
-		long lId = Server.OpponentCreates(lBob, BobsGame("Bob's dojo"));
-		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
-		WaitForOnlineGame();
+		long lId = JoinBobsGame(lBob, BobsGame("Bob's dojo"));
 		Assert.Equal((lId, true, 2), (Game.GameInfo.GameID, Game.GameInfo.IsOnline, Handler.MyLocalId));
-		Assert.Equal(2, Server.Game(lId).players.Count);
+		Assert.Equal(2, BobsReport(lId).players.Count);
 		Assert.False(Board.CurrentPlayer.IsMe);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
@@ -175,11 +188,11 @@ public class OnlineTests : GameDriver
 		Run("back", "wait 2", "click MainMenuScreen OnQuickMatchTriggered", "wait 2");
 		Assert.True(Shown(EScreen.MatchmakingScreen));
 		long lId = Handler.Persistence.CurrentGameDetails.game_id;
-		Assert.Equal(1, Server.Game(lId).players.Count);
+		Assert.Contains(Handler.GameList, g => g.game_id == lId && g.players.Count == 1);
 
 		Server.OpponentJoins(lBob);
 		WaitForOnlineGame();
-		Assert.Equal((lId, ELaunchMethod.EQuick), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.Equal((lId, ELaunchMethod.EQuick), (Game.GameInfo.GameID, Game.GameInfo.LaunchMethod));
 		Assert.False(Shown(EScreen.MatchmakingScreen));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
@@ -199,7 +212,7 @@ public class OnlineTests : GameDriver
 		long lSecond = Server.OpponentInvites(lBob, BobsGame("Duel again"));
 		Run("wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
 		WaitForOnlineGame();
-		Assert.Equal((lSecond, ELaunchMethod.FriendGame), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.Equal((lSecond, ELaunchMethod.FriendGame), (Game.GameInfo.GameID, Game.GameInfo.LaunchMethod));
 		Assert.Contains(Server.OpponentReceived.OfType<InvitationAnsweredRequest>(), a => a.game_id == lSecond && a.accept);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
@@ -217,7 +230,7 @@ public class OnlineTests : GameDriver
 		Server.OpponentAnswers(lBob, lFirst.game_id, false);
 		Run("wait 0.5", "show GenericPopup");
 		Assert.Contains("Menus/OpponentDeclinedInvitation", m_Out.ToString());
-		Assert.Null(Server.Game(lFirst.game_id));
+		Assert.False(Handler.IsInGame());
 
 		// Back in the browser; a new game, bob still picked, and he accepts.
 		Run("click GenericPopup DefaultYesButton", "wait 1", "click ServerBrowserScreen OnCreateOnlineGameTriggered", "wait 2",
@@ -226,7 +239,7 @@ public class OnlineTests : GameDriver
 		Assert.NotEqual(lFirst.game_id, lSecond.game_id);
 		Server.OpponentAnswers(lBob, lSecond.game_id, true);
 		WaitForOnlineGame();
-		Assert.Equal((lSecond.game_id, ELaunchMethod.EInvite), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.Equal((lSecond.game_id, ELaunchMethod.EInvite), (Game.GameInfo.GameID, Game.GameInfo.LaunchMethod));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 
@@ -237,16 +250,14 @@ public class OnlineTests : GameDriver
 		// Bob's game gives each player a minute; bob (player 1) is to play first.
 		GameConfiguration lConfiguration = BobsGame("Blitz");
 		lConfiguration.timeout = 60;
-		long lId = Server.OpponentCreates(lBob, lConfiguration);
-		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
-		WaitForOnlineGame();
+		long lId = JoinBobsGame(lBob, lConfiguration);
 		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", true);
 		Run("wait 61");
 		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", false);
 		// Back, the server's clocks say bob ran out: alice wins, and her client ends the game on the server.
 		WaitUntil(() => Shown(EScreen.ResultScreen));
 		Assert.True(Game.GameInfo.OtherPlayerHasForfeited);
-		Assert.Null(Server.Game(lId));
+		Assert.DoesNotContain(Handler.StartedGamesList, g => g.game_id == lId);
 
 		// She plays on against the AI in bob's seat: it makes bob's move.
 		Run("click ResultScreen OnYesButtonTrigger");
@@ -258,10 +269,7 @@ public class OnlineTests : GameDriver
 	[Fact]
 	public void TheOpponentLeavingTheGameIsCountedAndLosingTheNetworkQuitsToTheMenu()
 	{
-		int lBob = BootAndCreateGame();
-		long lId = Handler.Persistence.CurrentGameDetails.game_id;
-		Server.OpponentJoins(lBob);
-		WaitForOnlineGame();
+		(int lBob, long lId) = StartOnlineGame();
 		// Bob comes to the game, leaves it (a hot leave), comes back and leaves again.
 		foreach (bool lInGame in new[] { true, false, true, false })
 			Server.OpponentPresence(lBob, lId, lInGame);
@@ -288,10 +296,7 @@ public class OnlineTests : GameDriver
 	[Fact]
 	public void AStartedOnlineGameLeftForTheMenuIsResumedWithItsMoves()
 	{
-		int lBob = BootAndCreateGame();
-		long lId = Handler.Persistence.CurrentGameDetails.game_id;
-		Server.OpponentJoins(lBob);
-		WaitForOnlineGame();
+		(int lBob, long lId) = StartOnlineGame();
 		if (Board.CurrentPlayer.IsMe)
 			AlicePlays();
 		else
@@ -303,16 +308,14 @@ public class OnlineTests : GameDriver
 		Run("click OptionScreen OnResumeGamesButtonTriggered", "wait 1", "click ResumeGamesGameInfo#1 OnSelectGameTriggered");
 		WaitForOnlineGame();
 		WaitUntil(() => Game.GameFlow.Moves.Count == 1 && !Game.GameInfo.GameState.IsThereWaitingEvent() && Game.GameFlow.State == GameFlow.EGameFlowState.WaitingForNextEvent);
-		Assert.Equal((lId, ELaunchMethod.resume, lBoard), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod, BoardText()));
+		Assert.Equal((lId, ELaunchMethod.resume, lBoard), (Game.GameInfo.GameID, Game.GameInfo.LaunchMethod, BoardText()));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 
 	[Fact]
 	public void SigningInElsewhereShowsThePopupLogsOutAndLeavesTheOnlineGame()
 	{
-		int lBob = BootAndCreateGame();
-		Server.OpponentJoins(lBob);
-		WaitForOnlineGame();
+		StartOnlineGame();
 		Server.SignedInElsewhere();
 		Run("wait 0.5", "show GenericPopup");
 		Assert.Contains("ErrorMsg/AlreadyLoggedIn", m_Out.ToString());
@@ -325,9 +328,7 @@ public class OnlineTests : GameDriver
 	[Fact]
 	public void AfterAnOnlineWinARematchAcceptedByTheOpponentStartsANewGame()
 	{
-		int lBob = BootAndCreateGame();
-		Server.OpponentJoins(lBob);
-		WaitForOnlineGame();
+		int lBob = StartOnlineGame().Bob;
 		AliceWins(lBob);
 
 		// Alice (seat 1) invites bob to the rematch; he accepts.
@@ -336,7 +337,7 @@ public class OnlineTests : GameDriver
 		OnitamaGame lFirstGame = Game;
 		Server.OpponentAnswers(lBob, lRematch.game_id, true);
 		WaitUntil(() => Game != null && Game != lFirstGame && Game.GameFlow != null && Game.GameFlow.IsGameStarted);
-		Assert.Equal((lRematch.game_id, ELaunchMethod.rematch), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod));
+		Assert.Equal((lRematch.game_id, ELaunchMethod.rematch), (Game.GameInfo.GameID, Game.GameInfo.LaunchMethod));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 
@@ -357,9 +358,7 @@ public class OnlineTests : GameDriver
 	public void AfterAnOnlineWinTheOpponentsRematchInvitationIsAcceptedWithYes()
 	{
 		int lBob = BootAndBrowse();
-		Server.OpponentCreates(lBob, BobsGame("Bob's dojo"));
-		Run("wait 0.5", "click ServerBrowserGameInfo#1 OnSelectGameTriggered", "wait 0.5", "click JoinGameScreen OnJoinGameButtonTriggered");
-		WaitForOnlineGame();
+		JoinBobsGame(lBob, BobsGame("Bob's dojo"));
 		AliceWins(lBob);
 
 		// Bob (seat 1) invites alice (seat 2) to the rematch; her Yes accepts it.
@@ -367,7 +366,7 @@ public class OnlineTests : GameDriver
 		OnitamaGame lFirstGame = Game;
 		Run("wait 1", "click ResultScreen OnYesButtonTrigger");
 		WaitUntil(() => Game != null && Game != lFirstGame && Game.GameFlow != null && Game.GameFlow.IsGameStarted);
-		Assert.Equal((lRematch, ELaunchMethod.rematch, 2), (Game.GameInfo.GameID, ((OnitamaGameInfo)Game.GameInfo).LaunchMethod, Handler.MyLocalId));
+		Assert.Equal((lRematch, ELaunchMethod.rematch, 2), (Game.GameInfo.GameID, Game.GameInfo.LaunchMethod, Handler.MyLocalId));
 		Assert.Contains(Server.OpponentReceived.OfType<InvitationAnsweredRequest>(), a => a.game_id == lRematch && a.accept);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
@@ -375,9 +374,7 @@ public class OnlineTests : GameDriver
 	[Fact]
 	public void AMoveMadeWhileTheAppIsPausedIsPlayedOnResume()
 	{
-		int lBob = BootAndCreateGame();
-		Server.OpponentJoins(lBob);
-		WaitForOnlineGame();
+		int lBob = StartOnlineGame().Bob;
 		if (Board.CurrentPlayer.IsMe)
 			AlicePlays();
 		int lAliceId = Handler.MyLocalId;

@@ -10,7 +10,7 @@ public class StoreTests : GameDriver
 	public StoreTests() => PlatformStore.Reset();
 
 	static StoreProductData Product(EStoreProductId aId) => StoreManager.Instance.GetProduct(aId);
-	static ApplicationSettings Settings => OnitamaApplicationManager.Instance.Configuration.Settings;
+	static ApplicationSettings Settings => Configuration.Settings;
 	static StoreScreen Store => (StoreScreen)Program.Find("StoreScreen");
 
 	// The local game screen's deck choice: the expansion deck, or the store on it while it is not owned.

@@ -30,10 +30,10 @@ public class TutorialTests : GameDriver
 		Run("tap 1 2", "tap 2 3", "wait 6");
 
 		Assert.False(TutorialManager.Instance.IsTutorialActive());
-		Assert.True(OnitamaApplicationManager.Instance.Configuration.Profile.IsTutorialCompleted);
+		Assert.True(Configuration.Profile.IsTutorialCompleted);
 		Assert.Contains("\"IsTutorialCompleted\": true", File.ReadAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "OnitamaConfiguration.json")));
 		Run("click ResultScreen OnNoButtonTrigger", "wait 5");
-		Assert.Contains(Program.ShownScreens(), s => s.ScreenEnumValue == EScreen.MainMenuScreen);
+		Assert.True(Shown(EScreen.MainMenuScreen));
 	}
 
 	[Fact]
@@ -47,6 +47,6 @@ public class TutorialTests : GameDriver
 		Assert.Equal("SelectCard", Step);
 		Run("click HUDScreen OnSecondCardClicked", "click HUDScreen OnFirstCardClicked", "tap 1 1", "wait 1");
 		Assert.Equal("SelectSquare", Step);
-		Assert.Equal("tiger", GameManager.Instance.CurrentGame.Board.State.CurrentPlayer.SelectedCard.CardID);
+		Assert.Equal("tiger", Board.CurrentPlayer.SelectedCard.CardID);
 	}
 }

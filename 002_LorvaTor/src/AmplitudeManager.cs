@@ -20,7 +20,6 @@ public class AmplitudeManager : LorvaTor.MonoSingleton<AmplitudeManager>
 	/// </summary>
 	public static string GetTimestampID(string aDeviceId, string aUniqueId)
 	{
-		long lMilliseconds = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
-		return lMilliseconds + "_" + aDeviceId + "_" + aUniqueId;
+		return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + "_" + aDeviceId + "_" + aUniqueId;
 	}
 }

@@ -5,14 +5,12 @@ using System;
 /// </summary>
 public static class TimeUtility
 {
-	private static readonly DateTime EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
 	/// <summary>
 	/// Local time of a unix time stamp in seconds.
 	/// </summary>
 	public static DateTime UnixTimeStampToDateTime(long aTimeStamp)
 	{
-		return EPOCH.AddSeconds(aTimeStamp).ToLocalTime();
+		return DateTimeOffset.FromUnixTimeSeconds(aTimeStamp).LocalDateTime;
 	}
 
 	/// <summary>

@@ -19,7 +19,6 @@ namespace AsmodeeNet.Foundation
 		public string LoginName;
 		public string PasswordHash;
 		public string Email;
-		public bool Newsletter;
 		public string Avatar = DefaultAvatar;
 		public int Karma;
 		public int Score;

@@ -59,7 +59,7 @@ namespace AsmodeeNet.RestApi
 		public UserSignUpEndpoint(OAuthGate aGate, NetworkParameters aParameters, string aLoginName, string aPassword, string aEmail, bool aNewsletter)
 		{
 			m_Gate = aGate;
-			m_Account = new Account { LoginName = aLoginName, Email = aEmail, Newsletter = aNewsletter };
+			m_Account = new Account { LoginName = aLoginName, Email = aEmail };
 			m_Password = aPassword;
 		}
 

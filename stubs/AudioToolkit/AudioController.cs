@@ -133,25 +133,13 @@ public static class AudioController
 	/// <summary>Replaces the current music; returns null while music is disabled.</summary>
 	public static AudioObject PlayMusic(string audioID, float volume, float delay, float startTime)
 	{
-		StopMusic(0f);
-		if (!s_MusicEnabled)
-		{
-			return null;
-		}
-		s_Music = Track(AudioObject.Create(audioID, volume, delay, AudioItem.LoopMode.LoopSubitem));
-		return s_Music;
+		return PlayLoop(ref s_Music, s_MusicEnabled, audioID, volume, delay);
 	}
 
 	/// <summary>Replaces the current ambience; returns null while ambience is disabled.</summary>
 	public static AudioObject PlayAmbienceSound(string audioID, float volume, float delay, float startTime)
 	{
-		StopAmbienceSound(0f);
-		if (!s_AmbienceEnabled)
-		{
-			return null;
-		}
-		s_Ambience = Track(AudioObject.Create(audioID, volume, delay, AudioItem.LoopMode.LoopSubitem));
-		return s_Ambience;
+		return PlayLoop(ref s_Ambience, s_AmbienceEnabled, audioID, volume, delay);
 	}
 
 	public static AudioObject GetCurrentMusic()
@@ -308,6 +296,14 @@ public static class AudioController
 	{
 		s_Objects.RemoveAll(o => o == null);
 		return new List<AudioObject>(s_Objects);
+	}
+
+	/// <summary>Stops aCurrent (music or ambience) and, when enabled, starts aAudioID looping in its place.</summary>
+	private static AudioObject PlayLoop(ref AudioObject aCurrent, bool aEnabled, string aAudioID, float aVolume, float aDelay)
+	{
+		StopCurrent(aCurrent);
+		aCurrent = aEnabled ? Track(AudioObject.Create(aAudioID, aVolume, aDelay, AudioItem.LoopMode.LoopSubitem)) : null;
+		return aCurrent;
 	}
 
 	private static bool StopCurrent(AudioObject aObject)

@@ -1,9 +1,6 @@
 // Stands in for the platform's in-app billing store: every purchase is answered unpaid unless a test marked it paid.
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
-
-[assembly: InternalsVisibleTo("Tests")]
 
 namespace Billing
 {

@@ -146,23 +146,17 @@ namespace DG.Tweening
 		}
 
 		/// <summary>Kills the given tween (the callers pass the tween itself).</summary>
-		public static int Kill(object targetOrId, bool complete = false)
+		public static void Kill(object targetOrId)
 		{
-			Tween lTween = targetOrId as Tween;
-			if (lTween == null || lTween.m_Killed)
-			{
-				return 0;
-			}
-			lTween.Kill(complete);
-			return 1;
+			(targetOrId as Tween).Kill();
 		}
 
 		/// <summary>
 		/// Advances every playing tween by aDeltaTime seconds; runs once per frame with the
-		/// scaled frame time (and from tests). A tween that throws (for example on a destroyed object) is logged
+		/// scaled frame time. A tween that throws (for example on a destroyed object) is logged
 		/// and killed, and the others go on.
 		/// </summary>
-		public static void Update(float aDeltaTime)
+		private static void Update(float aDeltaTime)
 		{
 			foreach (Tween lTween in s_Active.ToArray())
 			{
@@ -197,16 +191,12 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		/// <summary>Stops the tween; with complete, it first jumps to its end.</summary>
-		public static void Kill(this Tween t, bool complete = false)
+		/// <summary>Stops the tween where it is.</summary>
+		public static void Kill(this Tween t)
 		{
 			if (t == null || t.m_Killed)
 			{
 				return;
-			}
-			if (complete)
-			{
-				t.Goto(t.Duration);
 			}
 			t.m_Killed = true;
 			DOTween.s_Active.Remove(t);
@@ -269,33 +259,25 @@ namespace DG.Tweening
 
 	public static class DOTweenModuleUI
 	{
-		public static Tweener DOColor(this UnityEngine.UI.Image target, Color endValue, float duration)
+		/// <summary>For images and texts alike.</summary>
+		public static Tweener DOColor(this UnityEngine.UI.Graphic target, Color endValue, float duration)
 		{
 			Color lFrom = default(Color);
 			return DOTween.Register(new Tweener(duration, () => lFrom = target.color, p => target.color = ShortcutExtensions.Lerp(lFrom, endValue, p)));
 		}
 
-		public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+		public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
 		{
 			Vector2 lFrom = default(Vector2);
 			return DOTween.Register(new Tweener(duration, () => lFrom = target.sizeDelta, p =>
 				target.sizeDelta = new Vector2(ShortcutExtensions.Lerp(lFrom.x, endValue.x, p), ShortcutExtensions.Lerp(lFrom.y, endValue.y, p))));
 		}
 
-		public static Tweener DOAnchorPos3D(this RectTransform target, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOAnchorPos3D(this RectTransform target, Vector3 endValue, float duration)
 		{
 			Vector3 lFrom = default(Vector3);
 			return DOTween.Register(new Tweener(duration, () => lFrom = target.anchoredPosition3D, p =>
 				target.anchoredPosition3D = new Vector3(ShortcutExtensions.Lerp(lFrom.x, endValue.x, p), ShortcutExtensions.Lerp(lFrom.y, endValue.y, p), ShortcutExtensions.Lerp(lFrom.z, endValue.z, p))));
-		}
-	}
-
-	public static class ShortcutExtensionsTMPText
-	{
-		public static Tweener DOColor(this TMPro.TextMeshProUGUI target, Color endValue, float duration)
-		{
-			Color lFrom = default(Color);
-			return DOTween.Register(new Tweener(duration, () => lFrom = target.color, p => target.color = ShortcutExtensions.Lerp(lFrom, endValue, p)));
 		}
 	}
 }

@@ -144,9 +144,9 @@ namespace com.zenmerix.async
 		public void EnterLobby()
 		{
 			Send(Player.w_w_w_id, new LobbyEnteredRequest { players = new List<Player> { Player }.Concat(m_Opponents).ToList() });
-			Send(Player.w_w_w_id, GameListOf());
-			Send(Player.w_w_w_id, new AsyncBuddyListContentRequest { players = ListOf(m_Buddies, Player.w_w_w_id) });
-			Send(Player.w_w_w_id, new AsyncIgnoreListContentRequest { players = ListOf(m_Ignored, Player.w_w_w_id) });
+			GetGameList();
+			GetBuddyList();
+			GetIgnoreList();
 		}
 
 		/// <summary>
@@ -236,7 +236,17 @@ namespace com.zenmerix.async
 		/// </summary>
 		public void ForfeitGame(long aGameId)
 		{
-			Forfeit(Player.w_w_w_id, aGameId);
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			if (lGame == null)
+			{
+				return;
+			}
+			m_Games.Remove(lGame);
+			GameForfeitedRequest lForfeit = new GameForfeitedRequest { game_id = aGameId, player_id = lGame.players.First(p => p.w_w_w_id == Player.w_w_w_id).id };
+			foreach (Player lPlayer in lGame.players)
+			{
+				Send(lPlayer.w_w_w_id, lForfeit);
+			}
 		}
 
 		/// <summary>
@@ -467,21 +477,6 @@ namespace com.zenmerix.async
 			}
 		}
 
-		private void Forfeit(int aWwwId, long aGameId)
-		{
-			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
-			if (lGame == null)
-			{
-				return;
-			}
-			m_Games.Remove(lGame);
-			GameForfeitedRequest lForfeit = new GameForfeitedRequest { game_id = aGameId, player_id = lGame.players.First(p => p.w_w_w_id == aWwwId).id };
-			foreach (Player lPlayer in lGame.players)
-			{
-				Send(lPlayer.w_w_w_id, lForfeit);
-			}
-		}
-
 		/// <summary>
 		/// Adds or removes player aWwwId (a known account or a test's opponent) in a list of the connected player
 		/// and tells him with the request aAnswer makes. An unknown player, or himself, changes nothing.
@@ -536,14 +531,6 @@ namespace com.zenmerix.async
 		/// What the server sent to a test's opponents, oldest first.
 		/// </summary>
 		internal readonly List<object> OpponentReceived = new List<object>();
-
-		/// <summary>
-		/// The game aGameId as the server holds it (null once ended).
-		/// </summary>
-		internal StatusReport Game(long aGameId)
-		{
-			return m_Games.Find(g => g.game_id == aGameId);
-		}
 
 		/// <summary>
 		/// Brings account aUserId online and has it join the connected player's open game; returns its seat.
@@ -622,11 +609,6 @@ namespace com.zenmerix.async
 		internal void OpponentChats(int aUserId, long aChatId, string aText)
 		{
 			Chat(m_Opponents.Find(p => p.w_w_w_id == aUserId), aChatId, aText);
-		}
-
-		internal void OpponentForfeits(int aUserId, long aGameId)
-		{
-			Forfeit(aUserId, aGameId);
 		}
 
 		/// <summary>

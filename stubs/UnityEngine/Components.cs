@@ -22,8 +22,8 @@ namespace UnityEngine
 		public float depth { get; set; }
 		public float aspect => (float)pixelWidth / pixelHeight;
 		public float nearClipPlane => 0.3f;
-		public int pixelWidth => Engine.ScreenWidth;
-		public int pixelHeight => Engine.ScreenHeight;
+		public int pixelWidth => 1080;
+		public int pixelHeight => 1920;
 		public RenderTexture targetTexture { get; set; }
 		public void Render() {}
 		public Ray ScreenPointToRay(Vector3 pos) => new Ray(new Vector3(pos.x, transform.position.y, pos.y), new Vector3(0f, -1f, 0f));
@@ -43,14 +43,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// Hits every active box whose x/z extent holds the ray's column (rays are vertical).
+		// Hits every active box (a unit cube on its object) whose x/z extent holds the ray's column (rays are vertical).
 		public static RaycastHit[] RaycastAll(Ray ray)
 		{
 			List<RaycastHit> lHits = new List<RaycastHit>();
 			foreach (BoxCollider lBox in Engine.Running<BoxCollider>())
 			{
-				Vector3 lCenter = lBox.transform.position + lBox.center;
-				if (Math.Abs(ray.origin.x - lCenter.x) <= lBox.size.x / 2f && Math.Abs(ray.origin.z - lCenter.z) <= lBox.size.z / 2f)
+				Vector3 lCenter = lBox.transform.position;
+				if (Math.Abs(ray.origin.x - lCenter.x) <= 0.5f && Math.Abs(ray.origin.z - lCenter.z) <= 0.5f)
 				{
 					lHits.Add(new RaycastHit { transform = lBox.transform });
 				}
@@ -61,11 +61,7 @@ namespace UnityEngine
 
 	public class Collider : Component {}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-	}
+	public class BoxCollider : Collider {}
 
 	public sealed class Canvas : Behaviour
 	{
@@ -139,13 +135,13 @@ namespace UnityEngine
 
 	public class RectOffset {}
 
-	// Parameters only reach the host's hook: there are no clips, so every awaited state counts as reached.
+	// Parameters are dropped: there are no clips, so every awaited state counts as reached.
 	public sealed class Animator : Behaviour
 	{
-		public void SetTrigger(string name) { Engine.RaiseAnimatorParameterSet(this, name); }
-		public void SetBool(string name, bool value) { Engine.RaiseAnimatorParameterSet(this, name); }
-		public void SetInteger(string name, int value) { Engine.RaiseAnimatorParameterSet(this, name); }
-		public void SetFloat(string name, float value) { Engine.RaiseAnimatorParameterSet(this, name); }
+		public void SetTrigger(string name) {}
+		public void SetBool(string name, bool value) {}
+		public void SetInteger(string name, int value) {}
+		public void SetFloat(string name, float value) {}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
 	}
 

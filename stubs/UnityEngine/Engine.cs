@@ -11,24 +11,15 @@ namespace UnityEngine.StandIn
 {
 	public static class Engine
 	{
-		public const string DontDestroyOnLoadScene = "DontDestroyOnLoad";
+		private const string DontDestroyOnLoadScene = "DontDestroyOnLoad";
 
 		// Settings the host may change.
 		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "persistent");
-		public static string Identifier = "local.headless";
-		public static string DeviceId = Environment.MachineName;
-		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
-		public static int ScreenWidth = 1080, ScreenHeight = 1920;
-		public static bool MousePresent = true;
 		// Camera.main when set and running; otherwise the first running camera.
 		public static Camera MainCamera;
 		public static Action<string, string> LogSink = (aLevel, aMessage) => Console.Error.WriteLine("[" + aLevel + "] " + aMessage);
-		// UI hit test behind EventSystem.RaycastAll / IsPointerOverGameObject: screen point to hit objects.
-		public static Func<Vector2, IEnumerable<GameObject>> UIRaycast;
 		// Called once a frame after Update and coroutines, before end-of-frame coroutines, with the scaled delta.
 		public static event Action<float> FrameTick;
-		// Called on every Animator.SetTrigger/SetBool/SetInteger/SetFloat (hook for animation events).
-		public static event Action<Animator, string> AnimatorParameterSet;
 
 		internal static readonly List<Component> s_Components = new List<Component>();
 		private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
@@ -145,16 +136,9 @@ namespace UnityEngine.StandIn
 			FlushDeferred();
 		}
 
-		public static void UnloadScene(string aName)
-		{
-			foreach (GameObject lRoot in Roots(aName)) DestroyNow(lRoot);
-		}
-
 		// A prefab: an object tree kept out of the running world until Instantiate copies it
 		// (parent children under it before adding their components).
 		public static GameObject CreatePrefab(string aName) => new GameObject(aName) { m_Asset = true };
-
-		public static void Log(string aLevel, object aMessage) { LogSink(aLevel, aMessage == null ? "Null" : aMessage.ToString()); }
 
 		// Raised by Reset, for the stand-ins that keep running state of their own (tweens).
 		public static event Action Resetting;
@@ -187,6 +171,7 @@ namespace UnityEngine.StandIn
 
 		#region Lifecycle
 
+		internal static void Log(string aLevel, object aMessage) { LogSink(aLevel, aMessage == null ? "Null" : aMessage.ToString()); }
 		internal static void LogException(Exception aException) { Log("Exception", aException); }
 
 		internal static void Register(GameObject aObject)
@@ -346,8 +331,6 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		internal static void RaiseAnimatorParameterSet(Animator aAnimator, string aName) { AnimatorParameterSet?.Invoke(aAnimator, aName); }
-
 		#endregion
 
 		#region Scenes
@@ -357,8 +340,8 @@ namespace UnityEngine.StandIn
 			AsyncOperation lOperation = new AsyncOperation();
 			s_SceneOps.Add(new KeyValuePair<AsyncOperation, Action>(lOperation, () =>
 			{
-				if (aUnload) UnloadScene(aName);
-				else LoadScene(aName, aAdditive);
+				if (!aUnload) LoadScene(aName, aAdditive);
+				else foreach (GameObject lRoot in Roots(aName)) DestroyNow(lRoot);
 			}));
 			return lOperation;
 		}

@@ -38,9 +38,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static string version { get; set; } = "1.0";
-		public static string identifier => Engine.Identifier;
-		public static RuntimePlatform platform => Engine.Platform;
+		public static string version => "1.0";
+		public static string identifier => "local.headless";
+		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
 	}
@@ -66,7 +66,7 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier => Engine.DeviceId;
+		public static string deviceUniqueIdentifier => Environment.MachineName;
 	}
 
 	// State set by the host through Engine.SetTouch/SetKey (no mouse, no axes); "down" and "up" last one frame.
@@ -76,7 +76,7 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PreviousKeys = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition => default(Vector3);
-		public static bool mousePresent => Engine.MousePresent;
+		public static bool mousePresent => true;
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static int touchCount => s_Touches.Count;
 		public static Touch[] touches => s_Touches.ToArray();

@@ -154,7 +154,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-	// UI hits come from Engine.UIRaycast (none when unset).
+	// There is no UI hit test: no pointer is ever over the UI.
 	public class EventSystem : Behaviour
 	{
 		public static EventSystem current
@@ -169,40 +169,14 @@ namespace UnityEngine.EventSystems
 		public GameObject currentSelectedGameObject { get; private set; }
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
-		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
-		{
-			raycastResults.Clear();
-			if (Engine.UIRaycast == null) return;
-			foreach (GameObject lHit in Engine.UIRaycast(eventData.position)) raycastResults.Add(new RaycastResult { gameObject = lHit });
-		}
-
-		public bool IsPointerOverGameObject() => IsOver(Input.mousePosition);
-
-		public bool IsPointerOverGameObject(int pointerId)
-		{
-			foreach (Touch lTouch in Input.touches)
-			{
-				if (lTouch.fingerId == pointerId) return IsOver(lTouch.position);
-			}
-			return false;
-		}
-
-		private bool IsOver(Vector2 aPosition)
-		{
-			List<RaycastResult> lResults = new List<RaycastResult>();
-			RaycastAll(new PointerEventData(this) { position = aPosition }, lResults);
-			return lResults.Count > 0;
-		}
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+		public bool IsPointerOverGameObject() => false;
+		public bool IsPointerOverGameObject(int pointerId) => false;
 	}
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem) {}
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {}
+		public PointerEventData(EventSystem eventSystem) {}
 
 		public Vector2 position { get; set; }
 	}
