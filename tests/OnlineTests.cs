@@ -74,6 +74,8 @@ public class OnlineTests : GameDriver
 		lState.Events = lState.Events ?? new System.Collections.Generic.List<RentaBex.PlayReal.Plugin.Domain.GameState.IEvent>();
 		lState.Events.Add(new MovePawn(lBobId, (int)lMove.From.x, (int)lMove.From.y, (int)lMove.To.x, (int)lMove.To.y, lBob.Cards[lMove.Card].CardID));
 		lState.Events.Add(new PlayerChange(lAliceId, lAliceId));
+		// As his client's EndTurn sends it: the next player leads NextPlayers.
+		lState.NextPlayers = new System.Collections.Generic.List<int> { lAliceId, lBobId };
 		int lCount = Game.GameFlow.Moves.Count;
 		Server.OpponentSends(aBob, Game.GameInfo.GameID, Write(lState), new System.Collections.Generic.List<int> { lAliceId, lBobId });
 		aAfterSending?.Invoke();
@@ -388,6 +390,24 @@ public class OnlineTests : GameDriver
 			UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", false);
 		});
 		Assert.Equal(lAliceId, Handler.MyLocalId);
+		Assert.True(Board.CurrentPlayer.IsMe);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void BroughtBackOnHisTurnThePlayerMovesOnceAndTheOpponentsNextMoveIsPlayed()
+	{
+		int lBob = BootAndBrowse();
+		long lId = JoinBobsGame(lBob, BobsGame("Bob's dojo"));
+		BobPlays(lBob);
+		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", true);
+		Run("wait 0.5");
+		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", false);
+		Run("wait 1");
+		AlicePlays();
+		// The state alice sent has bob, to play, leading NextPlayers.
+		Assert.Equal(1, Read(BobsReport(lId).data).NextPlayers[0]);
+		BobPlays(lBob);
 		Assert.True(Board.CurrentPlayer.IsMe);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}

@@ -289,11 +289,12 @@ namespace RentaBex.PlayReal.Plugin.Network
 			int lNextId = lNextPlayers[1 % lNextPlayers.Count];
 			GameInfo.GameState.AddEvent(new PlayerChange(lNextId, lNextId), false);
 
-			// Online the server gets the state with the turn change, and passes the turn on.
+			// Online the server gets the state with the turn change, the next player leading NextPlayers
+			// there as in the list it is given (GameFlow's cycle to him then changes nothing), and passes the turn on.
 			if (GameInfo.IsOnline)
 			{
-				List<int> lNext = lNextPlayers.Skip(1).Concat(lNextPlayers.Take(1)).ToList();
-				ServerConnection.SendGameData(GameInfo.GameID, GameStateData(), lNext);
+				GameInfo.CyclePlayers(lNextId);
+				ServerConnection.SendGameData(GameInfo.GameID, GameStateData(), GameInfo.GameState.Base.NextPlayers);
 			}
 		}
 
