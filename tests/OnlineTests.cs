@@ -411,4 +411,23 @@ public class OnlineTests : GameDriver
 		Assert.True(Board.CurrentPlayer.IsMe);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
+
+	[Fact]
+	public void ARatedWinCountsForBothAccountsAndRanksTheWinnerFirst()
+	{
+		int lBob = BootAndBrowse();
+		GameConfiguration lRated = BobsGame("Bob's dojo");
+		lRated.rated = true;
+		JoinBobsGame(lBob, lRated);
+		AliceWins(lBob);
+		Run("wait 1", "click ResultScreen OnNoButtonTrigger", "wait 3", "click MainMenuScreen OnLeaderboardTriggered", "wait 3", "show LeaderboardScreen");
+		Accounts lAccounts = Accounts.Load();
+		Account lAlice = lAccounts.FindByName("alice"), lBobsAccount = lAccounts.Find(lBob);
+		Assert.Equal((1, 1), (lAlice.NbGames, lBobsAccount.NbGames));
+		Assert.True(lAlice.Score > lBobsAccount.Score);
+		string lShown = m_Out.ToString();
+		string[] lNames = lShown.Substring(lShown.LastIndexOf("LeaderboardScreen(Clone)")).Split('\n').Where(l => l.Contains("NameText")).Select(l => l.Trim()).ToArray();
+		Assert.Equal(new[] { "NameText: alice", "NameText: bob" }, lNames);
+		Assert.DoesNotContain("Exception", lShown);
+	}
 }

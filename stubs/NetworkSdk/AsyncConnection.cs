@@ -250,10 +250,16 @@ namespace com.zenmerix.async
 		}
 
 		/// <summary>
-		/// The game's outcome as the winner's client reports it: the game ends; the outcome is confirmed.
+		/// The game's outcome as the winner's client reports it, each player's id in the game with his place (1 the
+		/// first): the game ends and is counted on its players' accounts (see Count); the outcome is confirmed.
 		/// </summary>
-		public void GameOver(long aGameId)
+		public void GameOver(long aGameId, List<Tuple<int, int>> aOutcome)
 		{
+			StatusReport lGame = m_Games.Find(g => g.game_id == aGameId);
+			if (lGame != null)
+			{
+				Count(lGame, aOutcome);
+			}
 			m_Games.RemoveAll(g => g.game_id == aGameId);
 			Send(Player.w_w_w_id, new GameOutcomeConfirmationRequest { game_id = aGameId });
 		}
@@ -475,6 +481,25 @@ namespace com.zenmerix.async
 			{
 				Send(lPlayer.w_w_w_id, new GameStatusReportRequest { report = lGame });
 			}
+		}
+
+		/// <summary>
+		/// Each player of a finished game has played one more game; in a rated game of two, their scores (1500 before
+		/// the first) move by the Elo rule: the winner takes from the loser 32 times his chance of losing.
+		/// </summary>
+		private static void Count(StatusReport aGame, List<Tuple<int, int>> aOutcome)
+		{
+			Accounts lAccounts = Accounts.Load();
+			List<Account> lPlayers = aOutcome.OrderBy(o => o.Item2).Select(o => lAccounts.Find(aGame.players.First(p => p.id == o.Item1).w_w_w_id)).ToList();
+			if (aGame.configuration.rated && lPlayers.Count == 2)
+			{
+				int lWinner = lPlayers[0].Score <= 0 ? 1500 : lPlayers[0].Score, lLoser = lPlayers[1].Score <= 0 ? 1500 : lPlayers[1].Score;
+				int lChange = (int)Math.Round(32 / (1 + Math.Pow(10, (lWinner - lLoser) / 400.0)));
+				lPlayers[0].Score = lWinner + lChange;
+				lPlayers[1].Score = lLoser - lChange;
+			}
+			lPlayers.ForEach(a => a.NbGames++);
+			lAccounts.Save();
 		}
 
 		/// <summary>

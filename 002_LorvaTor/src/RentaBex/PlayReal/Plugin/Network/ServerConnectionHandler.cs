@@ -300,7 +300,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 
 		public void GameOver(GameInfo aGameInfo, List<Tuple<int, int>> aOutcome)
 		{
-			ServerConnection.GameOver(aGameInfo.GameID);
+			ServerConnection.GameOver(aGameInfo.GameID, aOutcome);
 		}
 
 		public void SendMessage(MessageType aType, List<int> aRecipientsWwwId)
