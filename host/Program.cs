@@ -57,7 +57,9 @@ namespace Host
 				}
 			};
 			Assets = new Assets(aDataFolder);
-			PingAnswer.Start(((GameObject)Assets.Load("NetworkChecker")).GetComponent<LorvaTor.EltaVio.NetworkChecker>().PingIpUrl);
+			PingAnswer.VersionFile = Path.Combine(aDataFolder, "latest_version.txt");
+			PingAnswer.Start(((GameObject)Assets.Load("NetworkChecker")).GetComponent<LorvaTor.EltaVio.NetworkChecker>().PingIpUrl,
+				((GameObject)Assets.Load("VersionManager")).GetComponent<LorvaTor.VersionModule.VersionManager>().LatestVersionUrl);
 			Gameplay.Register(Assets);
 			Engine.RegisterScene("Boot", () =>
 			{

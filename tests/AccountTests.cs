@@ -114,4 +114,16 @@ public class AccountTests : GameDriver
 		Assert.True(Manager.IsLoggedIn());
 		Assert.Equal(3, Configuration.Profile.GamesWon);
 	}
+
+	[Fact]
+	public void ANewerPublishedVersionStopsTheOnlineButtonWithTheUpdatePopup()
+	{
+		Boot();
+		Register("dave", "secret");
+		PingAnswer.VersionFile = System.IO.Path.Combine(m_Folder, "latest_version.txt");
+		System.IO.File.WriteAllText(PingAnswer.VersionFile, "1.1");
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 2", "show GenericPopup");
+		Assert.Contains("Title: ErrorMsg/UpdateRequired", m_Out.ToString());
+		Assert.False(Shown(EScreen.ServerBrowserScreen));
+	}
 }

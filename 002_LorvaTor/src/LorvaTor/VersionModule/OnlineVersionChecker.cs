@@ -19,7 +19,7 @@ namespace LorvaTor.VersionModule
 
 		/// <summary>
 		/// Answers once: AppRequiresUpdate when the latest version is newer than the running one,
-		/// UnableToFetchVersion when it cannot be read in time.
+		/// UnableToFetchVersion when it cannot be read in time or is not a version.
 		/// </summary>
 		public void HasLatestVersion(Action<EOnlineVersionStatus> aCallback)
 		{
@@ -36,7 +36,8 @@ namespace LorvaTor.VersionModule
 			}
 
 			EOnlineVersionStatus lStatus = EOnlineVersionStatus.UnableToFetchVersion;
-			if (lRequest.isDone && string.IsNullOrEmpty(lRequest.error))
+			Version lPublished;
+			if (lRequest.isDone && string.IsNullOrEmpty(lRequest.error) && Version.TryParse(lRequest.text.Trim(), out lPublished))
 			{
 				ApplicationVersion lLatest = new ApplicationVersion(lRequest.text.Trim());
 				ApplicationVersion lRunning = VersionManager.ApplicationVersionNumber;
