@@ -19,7 +19,8 @@ namespace Host
 	/// them (public or [SerializeField]; the engine's own components: their properties). A field holding an engine object
 	/// takes "@Name" for another asset file, a component type name for a prefab whose root carries that component, or an
 	/// inline {"$type": ...} object: in a prefab's component, a child object of it, unless the field is named ...Prefab.
-	/// An object may also carry "$with": [more component type names] and "$children": [inline objects under it].
+	/// An object may also carry "$with": [more component type names], "$children": [inline objects under it] and "$name" (its
+	/// object's name); "#Name" is the object so named (or that component of it), declared before in the file.
 	/// </summary>
 	public class Assets
 	{
@@ -80,6 +81,10 @@ namespace Host
 			{
 				lObject.AddComponent(FindType(lWith));
 			}
+			if (lFields["$name"] != null)
+			{
+				lObject.name = (string)lFields["$name"];
+			}
 			m_Owners.Push(lObject);
 			foreach (JObject lChild in (lFields["$children"] ?? new JArray()).Children<JObject>())
 			{
@@ -87,6 +92,7 @@ namespace Host
 			}
 			lFields.Remove("$with");
 			lFields.Remove("$children");
+			lFields.Remove("$name");
 			using (JsonReader lReader = lFields.CreateReader())
 			{
 				m_Serializer.Populate(lReader, lTarget);
@@ -118,7 +124,11 @@ namespace Host
 			}
 			object lAsset;
 			string lName = aToken.Type == JTokenType.String ? (string)aToken : null;
-			if (lName != null && lName.StartsWith("@"))
+			if (lName != null && lName.StartsWith("#"))
+			{
+				lAsset = m_Owners.SelectMany(o => o.GetComponentsInChildren<Transform>(true)).First(t => t.name == lName.Substring(1)).gameObject;
+			}
+			else if (lName != null && lName.StartsWith("@"))
 			{
 				lAsset = Load(lName.Substring(1));
 			}

@@ -8,7 +8,8 @@ namespace Host
 	{
 		/// <summary>
 		/// Prints the shown objects of the newest shown screen of that class, a line each, indented by depth, with the text
-		/// of those that carry one; hidden objects and what is under them are left out.
+		/// of those that carry one and a button that is not interactable as disabled; hidden objects and what is under them
+		/// are left out.
 		/// </summary>
 		public static void Screen(string aClass)
 		{
@@ -28,6 +29,8 @@ namespace Host
 			lShown += lSlider != null ? ": " + lSlider.value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "";
 			UnityEngine.UI.Toggle lToggle = aTransform.GetComponent<UnityEngine.UI.Toggle>();
 			lShown += lToggle != null ? (lToggle.isOn ? ": on" : ": off") : "";
+			UnityEngine.UI.Button lButton = aTransform.GetComponent<UnityEngine.UI.Button>();
+			lShown += lButton != null && !lButton.interactable ? ": disabled" : "";
 			Program.Out.WriteLine(new string(' ', 2 * aDepth) + aTransform.name + lShown);
 			for (int i = 0; i < aTransform.childCount; i++)
 			{

@@ -126,4 +126,17 @@ public class AccountTests : GameDriver
 		Assert.Contains("Title: ErrorMsg/UpdateRequired", m_Out.ToString());
 		Assert.False(Shown(EScreen.ServerBrowserScreen));
 	}
+
+	[Fact]
+	public void RegisterFormMistakesShowTheirErrorsAndKeepTheButtonDisabled()
+	{
+		Boot();
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1", "click LoginScreen OnRegisterButtonTriggered", "wait 1",
+			"click RegisterScreen OnUsernameModified erin", "click RegisterScreen OnEmailModified not-an-email",
+			"click RegisterScreen OnPasswordModified secret", "click RegisterScreen OnPasswordConfirmationModified secrets", "show RegisterScreen");
+		Assert.Contains("EmailErrorPanel: ErrorMsg/InvalidEmailMsg", m_Out.ToString());
+		Assert.Contains("ConfirmPasswordErrorPanel: ErrorMsg/PasswordNotSameMsg", m_Out.ToString());
+		Assert.Contains("RegisterButton: disabled", m_Out.ToString());
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
 }
