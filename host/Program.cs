@@ -67,6 +67,7 @@ namespace Host
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("VersionManager"));
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("OnitamaApplicationManager"));
 				UnityEngine.Object.Instantiate((GameObject)Assets.Load("TutorialManager"));
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			});
 			Engine.LoadScene("Boot");
 		}
@@ -107,6 +108,15 @@ namespace Host
 			}
 		}
 
+		/// <summary>A key held down for one frame, then released for one.</summary>
+		private static void Press(KeyCode aKey)
+		{
+			Engine.SetKey(aKey, true);
+			Engine.Tick(FRAME_TIME);
+			Engine.SetKey(aKey, false);
+			Engine.Tick(FRAME_TIME);
+		}
+
 		/// <summary>Runs one command line; false on quit.</summary>
 		public static bool Run(string aLine)
 		{
@@ -127,10 +137,12 @@ namespace Host
 						break;
 					case "back":
 						// The device's back button, read by the game as the Escape key.
-						Engine.SetKey(KeyCode.Escape, true);
-						Engine.Tick(FRAME_TIME);
-						Engine.SetKey(KeyCode.Escape, false);
+						Press(KeyCode.Escape);
 						Out.WriteLine("pressed back");
+						break;
+					case "key":
+						Press((KeyCode)Enum.Parse(typeof(KeyCode), lWords[1]));
+						Out.WriteLine("pressed " + lWords[1]);
 						break;
 					case "screens":
 						Out.WriteLine(string.Join(Environment.NewLine, ShownScreens().Select(s => s.ScreenEnumValue + " (" + s.GetType().Name + ")")));

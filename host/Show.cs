@@ -8,8 +8,8 @@ namespace Host
 	{
 		/// <summary>
 		/// Prints the shown objects of the newest shown screen of that class, a line each, indented by depth, with the text
-		/// of those that carry one and a button that is not interactable as disabled; hidden objects and what is under them
-		/// are left out.
+		/// of those that carry one, a button that is not interactable as disabled and the selected object as such; hidden
+		/// objects and what is under them are left out.
 		/// </summary>
 		public static void Screen(string aClass)
 		{
@@ -31,6 +31,8 @@ namespace Host
 			lShown += lToggle != null ? (lToggle.isOn ? ": on" : ": off") : "";
 			UnityEngine.UI.Button lButton = aTransform.GetComponent<UnityEngine.UI.Button>();
 			lShown += lButton != null && !lButton.interactable ? ": disabled" : "";
+			UnityEngine.EventSystems.EventSystem lEvents = UnityEngine.EventSystems.EventSystem.current;
+			lShown += lEvents != null && lEvents.currentSelectedGameObject == aTransform.gameObject ? " (selected)" : "";
 			Program.Out.WriteLine(new string(' ', 2 * aDepth) + aTransform.name + lShown);
 			for (int i = 0; i < aTransform.childCount; i++)
 			{

@@ -139,4 +139,25 @@ public class AccountTests : GameDriver
 		Assert.Contains("RegisterButton: disabled", m_Out.ToString());
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
+
+	[Fact]
+	public void TabWalksTheLoginFieldsAndEnterSendsTheTypedLogin()
+	{
+		Boot();
+		Register("frank", "secret");
+		Manager.Logout();
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1");
+		var lSelected = new List<string>();
+		for (int i = 0; i < 3; i++)
+		{
+			Run("key Tab");
+			lSelected.Add(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+		}
+		Assert.Equal(new[] { "UsernameInputField", "PasswordInputField", "UsernameInputField" }, lSelected);
+
+		Run("click LoginScreen OnUsernameChanged frank", "click LoginScreen OnPasswordChanged wrong", "key Return", "wait 1");
+		Assert.True(LoginErrorShown());
+		Assert.False(Manager.IsLoggedIn());
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
 }

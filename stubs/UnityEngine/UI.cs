@@ -9,15 +9,32 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	// Only runtime listeners: the editor-wired (persistent) ones do not exist here.
+	// Runtime listeners, and the calls wired in the editor (persistent): an object and a method that its components answer,
+	// copied with the object remapped when their component is instantiated; those are made first.
 	[Serializable]
 	public abstract class UnityEventBase
 	{
 		internal readonly List<Delegate> m_Calls = new List<Delegate>();
+		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-		public int GetPersistentEventCount() => 0;
-		public string GetPersistentMethodName(int index) => null;
+		public int GetPersistentEventCount() => m_PersistentCalls.Count;
+		public string GetPersistentMethodName(int index) => m_PersistentCalls[index].m_MethodName;
 		public void RemoveAllListeners() { m_Calls.Clear(); }
+
+		internal void InvokePersistent(object aArgument)
+		{
+			foreach (PersistentCall lCall in m_PersistentCalls)
+			{
+				foreach (Component lComponent in lCall.m_Target.m_Components.ToArray()) Engine.Send(lComponent, lCall.m_MethodName, aArgument);
+			}
+		}
+	}
+
+	[Serializable]
+	internal class PersistentCall
+	{
+		public GameObject m_Target;
+		public string m_MethodName;
 	}
 
 	[Serializable]
@@ -28,6 +45,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistent(null);
 			foreach (Delegate lCall in m_Calls.ToArray()) ((UnityAction)lCall)();
 		}
 	}
@@ -39,6 +57,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistent(arg0);
 			foreach (Delegate lCall in m_Calls.ToArray()) ((UnityAction<T0>)lCall)(arg0);
 		}
 	}
@@ -65,7 +84,7 @@ namespace UnityEngine.UI
 	public class Button : Behaviour
 	{
 		public bool interactable { get; set; } = true;
-		public UnityEvent onClick { get; } = new UnityEvent();
+		public UnityEvent onClick { get; private set; } = new UnityEvent();
 	}
 
 	public class Toggle : Behaviour
