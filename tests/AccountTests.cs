@@ -66,7 +66,7 @@ public class AccountTests : GameDriver
 	}
 
 	[Fact]
-	public void WrongPasswordFailsOnceAndShowsTheError()
+	public void WrongPasswordFailsOnceAndTheFormSentWithTabAndEnterShowsTheError()
 	{
 		Boot();
 		Register("bob", "secret");
@@ -77,11 +77,20 @@ public class AccountTests : GameDriver
 		Assert.Equal((0, 1), (lSuccesses, lFailures));
 		Assert.False(Manager.IsLoggedIn());
 
-		Run("click MainMenuScreen OnOnlineTriggered", "wait 1", "click LoginScreen OnUsernameChanged bob",
-			"click LoginScreen OnPasswordChanged wrong", "click LoginScreen OnLoginButtonTriggered", "wait 1");
+		// Tab walks the fields and wraps; Enter presses the login button.
+		Run("click MainMenuScreen OnOnlineTriggered", "wait 1");
+		var lSelected = new List<string>();
+		for (int i = 0; i < 3; i++)
+		{
+			Run("key Tab");
+			lSelected.Add(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+		}
+		Assert.Equal(new[] { "UsernameInputField", "PasswordInputField", "UsernameInputField" }, lSelected);
+		Run("click LoginScreen OnUsernameChanged bob", "click LoginScreen OnPasswordChanged wrong", "key Return", "wait 1");
 		Assert.True(Shown(EScreen.LoginScreen));
 		Assert.True(LoginErrorShown());
 		Assert.False(Manager.IsLoggedIn());
+		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 
 	[Fact]
@@ -137,27 +146,6 @@ public class AccountTests : GameDriver
 		Assert.Contains("EmailErrorPanel: ErrorMsg/InvalidEmailMsg", m_Out.ToString());
 		Assert.Contains("ConfirmPasswordErrorPanel: ErrorMsg/PasswordNotSameMsg", m_Out.ToString());
 		Assert.Contains("RegisterButton: disabled", m_Out.ToString());
-		Assert.DoesNotContain("Exception", m_Out.ToString());
-	}
-
-	[Fact]
-	public void TabWalksTheLoginFieldsAndEnterSendsTheTypedLogin()
-	{
-		Boot();
-		Register("frank", "secret");
-		Manager.Logout();
-		Run("click MainMenuScreen OnOnlineTriggered", "wait 1");
-		var lSelected = new List<string>();
-		for (int i = 0; i < 3; i++)
-		{
-			Run("key Tab");
-			lSelected.Add(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
-		}
-		Assert.Equal(new[] { "UsernameInputField", "PasswordInputField", "UsernameInputField" }, lSelected);
-
-		Run("click LoginScreen OnUsernameChanged frank", "click LoginScreen OnPasswordChanged wrong", "key Return", "wait 1");
-		Assert.True(LoginErrorShown());
-		Assert.False(Manager.IsLoggedIn());
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 }

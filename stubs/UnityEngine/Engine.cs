@@ -463,6 +463,8 @@ namespace UnityEngine.StandIn
 			{
 				if (lPair.Key is Component) CopyFields(lPair.Key, lPair.Value, lMap);
 			}
+			// Every field of the copy is set before any of its Awakes, as the engine deserializes the whole tree first.
+			foreach (object lCopy in new List<object>(lMap.Values)) if (lCopy is Component) FillPlaceholders((Component)lCopy);
 			Refresh(lRoot);
 			return (Object)lMap[aOriginal];
 		}

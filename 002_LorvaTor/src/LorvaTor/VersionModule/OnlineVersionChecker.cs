@@ -36,10 +36,9 @@ namespace LorvaTor.VersionModule
 			}
 
 			EOnlineVersionStatus lStatus = EOnlineVersionStatus.UnableToFetchVersion;
-			Version lPublished;
-			if (lRequest.isDone && string.IsNullOrEmpty(lRequest.error) && Version.TryParse(lRequest.text.Trim(), out lPublished))
+			Version lLatest;
+			if (lRequest.isDone && string.IsNullOrEmpty(lRequest.error) && Version.TryParse(lRequest.text.Trim(), out lLatest))
 			{
-				ApplicationVersion lLatest = new ApplicationVersion(lRequest.text.Trim());
 				ApplicationVersion lRunning = VersionManager.ApplicationVersionNumber;
 				bool lIsNewer = lLatest.Major > lRunning.Major || lLatest.Major == lRunning.Major && lLatest.Minor > lRunning.Minor;
 				lStatus = lIsNewer ? EOnlineVersionStatus.AppRequiresUpdate : EOnlineVersionStatus.AppIsUpToDate;
