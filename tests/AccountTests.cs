@@ -77,6 +77,18 @@ public class AccountTests : GameDriver
 		Assert.Equal((0, 1), (lSuccesses, lFailures));
 		Assert.False(Manager.IsLoggedIn());
 
+		// Sent twice at once, the login succeeds; a later one is not failed by the first one's time limit.
+		Manager.Login("", "bob", "secret");
+		Manager.Login("", "bob", "secret");
+		Program.Wait(1);
+		Manager.Logout();
+		Program.Wait(Manager.TimeOutDelay - 1.05f);
+		Manager.Login("", "bob", "secret", () => lSuccesses++, e => lFailures++);
+		Program.Wait(2);
+		Assert.Equal((1, 1), (lSuccesses, lFailures));
+		Assert.True(Manager.IsLoggedIn());
+		Manager.Logout();
+
 		// Tab walks the fields and wraps; Enter presses the login button.
 		Run("click MainMenuScreen OnOnlineTriggered", "wait 1");
 		var lSelected = new List<string>();

@@ -160,7 +160,7 @@ public class OnlineTests : GameDriver
 		OnitamaGameInfo lInfo = new OnitamaGameInfo { IsOnline = true };
 		lInfo.SetupNewGameInfo();
 		GameConfigurationData lData = new GameConfigurationData { GameInfoData = lInfo.GetGameInfoByteData(), PlayerOrder = new[] { 1, 2 }, UsedDLCs = new int[0], IsRematch = aIsRematch };
-		return new GameConfiguration { name = aName, timeout = 900, max_players = 2, data = ByteConverter.ObjectToByteArray(lData) };
+		return new GameConfiguration { name = aName, timeout = 900, max_players = 2, first_player = 1, data = ByteConverter.ObjectToByteArray(lData) };
 	}
 
 	// Bob's open game, joined from its row in the browser; returns its id.
@@ -180,6 +180,32 @@ public class OnlineTests : GameDriver
 		Assert.Equal((lId, true, 2), (Game.GameInfo.GameID, Game.GameInfo.IsOnline, Handler.MyLocalId));
 		Assert.Equal(2, BobsReport(lId).players.Count);
 		Assert.False(Board.CurrentPlayer.IsMe);
+		// Bob plays first; alice, second, sees her own pawns at the bottom.
+		Assert.False(Board.Players.First(p => p.IsMe).IsTopPlayer());
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
+	public void TheBrowserFilterMarksRankedAndShowsTheGamesOfTheChosenDeck()
+	{
+		int lBob = BootAndBrowse();
+		// Bob's game plays the base deck, which the filter reads as the expansion's flag.
+		GameConfiguration lGame = BobsGame("Bob's dojo");
+		GameConfigurationData lData = ByteConverter.ByteArrayToObject<GameConfigurationData>(lGame.data);
+		lData.UseBaseDeck = true;
+		lGame.data = ByteConverter.ObjectToByteArray(lData);
+		Server.OpponentCreates(lBob, lGame);
+		Run("wait 0.5", "click ServerBrowserScreen OnFilterTriggered", "wait 1");
+		GameObject lRow = Program.Find("ServerBrowserGameInfo#1").gameObject;
+		ServerBrowserFilterPopupScreen lPopup = (ServerBrowserFilterPopupScreen)Program.Find("ServerBrowserFilterPopupScreen");
+		Assert.Equal((false, true), (lPopup.RankedCheck.activeSelf, lPopup.RankedCross.activeSelf));
+		Run("click ServerBrowserFilterPopupScreen OnRankedButtonTriggered");
+		Assert.Equal((true, false), (lPopup.RankedCheck.activeSelf, lPopup.RankedCross.activeSelf));
+
+		Run("click ServerBrowserFilterPopupScreen OnRankedButtonTriggered", "click DLCDeckPanel OnExpansionDLCTriggered", "back", "wait 1");
+		Assert.True(lRow.activeSelf);
+		Run("click ServerBrowserScreen OnFilterTriggered", "wait 1", "click DLCDeckPanel OnExpansionDLCTriggered", "click DLCDeckPanel OnWwwDLCTriggered", "back", "wait 1");
+		Assert.False(lRow.activeSelf);
 		Assert.DoesNotContain("Exception", m_Out.ToString());
 	}
 
@@ -269,6 +295,23 @@ public class OnlineTests : GameDriver
 	}
 
 	[Fact]
+	public void AGameResumedAfterTheOpponentsClockRanOutIsWon()
+	{
+		int lBob = BootAndBrowse();
+		GameConfiguration lConfiguration = BobsGame("Blitz");
+		lConfiguration.timeout = 60;
+		long lId = JoinBobsGame(lBob, lConfiguration);
+		Run("click OptionScreen OnMainMenuButtonTriggered");
+		WaitUntil(() => Shown(EScreen.MainMenuScreen) && Game == null);
+		// Bob, to play, runs out of time while alice is away; back in the game, she has won.
+		Run("wait 61", "click OptionScreen OnResumeGamesButtonTriggered", "wait 1", "click ResumeGamesGameInfo#1 OnSelectGameTriggered");
+		WaitUntil(() => Shown(EScreen.ResultScreen));
+		Assert.True(Game.GameInfo.OtherPlayerHasForfeited);
+		Assert.DoesNotContain(Handler.StartedGamesList, g => g.game_id == lId);
+		Assert.DoesNotContain("Exception", m_Out.ToString());
+	}
+
+	[Fact]
 	public void TheOpponentLeavingTheGameIsCountedAndLosingTheNetworkQuitsToTheMenu()
 	{
 		(int lBob, long lId) = StartOnlineGame();
@@ -338,6 +381,9 @@ public class OnlineTests : GameDriver
 		GameDetails lRematch = Server.OpponentReceived.OfType<InvitationRequest>().Last().game;
 		OnitamaGame lFirstGame = Game;
 		Server.OpponentAnswers(lBob, lRematch.game_id, true);
+		// Accepted, the countdown stops while the rematch is joined.
+		Program.Wait(Program.FRAME_TIME);
+		Assert.Equal("", ((ResultScreen)Program.Find("ResultScreen")).RematchTimer.text);
 		WaitUntil(() => Game != null && Game != lFirstGame && Game.GameFlow != null && Game.GameFlow.IsGameStarted);
 		Assert.Equal((lRematch.game_id, ELaunchMethod.rematch), (Game.GameInfo.GameID, Game.GameInfo.LaunchMethod));
 		Assert.DoesNotContain("Exception", m_Out.ToString());
@@ -419,7 +465,10 @@ public class OnlineTests : GameDriver
 		GameConfiguration lRated = BobsGame("Bob's dojo");
 		lRated.rated = true;
 		JoinBobsGame(lBob, lRated);
+		double lBeforeWin = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 		AliceWins(lBob);
+		// The profile saved with the win is stamped with the time.
+		Assert.InRange(Configuration.Profile.LastSaveTime, lBeforeWin, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
 		Run("wait 1", "click ResultScreen OnNoButtonTrigger", "wait 3", "click MainMenuScreen OnLeaderboardTriggered", "wait 3", "show LeaderboardScreen");
 		Accounts lAccounts = Accounts.Load();
 		Account lAlice = lAccounts.FindByName("alice"), lBobsAccount = lAccounts.Find(lBob);

@@ -33,10 +33,7 @@ public class ActionCardDeck : ScriptableObject
         //Cloning cards list
         List<ActionCard> aShuffledCards = new List<ActionCard>(aCards);
 
-        // Reseeds Unity's global Random with only 0-999 ms, so just 1000 distinct orders are
-        // possible, and later Random users are affected too.
-        Random.InitState(System.DateTime.Now.Millisecond);
-
+        // Unity's global Random, seeded once at start-up (OnitamaApplicationManager).
         int n = aShuffledCards.Count;
         while (n > 1)
         {

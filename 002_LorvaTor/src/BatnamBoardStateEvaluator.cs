@@ -8,6 +8,9 @@ using LorvaTor;
 /// </summary>
 public class BatnamBoardStateEvaluator : BoardStateEvaluator
 {
+	// One generator per search thread, seeded once, so every evaluation draws a new factor.
+	[ThreadStatic] private static Random s_Random;
+
 	public BatnamBoardStateEvaluator(AISettings aAISettings) : base(aAISettings)
 	{
 
@@ -34,9 +37,7 @@ public class BatnamBoardStateEvaluator : BoardStateEvaluator
         }
         else
         {
-			// A new Random per call is seeded from the clock, so calls made close together can
-			// draw the same factor.
-			var tRandom = new Random();
+			var tRandom = s_Random ?? (s_Random = new Random(Guid.NewGuid().GetHashCode()));
             if (Settings.RangeModifierBottomValue < Settings.RangeModifierTopValue)
             {
                 // Next excludes its upper bound, so settings of 90 and 110 give a factor from 0.90

@@ -123,11 +123,11 @@ public class BoardComponent : MonoBehaviour
         if (GameManager.Instance.CurrentGame.GameInfo.IsOnline)
         {
             var isBlue = GameManager.Instance.CurrentGame.GameInfo.GameConfiguration.first_player == AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.id;
-            // Both arms of the inner conditional give back aStartingColor, so BottomColor ends up
-            // equal to aStartingColor whatever isBlue is.
+            // The first player plays the starting colour; the other player gets the other colour at
+            // the bottom.
             BottomColor = isBlue ? aStartingColor : aStartingColor == EPlayerColor.Blue
-                ? EPlayerColor.Blue
-                : EPlayerColor.Red;
+                ? EPlayerColor.Red
+                : EPlayerColor.Blue;
         }
         else
         {

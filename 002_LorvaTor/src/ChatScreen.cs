@@ -196,6 +196,7 @@ public class ChatScreen : MonoBehaviour
             AsmodeeManager.Instance.ServerConnection.ChatBlockedEvent -= OnChatBlockedEventReceivedHandler;
             AsmodeeManager.Instance.ServerConnection.PlayerInMainLobbyAdded -= OnLobbyPlayerAddedHandler;
             AsmodeeManager.Instance.ServerConnection.PlayerInMainLobbyRemoved -= OnLobbyPlayersRemovedHandler;
+            AsmodeeManager.Instance.ServerConnection.OnMainLobbyEnteredEvent -= OnMainLobbyEnteredHandler;
             AsmodeeManager.Instance.ServerConnection.FriendListReceivedEvent -= OnFriendIgnoreListReceivedHandler;
             AsmodeeManager.Instance.ServerConnection.IgnoreListReceivedEvent -= OnFriendIgnoreListReceivedHandler;
             AsmodeeManager.Instance.ServerConnection.FriendAddedEvent -= OnFriendIgnorePlayerAdded;

@@ -136,7 +136,7 @@ public class ChatUser : MonoBehaviour
 			return;
 			
 		if (UserGlow)
-			UserGlow.SetActive(false);
+			UserGlow.SetActive(SelectedObj.activeSelf);
 
 		FriendIcon.SetActive(false);
 		IgnoreIcon.SetActive(false);

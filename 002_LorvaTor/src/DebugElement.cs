@@ -37,7 +37,7 @@ public abstract class DebugElement : MonoBehaviour
             {
                 // Instance validators run on the first live object of the declaring type found in
                 // the scene; if none exists the entry is shown anyway.
-                object lValidator = Convert.ChangeType( UnityEngine.Object.FindObjectOfType( DebugAttribute.Validate.Type ), DebugAttribute.Validate.Type );
+                object lValidator = UnityEngine.Object.FindObjectOfType( DebugAttribute.Validate.Type );
                 if ( lValidator != null )
                 {
                     return (bool)DebugAttribute.Validate.Method.Invoke( lValidator, null );

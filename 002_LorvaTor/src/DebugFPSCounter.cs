@@ -17,9 +17,9 @@ public class DebugFPSCounter : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        // A zero delta time would make this infinity, and it shows the rate of the current frame
-        // only, so the text flickers.
-        double lFPSValue = 1.0 / Time.deltaTime;
+        // Real frame time, also while the game is paused by a zero time scale; it shows the rate of
+        // the current frame only, so the text flickers.
+        double lFPSValue = 1.0 / Time.unscaledDeltaTime;
         FPSText.text = lFPSValue.ToString( "0.00" ) + " FPS";
     }
 

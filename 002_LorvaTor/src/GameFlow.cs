@@ -690,15 +690,14 @@ using Logger = LorvaTor.LoggerModule.Logger;
                     if (lTouchedPawn != null)
                     {
                         GridElement lGridElement = lTouchedPawn.GetComponent<GridElement>();
-                        if (lGridElement != null)
+                        // A square touched before any pawn was selected has nothing to move.
+                        if (lGridElement != null && MoveAnythingSelectedPawn != null)
                         {
                             if (MoveAnythingSelectedPawn != null)
                             {
                                 Board.State.GetGridElement(Board.State.GetPawnPosition(MoveAnythingSelectedPawn)).GridElement.HideSelection();
                             }
 
-                            // If no pawn was selected first, MoveAnythingSelectedPawn is null at
-                            // this point.
                             GridElementData lGridElementData = Board.State.GetGridElement(Board.State.GetPawnPosition(MoveAnythingSelectedPawn));
                             if (lGridElementData != null)
                             {
@@ -956,8 +955,8 @@ using Logger = LorvaTor.LoggerModule.Logger;
 
         /// <summary>
         /// A winner found on the board ends the game. If there is no winner, a timed-out opponent
-        /// in the current status report only sets OtherPlayerHasForfeited, and Update reports the
-        /// win once the flow is paused.
+        /// in the current status report sets OtherPlayerHasForfeited and pauses the flow, and Update
+        /// reports the win once the flow is paused.
         /// </summary>
         public void CheckEndOfGame()
         {
@@ -980,6 +979,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
 
                                 //notify that we certainly won by timeout
                                 GameInfo.OtherPlayerHasForfeited = true;
+                                PauseGame();
                                 return;
                             }
                         }

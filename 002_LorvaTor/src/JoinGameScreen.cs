@@ -76,6 +76,8 @@ public class JoinGameScreen : BaseScreen
 		if (MonoSingleton<AsmodeeManager>.IsInstantiated)
 		{
 			MonoSingleton<AsmodeeManager>.Instance.ServerConnection.PlayerForfeitedEvent -= OnPlayerForfeit;
+			// An accepted invitation no longer waits for its game once the screen is gone.
+			MonoSingleton<AsmodeeManager>.Instance.ServerConnection.StartedGameListReceivedEvent -= OnGameListUpdated;
 		}
 	}
 

@@ -81,6 +81,8 @@ public class LeaderboardScreen : BaseScreen
         int __count = aLeaderboardUserData.Count;
 
 		EmptyLeaderboardMessage.SetActive(__count <= 0);
+		// An empty list builds no batch, whose end would hide the loading icon.
+		LoadingIcon.SetActive(__count > 0);
 
 		InstantiateNextIteration();
     }

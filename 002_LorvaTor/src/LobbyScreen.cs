@@ -127,8 +127,8 @@ public class LobbyScreen : BaseScreen
 			MonoSingleton<AsmodeeManager>.Instance.ServerConnection.StartedGameListReceivedEvent -= OnGameListUpdated;
 			MonoSingleton<AsmodeeManager>.Instance.ServerConnection.FriendListReceivedEvent -= OnFriendListReceived;
 			MonoSingleton<AsmodeeManager>.Instance.ServerConnection.OnInviteGameDetailsReceivedForInviter -= OnInviteGameDetailsReceived;
-			LocalizationInterface.OnLanguageChanged -= LobbyLanguageUpdate;
 		}
+		LocalizationInterface.OnLanguageChanged -= LobbyLanguageUpdate;
 		if (MonoSingleton<NetworkChecker>.IsInstantiated)
 		{
 			MonoSingleton<NetworkChecker>.Instance.OnPingValueChanged -= OnNetworkConnectionChangedHandler;
@@ -229,13 +229,13 @@ public class LobbyScreen : BaseScreen
 		}
 		if (!aInvite.accept)
 		{
-			// A declined invite leaves the game before the popup, and OK on the popup returns
-			// through the normal back path.
+			// A declined invite leaves the game before the popup, and OK on the popup goes back to
+			// the previous screen without cancelling the game again.
 			MonoSingleton<AsmodeeManager>.Instance.ServerConnection.LeaveGame(aCancel: true, aCanceledByPlayer: true);
 			GenericPopupInfo genericPopupInfo = new GenericPopupInfo();
 			genericPopupInfo.YesButtonCallback = (Action)Delegate.Combine(genericPopupInfo.YesButtonCallback, (Action)delegate
 			{
-				OnBackButtonClick();
+				base.OnBackButtonClick();
 			});
 			GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("Menus/Create"), LocalizationInterface.GetLocalizedText("Menus/OpponentDeclinedInvitation"), genericPopupInfo);
 		}

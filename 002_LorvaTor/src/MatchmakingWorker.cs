@@ -138,13 +138,15 @@ public class MatchmakingWorker : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing the flag lets the next list try another game or create one.
+    /// Clearing the flag and the found game lets the next list, requested again, try another game
+    /// or create one.
     /// </summary>
     private void OnJoinGameDenied(LobbyJoinDeniedRequest aDeniedRequest)
     {
         Logger.Log("Join Game Denied " + aDeniedRequest.cause.ToString(), ELogType.Online);
         AsmodeeManager.Instance.ServerConnection.LeaveGame();
         m_JoinedGame = false;
+        m_FoundGame = null;
     }
 
     /// <summary>

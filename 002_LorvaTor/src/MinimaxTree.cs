@@ -214,10 +214,10 @@ public class MinimaxTree
 
 	/// <summary>
 	/// Splits the root's children into aNumbThreads slices; the last slice also takes the
-	/// remainder. Example: 7 children, 2 threads gives [0,3) and [3,7). aNumbThreads must be
-	/// nonzero.
+	/// remainder. Example: 7 children, 2 threads gives [0,3) and [3,7). By default one thread
+	/// takes them all.
 	/// </summary>
-	public Tuple<int, List<MinimaxNode> > GetBestNodes( int aNumbThreads = 0, int aThreadNumber = 0 )
+	public Tuple<int, List<MinimaxNode> > GetBestNodes( int aNumbThreads = 1, int aThreadNumber = 0 )
 	{
 		int lNbObjects = Root.ChildNodes.Count;
 		int lRemainder = lNbObjects % aNumbThreads;

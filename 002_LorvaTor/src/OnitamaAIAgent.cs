@@ -88,12 +88,8 @@ public class OnitamaAIAgent : AiAgent
 	{
 		StartTime = Time.time;
 
-		// Only one search runs at a time; a new request cancels the old one.
-		if (Move_Coroutine != null) 
-		{
-			GameManager.Instance.StopCoroutine ( Move_Coroutine );
-			Move_Coroutine = null;
-		}
+		// Only one search runs at a time; a new request cancels the old one, threads included.
+		Stop ();
 
 		Move_Coroutine = GameManager.Instance.StartCoroutine( RunAIMinimax_Coroutine() );
 	}

@@ -215,9 +215,8 @@ public class OnitamaApplicationManager : ApplicationManager
 
     public void SaveOnitamaProfile()
     {
-        // DateTime.Millisecond is only the millisecond part of the current second, 0 to 999, not a
-        // full timestamp.
-        Configuration.Profile.LastSaveTime = DateTime.Now.Millisecond;
+        // Milliseconds since 1970 (UTC), so saves made on different devices compare in time.
+        Configuration.Profile.LastSaveTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         if(AsmodeeManager.Instance.RestApi.IsAuthenticated)
             AsmodeeManager.Instance.RestApi.PostOnitamaProfile(Configuration.Profile);
         SaveGameConfiguration();

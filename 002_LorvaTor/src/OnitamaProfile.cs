@@ -15,7 +15,7 @@ public class OnitamaProfile : BaseSave
         // won gives 6.
         get { return Mathf.Max(0, GamesPlayed - GamesWon); }
     }
-    public float LastSaveTime = 0;
+    public double LastSaveTime = 0;
     public int TimesInStore = 0;
     public bool IsTutorialCompleted = false;
     public string UserID = string.Empty;

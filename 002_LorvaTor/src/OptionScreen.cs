@@ -114,6 +114,7 @@ public class OptionScreen : MonoBehaviour {
   private void OnDestroy() {
     if (MonoSingleton<AsmodeeManager>.IsInstantiated) {
       MonoSingleton<AsmodeeManager>.Instance.ServerConnection.StartedGameListReceivedEvent -= UpdateStartedGameCount;
+      MonoSingleton<AsmodeeManager>.Instance.ServerConnection.PlayerForfeitedEvent -= OnForfeitReceived;
     }
 
     // Settings are saved on destroy as well as on close, so a change survives even if the panel
@@ -193,7 +194,8 @@ public class OptionScreen : MonoBehaviour {
 
     // The closing tween drives the scroll position and the chat handle together over 0.2 s. The
     // content is hidden here only when a callback is given. Otherwise Update hides it once the
-    // position drops below 0.001.
+    // position drops below 0.001. Scrolling is disabled meanwhile, as when opening.
+    Scrollview.enabled = false;
     DOTween.Sequence()
       .Append(DOTween.To((float a) => { Scrollview.horizontalNormalizedPosition = a; }, Scrollview.horizontalNormalizedPosition, 0, 0.2f))
       .Join(SettingsChatScreen.Chat.GetHandleTweenMovement(Scrollview.horizontalNormalizedPosition, 0, 0.2f))
@@ -378,6 +380,7 @@ public class OptionScreen : MonoBehaviour {
     lGenericPopupInfo.YesButtonCallback = () => {
       // The handler is added only after the player confirms. It removes itself once the forfeit
       // event for the connected player arrives, and events about other players are ignored.
+      MonoSingleton<AsmodeeManager>.Instance.ServerConnection.PlayerForfeitedEvent -= OnForfeitReceived;
       MonoSingleton<AsmodeeManager>.Instance.ServerConnection.PlayerForfeitedEvent += OnForfeitReceived;
       MonoSingleton<AsmodeeManager>.Instance.ServerConnection.ForfeitGame(MonoSingleton<GameManager>.Instance.CurrentGame.GameInfo.GameID);
     };

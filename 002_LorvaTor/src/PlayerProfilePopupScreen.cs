@@ -82,7 +82,7 @@ public class PlayerProfilePopupScreen : BaseScreen
     {
         m_User = aPlayer;
 
-        // DowPlayer may be null here, yet the rank request below reads it without a check.
+        // DowPlayer may be null here: such a player has no account to show or ask ranks for.
         if (m_User.DowPlayer != null)
         {
             SetConnectedImage(m_User.DowPlayer.w_w_w_id);
@@ -91,7 +91,8 @@ public class PlayerProfilePopupScreen : BaseScreen
         if (aPlayer.DowPlayer != null)
             PlayerName.text = aPlayer.DowPlayer.name;
 
-        AsmodeeManager.Instance.RestApi.GetUserRankInfo(aPlayer.DowPlayer.w_w_w_id, OnUserRankDataReceived);
+        if (aPlayer.DowPlayer != null)
+            AsmodeeManager.Instance.RestApi.GetUserRankInfo(aPlayer.DowPlayer.w_w_w_id, OnUserRankDataReceived);
     }
 
     public void Initialize(FetchGameRank aUserInfo)

@@ -98,7 +98,11 @@ public class RadioGroup : MonoBehaviour
     {
         // Out-of-range values are clamped, e.g. 9 with 5 toggles selects index 4.
         aCurrentValue = Mathf.Clamp(aCurrentValue, 0, m_ToggleEvents.Length - 1);
-        m_ToggleEvents[aCurrentValue].toggle.isOn = true;
+        // A toggle already on raises no change, so the group is updated from it directly.
+        if (m_ToggleEvents[aCurrentValue].toggle.isOn)
+            OnToggleValueChanged(m_ToggleEvents[aCurrentValue].toggle, true);
+        else
+            m_ToggleEvents[aCurrentValue].toggle.isOn = true;
     }
 
     public void SetMaxValue(int aMaxValue)

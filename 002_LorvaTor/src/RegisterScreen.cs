@@ -348,8 +348,7 @@ public class RegisterScreen : BaseScreen
 		bool isValid = !Regex.IsMatch(aString, PATTERN_LOGIN, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 		if (!isValid && aErrorText != null)
 		{
-			// A forbidden character reuses the length-error text rather than a distinct message.
-			aErrorText.text = LocalizationInterface.GetLocalizedText("ErrorMsg/UsernameLengthError");
+			aErrorText.text = LocalizationInterface.GetLocalizedText("ErrorMsg/InvalidChatacterLogin");
 		}
 		return isValid;
 	}

@@ -167,9 +167,6 @@ public class RestAPIHandler
 
             if (aOnSuccess != null)
                 aOnSuccess(aResult);
-            // Drops any pending login success callback, so a rank reply arriving first stops that
-            // login from reporting REST success.
-            m_ConnectionSuccessCallback = null;
         });
     }
 
@@ -190,7 +187,6 @@ public class RestAPIHandler
             players.AddRange(result.Elements);
             if (aOnSuccess != null)
                 aOnSuccess(players);
-            m_ConnectionSuccessCallback = null;
         });
     }
 
@@ -246,14 +242,14 @@ public class RestAPIHandler
     }
 
     /// <summary>
-    /// The content comes back as escaped JSON in a string: backslashes and quotes around braces are
-    /// removed before parsing, which also changes any such characters inside string values.
+    /// The content comes back as escaped JSON in a string: backslashes and the quotes outside the
+    /// braces are removed before parsing, which also changes any such characters inside string values.
     /// </summary>
     private T GetSaveProfileFromResponse<T>(string aResponseTxt) where T : BaseSave
     {
         aResponseTxt = aResponseTxt.Replace("\\", string.Empty);
         aResponseTxt = aResponseTxt.Replace("\"{", "{");
-        aResponseTxt = aResponseTxt.Replace("\"}", "}");
+        aResponseTxt = aResponseTxt.Replace("}\"", "}");
 
         T save = JsonConvert.DeserializeObject<T>(aResponseTxt, m_JsonReadSettings);
         return (T)Convert.ChangeType(save, typeof(T));

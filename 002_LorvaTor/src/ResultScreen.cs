@@ -425,6 +425,8 @@ public class ResultScreen : BaseScreen
 			m_RematchGameID = aAnswerRequest.game_id;
 			InfoText.SetTerm("IngameMessage/RematchAcceptedMessage");
 
+			// The rematch is joined: the countdown stops, so it cannot quit to the menu meanwhile.
+			StopAllCoroutines();
 			RematchTimer.text = string.Empty;
 		}
 		else

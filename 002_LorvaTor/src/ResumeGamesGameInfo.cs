@@ -80,6 +80,9 @@ public class ResumeGamesGameInfo : MonoBehaviour
 
 	public IGameDetails m_GameDetails;
 
+	// The entry's game configuration, from its status report or else from its game details.
+	private com.zenmerix.async.GameConfiguration Configuration { get { return StatusReport != null ? StatusReport.configuration : m_GameDetails.configuration; } }
+
 	private RectTransform m_RT;
 
 	private bool m_IsLocalGame;
@@ -195,8 +198,8 @@ public class ResumeGamesGameInfo : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves StatusReport untouched, so the rank and karma setters called below need one from an
-	/// earlier call. Selecting the entry afterwards opens the lobby instead of joining.
+	/// Leaves StatusReport untouched; the rank and karma setters read the game details' configuration.
+	/// Selecting the entry afterwards opens the lobby instead of joining.
 	/// </summary>
 	public void Initialize(IGameDetails aGameDetails)
 	{
@@ -224,11 +227,10 @@ public class ResumeGamesGameInfo : MonoBehaviour
 
 	void SetRankText()
 	{
-		if(StatusReport.configuration.rated)
+		if(Configuration.rated)
 		{
-			// The inner test is always true here, so the any-rank text is never shown. The value
-			// shown is the player's own rank score, truncated to an integer.
-			GameRankTxt.SetText(StatusReport.configuration.rated || StatusReport.configuration.min_rankscore != 0 ? LocalizationInterface.GetLocalizedText(MinRanked_LocalizedTerm) + "\n<" + ValidColor.ToRGBHex() +">" + (int)AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.rank_score + "+</color>" : LocalizationInterface.GetLocalizedText(AnyRank_LocalizedTerm));
+			// A rated match with no minimum rank shows the any-rank text; else the minimum it asks.
+			GameRankTxt.SetText(Configuration.min_rankscore != 0 ? LocalizationInterface.GetLocalizedText(MinRanked_LocalizedTerm) + "\n<" + ValidColor.ToRGBHex() +">" + Configuration.min_rankscore + "+</color>" : LocalizationInterface.GetLocalizedText(AnyRank_LocalizedTerm));
 		}
 		else
 		{
@@ -238,13 +240,13 @@ public class ResumeGamesGameInfo : MonoBehaviour
 
 	void SetKarmaText()
 	{
-		if(StatusReport.configuration.min_karma > 0)
+		if(Configuration.min_karma > 0)
 		{
 			// Karma maps to cards of 20 points each, capped at 5. For example, karma 45 gives card
 			// 3 and karma 100 or more gives 5.
 			int _Card = Mathf.Min(5, AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.karma / 20 + 1);
-			int _MinRequiredCard = Mathf.Min(5, StatusReport.configuration.min_karma / 20 + 1);
-			GameKarmaTxt.SetText(StatusReport.configuration.min_karma > 0 ? LocalizationInterface.GetLocalizedText(MinKarma_LocalizedTerm) + "\n<" + ValidColor.ToRGBHex() +">" + _Card + "</color>/" + _MinRequiredCard
+			int _MinRequiredCard = Mathf.Min(5, Configuration.min_karma / 20 + 1);
+			GameKarmaTxt.SetText(Configuration.min_karma > 0 ? LocalizationInterface.GetLocalizedText(MinKarma_LocalizedTerm) + "\n<" + ValidColor.ToRGBHex() +">" + _Card + "</color>/" + _MinRequiredCard
 			                                                     : LocalizationInterface.GetLocalizedText(AnyKarma_LocalizedTerm));
 		}
 		else
@@ -325,6 +327,11 @@ public class ResumeGamesGameInfo : MonoBehaviour
 				if(m_IsLocalGame)
 				{
 					CreateLocalGame();
+				}
+				else if(m_GameDetails != null)
+				{
+					// The game is quit by now: the entry opens its lobby as from the menu.
+					TriggerSelectGame();
 				}
 				else
 				{

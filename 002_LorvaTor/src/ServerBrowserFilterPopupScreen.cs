@@ -28,15 +28,15 @@ public class ServerBrowserFilterPopupScreen : BaseScreen
 
 		if (m_FilterParameters.IsRankedGame)
 		{
-			// The cross is shown when ranked is on and the check when it is off, in both
+			// The check is shown when ranked is on and the cross when it is off, in both
 			// Initialize and the toggle.
-			RankedCheck.SetActive(false);
-			RankedCross.SetActive(true);
+			RankedCheck.SetActive(true);
+			RankedCross.SetActive(false);
 		}
 		else
 		{
-			RankedCheck.SetActive(true);
-			RankedCross.SetActive(false);
+			RankedCheck.SetActive(false);
+			RankedCross.SetActive(true);
 		}
 		
 		DLCSkinPanel.Initialize(this);
@@ -48,13 +48,13 @@ public class ServerBrowserFilterPopupScreen : BaseScreen
 		
 		if (m_FilterParameters.IsRankedGame)
 		{
-			RankedCheck.SetActive(false);
-			RankedCross.SetActive(true);
+			RankedCheck.SetActive(true);
+			RankedCross.SetActive(false);
 		}
 		else
 		{
-			RankedCheck.SetActive(true);
-			RankedCross.SetActive(false);
+			RankedCheck.SetActive(false);
+			RankedCross.SetActive(true);
 		}
 	}
 

@@ -49,6 +49,7 @@ public class ServerBrowserScreen : BaseScreen {
 
 	protected override void OnDestroy() {
 		if (AsmodeeManager.IsInstantiated) {
+			AsmodeeManager.Instance.ServerConnection.OnJoinGameDenied -= OnJoinGameDeniedHandler;
 			AsmodeeManager.Instance.ServerConnection.GameStartEvent -= OnGameStarted;
 			AsmodeeManager.Instance.ServerConnection.GameListReceivedEvent -= OnGameListReceived;
 			AsmodeeManager.Instance.ServerConnection.PlayerInMainLobbyAdded -= OnPlayerListChanged;
@@ -93,7 +94,7 @@ public class ServerBrowserScreen : BaseScreen {
 			var rect = serverBrowserGameInfo.gameObject.GetComponent<RectTransform>();
 			rect.localScale = Vector3.one;
 			serverBrowserGameInfo.SetupGameInfo(gameDetails, OnClickOnGameDetails);
-			rect.anchoredPosition3D += new Vector3(rect.anchoredPosition3D.x, rect.anchoredPosition3D.y, 0);
+			rect.anchoredPosition3D = new Vector3(rect.anchoredPosition3D.x, rect.anchoredPosition3D.y, 0);
 			m_GameInfos.Add(gameDetails.game_id, serverBrowserGameInfo);
 		}
 
@@ -243,7 +244,7 @@ public class ServerBrowserScreen : BaseScreen {
 					bool isExpansion = config.UseBaseDeck;
 					bool isWww = config.UsedDLCs.Contains((int) DowDLC.DLC_ID_WACHAU_TIER_2);
 
-					if((useWwwDLC != isExpansion) || (useExpansionDLC != isWww)) {
+					if((useWwwDLC != isWww) || (useExpansionDLC != isExpansion)) {
 						shouldFilterGameIn = false;
 					}
 				}

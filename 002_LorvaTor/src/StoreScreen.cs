@@ -141,9 +141,9 @@ public class StoreScreen : BaseScreen
         }
     }
 
-    private void OnApplicationPause(bool aFocus)
+    private void OnApplicationPause(bool aPause)
     {
-        UpdateShopTime(aFocus);
+        UpdateShopTime(!aPause);
     }
 
     private void OnApplicationFocus(bool aFocus)
@@ -414,7 +414,7 @@ public class StoreScreen : BaseScreen
     {
         // Only the already-bought label gets the localized font and text again. A price label
         // keeps its text and just goes back to the default font.
-        bool loIsAlreadyBought = m_FocusedElement.ProductData.Count > 0 || BundlePurchasableElement.ProductData.Count > 0;
+        bool loIsAlreadyBought = (m_FocusedElement != null && m_FocusedElement.ProductData.Count > 0) || BundlePurchasableElement.ProductData.Count > 0;
 
         if (loIsAlreadyBought)
         {

@@ -104,12 +104,13 @@ public class TransitionScreen : BaseScreen
             yield return null;
         }
 
+        // Cleared before the callback, which may start another transition with its own handle.
+        m_CheckEndAnimCoroutine = null;
+
         if (aCallback != null)
         {
             aCallback();
         }
-
-        m_CheckEndAnimCoroutine = null;
     }
 
     /// <summary>
@@ -128,6 +129,7 @@ public class TransitionScreen : BaseScreen
         if (m_Rt != null)
         {
             m_Rt.Release();
+            Destroy(m_Rt);
         }
         m_Rt = new RenderTexture(currentCanvasWidth, currentCanvasHeight, 24);
 

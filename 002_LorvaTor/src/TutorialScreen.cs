@@ -67,17 +67,20 @@ public class TutorialScreen : BaseScreen
 
         // Zero position and size let the popup fill the area between its anchors, with the pivot
         // choosing which edge it grows from.
+        TextBoxRectTransform.anchorMin = aMinAnchors;
+        TextBoxRectTransform.anchorMax = aMaxAnchors;
         TextBoxRectTransform.pivot = aPivot;
         TextBoxRectTransform.anchoredPosition = Vector3.zero;
         TextBoxRectTransform.sizeDelta = Vector2.zero;
 
         // A flash left running from an earlier popup would keep recolouring the new hint, so it is
-        // stopped and the colour reset.
+        // stopped and the colour and style reset.
         if (ClickTextSequence != null)
         {
             DOTween.Kill(ClickTextSequence);
             ClickTextSequence.Kill();
             TextBoxClickAnywhereText.color = DefaultClickTextColor;
+            TextBoxClickAnywhereText.fontStyle = FontStyles.Normal;
         }
     }
 
@@ -103,13 +106,14 @@ public class TutorialScreen : BaseScreen
         TextBoxRectTransform.gameObject.SetActive(false);
         Blocker.SetActive(false);
 
-        // Hiding mid-flash must restore the default colour, since the sequence is killed before
+        // Hiding mid-flash must restore the default colour and style, since the sequence is killed before
         // its last tween can do so.
         if (ClickTextSequence != null)
         {
             DOTween.Kill(ClickTextSequence);
             ClickTextSequence.Kill();
             TextBoxClickAnywhereText.color = DefaultClickTextColor;
+            TextBoxClickAnywhereText.fontStyle = FontStyles.Normal;
         }
     }
 
@@ -124,6 +128,7 @@ public class TutorialScreen : BaseScreen
             DOTween.Kill(ClickTextSequence);
             ClickTextSequence.Kill();
             TextBoxClickAnywhereText.color = DefaultClickTextColor;
+            TextBoxClickAnywhereText.fontStyle = FontStyles.Normal;
         }
         var highlightStyle = FontStyles.Bold | FontStyles.Italic;
 
@@ -165,7 +170,7 @@ public class TutorialScreen : BaseScreen
         .Append(TextBoxClickAnywhereText.DOColor(DefaultClickTextColor, 1.0f))
         .AppendCallback(() =>
         {
-            TextBoxClickAnywhereText.fontStyle = highlightStyle;
+            TextBoxClickAnywhereText.fontStyle = FontStyles.Normal;
         });
     }
 

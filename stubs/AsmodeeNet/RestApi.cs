@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using AsmodeeNet.Foundation;
 using AsmodeeNet.OAuth2;
 using AsmodeeNet.Web;
@@ -184,7 +185,7 @@ namespace AsmodeeNet.RestApi
 		}
 	}
 
-	/// <summary>The signed-in account's data for a game (empty when none was set).</summary>
+	/// <summary>The signed-in account's data for a game (empty when none was set), each value as a JSON string: escaped, in quotes.</summary>
 	public class GetGameDataEndpoint
 	{
 		private readonly OAuthGate m_Gate;
@@ -205,7 +206,7 @@ namespace AsmodeeNet.RestApi
 					return Accounts.NotSignedIn;
 				}
 				Dictionary<string, string> lData;
-				return lMe.GameData.TryGetValue(m_Game, out lData) ? new Dictionary<string, string>(lData) : new Dictionary<string, string>();
+				return lMe.GameData.TryGetValue(m_Game, out lData) ? lData.ToDictionary(p => p.Key, p => JsonConvert.ToString(p.Value)) : new Dictionary<string, string>();
 			}, aOnCompletion);
 		}
 	}

@@ -170,7 +170,7 @@ namespace com.zenmerix.async
 		}
 
 		/// <summary>
-		/// Joins an open game, or rejoins a started one of the connected player (its report comes again).
+		/// Joins an open game, or rejoins a started one of the connected player (its report comes again, clocks run to now).
 		/// </summary>
 		public void JoinGame(long aGameId)
 		{
@@ -179,6 +179,7 @@ namespace com.zenmerix.async
 			{
 				if (lGame.players.Count == lGame.configuration.max_players)
 				{
+					RunClock(lGame);
 					Send(Player.w_w_w_id, new GameStatusReportRequest { report = lGame });
 				}
 			}

@@ -372,7 +372,7 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		private static void StopCoroutines(Component aOwner)
+		internal static void StopCoroutines(Component aOwner)
 		{
 			foreach (Coroutine lCoroutine in s_Coroutines)
 			{

@@ -174,6 +174,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class ScriptableObject : Object

@@ -170,8 +170,10 @@ namespace LorvaTor.EltaVio
 			m_ConnectionSuccess = aSuccessCallback;
 			m_ConnectionFailure = aFailureCallback;
 
-			// Each login starts a fresh timeout; only the latest coroutine is kept, so an earlier
-			// one cannot be stopped from here.
+			// Each login starts a fresh timeout; an earlier one still running is stopped first, so
+			// it cannot fail this login.
+			if (m_TimeOutCoroutine != null)
+				StopCoroutine(m_TimeOutCoroutine);
 			m_TimeOutCoroutine = CheckTimeOut();
 			StartCoroutine(m_TimeOutCoroutine);
 		}
@@ -237,9 +239,6 @@ namespace LorvaTor.EltaVio
 
         private void RestApiConnectSuccess()
         {
-            // The REST side answered in time, so the timeout must not fire a failure afterwards.
-            StopCoroutine(m_TimeOutCoroutine);
-
             m_RestApiConnectionDone = true;
 
             ServerConnection.Connect(ServerConnectionConnect);
@@ -273,6 +272,9 @@ namespace LorvaTor.EltaVio
 
         private void ServerConnectionConnect()
         {
+            // The server connects once the REST side answered: both answered in time, so the
+            // timeout must not fire a failure afterwards.
+            StopCoroutine(m_TimeOutCoroutine);
             m_ServerConnectionDone = true;
             CheckConnection();
         }

@@ -194,7 +194,8 @@ namespace LorvaTor.EltaVio
 
         public virtual void RemovePlayer(Player aPlayer)
         {
-            RemovePlayer(GetPlayerPosWithWwwId(aPlayer.DowPlayer.w_w_w_id));
+            // The seat is found by the player itself: a bot, absent or left seat has no server player.
+            RemovePlayer(_Players.Where(p => p.Value == aPlayer).Select(p => p.Key).DefaultIfEmpty(-1).First());
         }
 
         public Player GetMyPlayer()

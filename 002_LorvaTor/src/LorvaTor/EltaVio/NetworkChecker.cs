@@ -107,6 +107,9 @@ namespace LorvaTor.EltaVio
 					_pingLoopRequested = false;
 					_pingLoopInProgress = true;
 					_curWaitTimeLeftLoop = PingTimeoutDuration;
+					// The request it replaces, done or timed out, is released.
+					if (_WWWRequestLoop != null)
+						_WWWRequestLoop.Dispose();
 					_WWWRequestLoop = new WWW(PingIpUrl);
 					_waitingToTriggerNextPing = false;
 				}

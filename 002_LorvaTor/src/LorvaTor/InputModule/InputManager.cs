@@ -348,12 +348,14 @@ namespace LorvaTor.InputModule {
 			mTouchCount = m_OnMouseTouch ? 1 : Input.touchCount;
 
 			mDragVector = Vector2.zero;
+			// The subclass adds this frame's drag to the vector and measures the pinch.
+			AnalysePinch();
 
 			// Callbacks only fire when there is at least one touch and a main camera. A mouse
 			// release sets m_OnMouseTouch, so up and tap events still arrive on that frame.
 			if (mTouchCount > 0 && Camera.main != null) {
-				// Snapshot of the drag count before any pinch analysis. AnalysePinch compares
-				// against it and zeroes the delta when a finger joins or leaves.
+				// Snapshot of the drag count after this frame's pinch analysis. The next AnalysePinch
+				// compares against it and zeroes the delta when a finger joins or leaves.
 				mCurrentDraggingCount = mDragTouches.Count;
 
 				if (m_OnMouseTouch) {
@@ -405,9 +407,9 @@ namespace LorvaTor.InputModule {
 
 		private void ResetVariables() {
 			// Reset waits until the frame after release, so up and tap handlers can still read the
-			// finger's data. Id -1 is skipped because the mouse managers reset it themselves.
+			// finger's data. The mouse (id -1) has no touch phase and is reset once released.
 			foreach (int fingerId in mTouchUpTouches) {
-				if (fingerId == -1) {continue;}
+				if (fingerId == -1) {touches[-1].Reset(); continue;}
 
 				if (touches[fingerId].Touch.phase == TouchPhase.Canceled || touches[fingerId].Touch.phase == TouchPhase.Ended) {
 					touches[fingerId].Reset();

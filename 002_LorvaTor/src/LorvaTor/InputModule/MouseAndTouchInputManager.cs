@@ -16,6 +16,7 @@ namespace LorvaTor.InputModule {
 
 		protected override void AnalyseInputs() {
 			AnalyseFingerTouches();
+			AnalyseMouseClick();
 		}
 
 		protected override void AnalysePinch() {
@@ -42,9 +43,9 @@ namespace LorvaTor.InputModule {
 						InputData nextTouch = this[nextId];
 
 						if (currentId == -1) {
-							// Only the mouse (-1) adds its movement since the last press position,
-							// since it has no Touch.deltaPosition.
-							mDragVector += (Vector2) Input.mousePosition - mPreviousMousePosition;
+							// The mouse (-1) has no Touch.deltaPosition: it adds its movement since
+							// the last frame.
+							mDragVector += currentTouch.DeltaPosition;
 						} else {
 							mDragVector += currentTouch.Touch.deltaPosition;
 						}
@@ -88,7 +89,7 @@ namespace LorvaTor.InputModule {
 
 					mTouchDownTouches.Add(fingerId);
 
-					touches[fingerId].StartPosition = touch.position;
+					touches[fingerId].StartPosition = touches[fingerId].CurrentPosition = touch.position;
 					touches[fingerId].TouchID = fingerId;
 					touches[fingerId].HasStartedOverUI = isOverUI;
 				} else {
@@ -147,7 +148,7 @@ namespace LorvaTor.InputModule {
 		}
 
 		/// <summary>
-		/// Not called from AnalyseInputs in this class, so only finger touches are tracked.
+		/// The mouse, as finger id -1, beside the finger touches.
 		/// </summary>
 		private void AnalyseMouseClick() {
 			if (!touches.ContainsKey(-1)) {
@@ -173,9 +174,9 @@ namespace LorvaTor.InputModule {
 				m_OnMouseTouch = true;
 				currentTouch.TouchDuration += Time.deltaTime;
 
-				// Compares against the press position, not last frame's, because this class never
-				// updates mPreviousMousePosition while the button is held. Any movement after the
-				// press marks a drag.
+				// mPreviousMousePosition is refreshed at the end of every frame, so this catches
+				// movement since the last frame. Once dragged, the button stays in drag until it
+				// is released.
 				if (Vector2.Distance(mPreviousMousePosition, Input.mousePosition) != 0 || currentTouch.HasBeenDragged) {
 					currentTouch.TouchDragDuration += Time.deltaTime;
 					currentTouch.HasBeenDragged = true;
@@ -204,15 +205,15 @@ namespace LorvaTor.InputModule {
 				}
 
 				mTouchUpTouches.Add(-1);
-				// Resets on release within the same frame, so up and tap handlers see cleared
-				// durations and flags.
-				currentTouch.Reset();
+				// The pointer data is reset on the next frame, so up and tap handlers still read it.
 			}
 
 			currentTouch.IsOverUI = isOverUI;
 			currentTouch.DeltaPosition = Input.mousePosition - (Vector3) mPreviousMousePosition;
 			currentTouch.CurrentPosition = Input.mousePosition;
 			currentTouch.TouchedGameObjects = FindTouchedGameObjects(Input.mousePosition);
+
+			mPreviousMousePosition = Input.mousePosition;
 		}
 	}
 }

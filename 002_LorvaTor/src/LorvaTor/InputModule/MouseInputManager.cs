@@ -67,9 +67,7 @@ namespace LorvaTor.InputModule {
 				}
 
 				mTouchUpTouches.Add(-1);
-				// Resets within the same frame as the release, so handlers read the pointer data
-				// with zeroed durations and flags.
-				currentTouch.Reset();
+				// The pointer data is reset on the next frame, so up and tap handlers still read it.
 			}
 
 			currentTouch.IsOverUI = isOverUI;

@@ -25,7 +25,7 @@ namespace LorvaTor.InputModule {
 
 					mTouchDownTouches.Add(fingerId);
 
-					touches[fingerId].StartPosition = touch.position;
+					touches[fingerId].StartPosition = touches[fingerId].CurrentPosition = touch.position;
 					touches[fingerId].TouchID = fingerId;
 					touches[fingerId].HasStartedOverUI = isOverUI;
 				} else {

@@ -25,6 +25,8 @@ namespace LorvaTor.ScreenModule
         [Header("Transition")]
         public EScreenTransition BackTransition = EScreenTransition.None;
 
+        private UnityEngine.Events.UnityAction m_OnAndroidBackButtonClick;
+
         #region Unity Functions
 
         protected virtual void Awake()
@@ -34,7 +36,8 @@ namespace LorvaTor.ScreenModule
                 return;
             }
 
-            AndroidBackButton.onClick.AddListener(() => { OnBackButtonClick(); });
+            m_OnAndroidBackButtonClick = () => { OnBackButtonClick(); };
+            AndroidBackButton.onClick.AddListener(m_OnAndroidBackButtonClick);
         }
 
         protected virtual void OnDestroy()
@@ -44,9 +47,8 @@ namespace LorvaTor.ScreenModule
                 return;
             }
 
-            // This removes a new lambda instance, not the one added in Awake, so the listener is
-            // not actually detached.
-            AndroidBackButton.onClick.RemoveListener(() => { OnBackButtonClick(); });
+            // The listener added in Awake is the one removed.
+            AndroidBackButton.onClick.RemoveListener(m_OnAndroidBackButtonClick);
         }
 
         #endregion

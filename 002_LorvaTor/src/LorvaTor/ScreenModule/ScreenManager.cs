@@ -417,6 +417,9 @@ namespace LorvaTor.ScreenModule
       }
     }
 
+    /// <summary>
+    /// Returns false and does nothing when the screen to hide is not shown: the change needs it.
+    /// </summary>
     public bool ChangeScreen
     (
       EScreen aScreenToShow,
@@ -427,7 +430,8 @@ namespace LorvaTor.ScreenModule
       object aInitInfo = null
     )
     {
-      return ChangeScreen(aScreenToShow, GetScreen(aScreenToHide), aTransition, aAddToHistory, aOnTransitionDone, aInitInfo);
+      BaseScreen screenToHide = GetScreen(aScreenToHide);
+      return screenToHide != null && ChangeScreen(aScreenToShow, screenToHide, aTransition, aAddToHistory, aOnTransitionDone, aInitInfo);
     }
 
     public bool ChangeScreen

@@ -186,7 +186,8 @@ namespace LorvaTor.TutorialModule
 			if (HidePawn)
 			{
 				Pawn currentPawn = LorvaTor.MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.GetPawnAtPosition(PawnToHidePosition);
-				currentPawn.gameObject.SetActive(false);
+				if (currentPawn != null)
+					currentPawn.gameObject.SetActive(false);
 			}
 
 			if (TriggerOpponentAIPlay)
@@ -231,11 +232,13 @@ namespace LorvaTor.TutorialModule
 			LorvaTor.MonoSingleton<LorvaTor.TutorialModule.TutorialManager>.Instance.TutorialScreen.HideTutorialScreen();
 
 			LorvaTor.MonoSingleton<LorvaTor.InputModule.InputManager>.Instance.DeactivateTutorialBlock();
-			if (LorvaTor.MonoSingleton<GameManager>.Instance.CurrentGame != null)
+			// Pawns, cards and highlights belong to the game: without one there is nothing to restore.
+			if (LorvaTor.MonoSingleton<GameManager>.Instance.CurrentGame == null)
 			{
+				return;
+			}
                 MonoSingleton<GameManager>.Instance.CurrentGame.GameFlow.UnblockPawnSelection();
                 MonoSingleton<GameManager>.Instance.CurrentGame.GameFlow.UnblockBoardPositionSelection();
-			}
 
 			// Every pawn of every player is unhighlighted and reactivated, not only the pawn this
 			// step targeted.

@@ -225,6 +225,7 @@ namespace RentaBex.PlayReal.Plugin.Network
 					min_rankscore = aMinRank,
 					rated = aRated,
 					max_players = aPlayerOrder.Count,
+					first_player = aPlayerOrder[0],
 					data = ByteConverter.ObjectToByteArray(lOnlineData)
 				}, m_InvitedPlayersWwwId);
 				return lOnlineData;
