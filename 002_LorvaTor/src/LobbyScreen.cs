@@ -218,6 +218,7 @@ public class LobbyScreen : BaseScreen
 			stringBuilder.Append(LocalizationInterface.GetLocalizedText(list[0].Name_LocalizationCategory + "/" + list[0].Name_LocalizationKey));
 			DLCNameText.text = stringBuilder.ToString();
 		}
+		m_GameInfoLayoutElement.preferredHeight = num;
 	}
 
 	private void OnInviteAnswered(InvitationAnsweredRequest aInvite)
