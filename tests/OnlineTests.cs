@@ -163,6 +163,14 @@ public class OnlineTests : GameDriver
 		return new GameConfiguration { name = aName, timeout = 900, max_players = 2, first_player = 1, data = ByteConverter.ObjectToByteArray(lData) };
 	}
 
+	// Bob's game giving each player a minute, joined from the browser; bob (player 1) is to play first. Returns its id.
+	static long JoinBobsBlitz(int aBob)
+	{
+		GameConfiguration lConfiguration = BobsGame("Blitz");
+		lConfiguration.timeout = 60;
+		return JoinBobsGame(aBob, lConfiguration);
+	}
+
 	// Bob's open game, joined from its row in the browser; returns its id.
 	static long JoinBobsGame(int aBob, GameConfiguration aGame)
 	{
@@ -274,11 +282,7 @@ public class OnlineTests : GameDriver
 	[Fact]
 	public void AnOpponentWhoseClockRanOutWhileTheAppWasPausedLosesAndTheAIPlaysOnForHim()
 	{
-		int lBob = BootAndBrowse();
-		// Bob's game gives each player a minute; bob (player 1) is to play first.
-		GameConfiguration lConfiguration = BobsGame("Blitz");
-		lConfiguration.timeout = 60;
-		long lId = JoinBobsGame(lBob, lConfiguration);
+		long lId = JoinBobsBlitz(BootAndBrowse());
 		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", true);
 		Run("wait 61");
 		UnityEngine.StandIn.Engine.Broadcast("OnApplicationPause", false);
@@ -297,10 +301,7 @@ public class OnlineTests : GameDriver
 	[Fact]
 	public void AGameResumedAfterTheOpponentsClockRanOutIsWon()
 	{
-		int lBob = BootAndBrowse();
-		GameConfiguration lConfiguration = BobsGame("Blitz");
-		lConfiguration.timeout = 60;
-		long lId = JoinBobsGame(lBob, lConfiguration);
+		long lId = JoinBobsBlitz(BootAndBrowse());
 		Run("click OptionScreen OnMainMenuButtonTriggered");
 		WaitUntil(() => Shown(EScreen.MainMenuScreen) && Game == null);
 		// Bob, to play, runs out of time while alice is away; back in the game, she has won.

@@ -143,12 +143,11 @@ public class ResumeGamesGameInfo : MonoBehaviour
 	#region Class methods
 
 	/// <summary>
-	/// Only the online text depends on the language, and only when a status report exists, because
-	/// the rank and karma setters read it.
+	/// Only the online text depends on the language.
 	/// </summary>
 	void ResumeGamesGameInfoLanguageUpdate(string aLanguage)
 	{
-		if(StatusReport != null)
+		if(!m_IsLocalGame)
 		{
 			SetRankText();
 
