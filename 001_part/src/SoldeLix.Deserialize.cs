@@ -229,7 +229,7 @@ public sealed partial class SoldeLix : TypeModel {
             // Enums are value types, and unboxing null into one throws NullReferenceException.
             // Every enum case therefore tests for null first and starts from the enum's default,
             // its zero value, instead. The same pattern is used at keys 196, 209 to 213, 215 and 221,
-            // and by the _NNN readers that the enum keys from 222 on call.
+            // and by the ReadXxx readers that the enum keys from 222 on call.
             case 195: return Read((value != null) ? ((com.zenmerix.@async.GameStatus)value) : (default(com.zenmerix.@async.GameStatus)), source);
             case 196: return Read((value != null) ? ((com.zenmerix.@async.ErrorCode)value) : (default(com.zenmerix.@async.ErrorCode)), source);
             case 197: return Read((com.zenmerix.@async.PlayerSession)value, source);
@@ -263,23 +263,23 @@ public sealed partial class SoldeLix : TypeModel {
             case 219: return Read((com.zenmerix.@async.StatusReport.PlayerClock)value, source);
             case 220: return Read((com.zenmerix.@async.AsyncAuthRequest.UserAgent)value, source);
             case 221: return Read((value != null) ? ((com.zenmerix.@async.AsyncConnectionErrorRequest.ConnectionError)value) : (default(com.zenmerix.@async.AsyncConnectionErrorRequest.ConnectionError)), source);
-            case 222: return _222(value, source);
+            case 222: return ReadPlayerStatus(value, source);
             case 223: return Read((com.zenmerix.@async.WaitingMessagesRequest.GameMessages)value, source);
-            case 224: return _224(value, source);
-            case 225: return _225(value, source);
-            case 226: return _226(value, source);
-            case 227: return _227(value, source);
-            case 228: return _228(value, source);
-            case 229: return _229(value, source);
-            case 230: return _230(value, source);
+            case 224: return ReadBuddyOperation(value, source);
+            case 225: return ReadJoinError(value, source);
+            case 226: return ReadIgnoreOperation(value, source);
+            case 227: return ReadGameObservedStatus(value, source);
+            case 228: return ReadGameNotificationEvent(value, source);
+            case 229: return ReadGameMode(value, source);
+            case 230: return ReadObservers(value, source);
             case 231: return Read((com.zenmerix.@async.InvitationDetails.Confirmation)value, source);
-            case 232: return _232(value, source);
+            case 232: return ReadTableRequestType(value, source);
             case 233: return Read((com.zenmerix.@async.TableRequest.GameDetail)value, source);
-            case 234: return _234(value, source);
-            case 235: return _235(value, source);
+            case 234: return ReadBuddyListAction(value, source);
+            case 235: return ReadBuddyListKind(value, source);
             case 236: return Read((com.zenmerix.@async.AutomatchGameData.Value)value, source);
-            case 237: return _237(value, source);
-            case 238: return _238(value, source);
+            case 237: return ReadRequirementFunction(value, source);
+            case 238: return ReadRequirementType(value, source);
             // Unknown keys yield null rather than throwing. A caller that needs the type to be
             // known has to treat null as a signal to check the key.
             default: return null;

@@ -3,9 +3,9 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// <summary>
     /// Maps each type to its serializer slot. Several types may share one slot, but each type can
     /// appear only once, because Dictionary.Add throws ArgumentException on a repeated key. An
-    /// enum's slot number is also the suffix of its _NNN reader. For example,
-    /// PlayerTimeoutRequest.PlayerStatus is 222 here and is read by _222. Keep the number here and
-    /// the method name in step.
+    /// enum's slot number is also the Deserialize case that calls its reader. For example,
+    /// PlayerTimeoutRequest.PlayerStatus is 222 here and case 222 calls ReadPlayerStatus. Keep the
+    /// number here and that case in step.
     /// </summary>
     private static readonly System.Collections.Generic.Dictionary<System.Type, int> knownTypes;
 
@@ -14,7 +14,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// caller invoke it without knowing the enum type at compile time. The result is whatever the
     /// typed Read overload returns, boxed.
     /// </summary>
-    internal static object _222(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadPlayerStatus(object value, ProtoBuf.ProtoReader reader)
     {
         // A null value means no current value was supplied. The method treats that as a normal
         // case, not an error.
@@ -30,10 +30,10 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     }
 
     /// <summary>
-    /// Same pattern as _222, for slot 224 (AsyncBuddyManagementRequest.Operation). A null value
-    /// falls back to the enum's zero value.
+    /// Same pattern as ReadPlayerStatus, for slot 224 (AsyncBuddyManagementRequest.Operation). A
+    /// null value falls back to the enum's zero value.
     /// </summary>
-    internal static object _224(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadBuddyOperation(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -46,7 +46,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 225 (LobbyJoinDeniedRequest.JoinError). A null value falls back to
     /// the enum's zero value.
     /// </summary>
-    internal static object _225(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadJoinError(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -57,9 +57,9 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
 
     /// <summary>
     /// Same pattern, for slot 226 (AsyncIgnoreManagementRequest.Operation). This is a different
-    /// enum from the buddy Operation in _224, even though the names match.
+    /// enum from the buddy Operation in ReadBuddyOperation, even though the names match.
     /// </summary>
-    internal static object _226(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadIgnoreOperation(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -72,7 +72,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 227 (GameObservedRequest.Status). A null value falls back to the
     /// enum's zero value.
     /// </summary>
-    internal static object _227(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadGameObservedStatus(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -85,7 +85,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 228 (GameNotification.Event). A null value falls back to the enum's
     /// zero value.
     /// </summary>
-    internal static object _228(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadGameNotificationEvent(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -98,7 +98,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 229 (GameConfiguration.GameMode). A null value falls back to the
     /// enum's zero value.
     /// </summary>
-    internal static object _229(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadGameMode(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -111,7 +111,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 230 (GameConfiguration.Observers). A null value falls back to the
     /// enum's zero value.
     /// </summary>
-    internal static object _230(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadObservers(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -124,7 +124,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 232 (TableRequest.Type). A null value falls back to the enum's zero
     /// value.
     /// </summary>
-    internal static object _232(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadTableRequestType(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -137,7 +137,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 234 (BuddyListRequest.Action). A null value falls back to the enum's
     /// zero value.
     /// </summary>
-    internal static object _234(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadBuddyListAction(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -150,7 +150,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 235 (BuddyListRequest.Kind). A null value falls back to the enum's
     /// zero value.
     /// </summary>
-    internal static object _235(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadBuddyListKind(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -163,7 +163,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
     /// Same pattern, for slot 237 (AutomatchGameData.Requirement.Function). This enum is nested two
     /// levels deep, inside Requirement, which has its own slot 217.
     /// </summary>
-    internal static object _237(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadRequirementFunction(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -174,9 +174,9 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
 
     /// <summary>
     /// Same pattern, for slot 238 (AutomatchGameData.Requirement.Type). This is distinct from
-    /// TableRequest.Type in _232.
+    /// TableRequest.Type in ReadTableRequestType.
     /// </summary>
-    internal static object _238(object value, ProtoBuf.ProtoReader reader)
+    internal static object ReadRequirementType(object value, ProtoBuf.ProtoReader reader)
     {
         if (value != null)
         {
@@ -434,7 +434,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
         knownTypes.Add(typeof(RentaBex.PlayReal.Plugin.Domain.GameState.IEvent), 208);
         knownTypes.Add(typeof(RentaBex.PlayReal.Game.Domain.Message.MessageType), 209);
         // From 210 on, the entries are types nested inside the messages above. Those whose number
-        // matches an _NNN method are the enums read through that method.
+        // has a ReadXxx method are the enums read through that method.
         knownTypes.Add(typeof(com.zenmerix.GameRankingInfo.RankingUpdateCondition), 210);
         knownTypes.Add(typeof(com.zenmerix.Achievement.Type), 211);
         knownTypes.Add(typeof(com.zenmerix.Achievement.Unicity), 212);
