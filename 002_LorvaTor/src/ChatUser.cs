@@ -144,15 +144,15 @@ public class ChatUser : MonoBehaviour
 		if (Player != null)
 		{
 			// Friend takes priority: a user on both lists shows only the friend icon.
-			var friend = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.FriendList.Exists(f => f.DowPlayer.w_w_w_id == Player.DowPlayer.w_w_w_id);
-			if (friend)
+			var isFriend = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.FriendList.Exists(f => f.DowPlayer.w_w_w_id == Player.DowPlayer.w_w_w_id);
+			if (isFriend)
 			{
 				FriendIcon.SetActive(true);
 				return;
 			}
 
-			var ignore = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.IgnoreList.Exists(f => f.DowPlayer.w_w_w_id == Player.DowPlayer.w_w_w_id);
-			if (ignore)
+			var isIgnored = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.IgnoreList.Exists(f => f.DowPlayer.w_w_w_id == Player.DowPlayer.w_w_w_id);
+			if (isIgnored)
 			{
 				IgnoreIcon.SetActive(true);
 			}
@@ -167,7 +167,7 @@ public class ChatUser : MonoBehaviour
 	{
 		m_Ranking = aRankInfo;
 		// Players with fewer than 20 games or no positive rank show as unranked.
-		PlayerRank.text = aRankInfo.NbGames < 20 || aRankInfo.Rank <= 0 ? LocalizationInterface.GetLocalizedText("Menus/Unranked") : "#" + aRankInfo.Rank;
+		PlayerRank.text = aRankInfo.NbGames < AsmodeeManager.NB_GAMES_FOR_RANKING || aRankInfo.Rank <= 0 ? LocalizationInterface.GetLocalizedText("Menus/Unranked") : "#" + aRankInfo.Rank;
 	}
 
 	/// <summary>

@@ -185,7 +185,7 @@ public class OnlineGameScreen : BaseScreen
 
         // Players with fewer than 20 games cannot pick a minimum rank. The message is shown
         // instead, and the slider value is set to 1.
-        var hasMinForRanked = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Player.DowPlayer.nb_games >= 20;
+        var hasMinForRanked = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Player.DowPlayer.nb_games >= AsmodeeManager.NB_GAMES_FOR_RANKING;
         UnrankedMessage.gameObject.SetActive(!hasMinForRanked);
         RankedSlider.gameObject.SetActive(hasMinForRanked);
         RankedText.gameObject.SetActive(hasMinForRanked);
@@ -372,7 +372,7 @@ public class OnlineGameScreen : BaseScreen
         m_GameParameters.IsRankedGame = m_GameParameters.MinimumRank > 0;
 
         // If this is a new player (less than 20 games played), make it a Ranked Game to start earning Ranked points
-        if (MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Player.DowPlayer.nb_games < 20)
+        if (MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Player.DowPlayer.nb_games < AsmodeeManager.NB_GAMES_FOR_RANKING)
         {
             m_GameParameters.IsRankedGame = true;
             m_GameParameters.MinimumRank = 0;

@@ -170,7 +170,7 @@ public class PlayerProfilePopupScreen : BaseScreen
 
         // Fewer than 20 games counts as unranked, so score and leaderboard rank show "Unranked"
         // text instead.
-        bool isUserRanked = aNbGames >= 20;
+        bool isUserRanked = aNbGames >= AsmodeeManager.NB_GAMES_FOR_RANKING;
 
         PlayerName.text = aName;
         // Maps karma to 1..5 stars, for example karma 50 gives 50 / 20 + 1 = 3, and 80 or more is

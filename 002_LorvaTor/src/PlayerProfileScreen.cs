@@ -71,7 +71,7 @@ public class PlayerProfileScreen : BaseScreen
         int userRank = data == null || data.Rank <= 0 ? 0 : data.Rank;
         // Without rank data the player is never ranked; the null branch shows 0 games and
         // "Unranked".
-        bool isUserRanked = data != null && data.NbGames >= 20;
+        bool isUserRanked = data != null && data.NbGames >= AsmodeeManager.NB_GAMES_FOR_RANKING;
 
         if(data == null)
         {

@@ -114,11 +114,11 @@ public class ServerBrowserGameInfo : MonoBehaviour
         {
             // This local eligibility only drives the label colour and is compared against the
             // persisted player's rank score.
-            bool m_IsEligibleToPlay = ((IsUserRanked() || UnrankedUserAllowedToJoin()) && 
+            bool isEligibleToPlay = ((IsUserRanked() || UnrankedUserAllowedToJoin()) && 
                 AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.rank_score >= aGameDetails.configuration.min_rankscore);
             GameRankTxt.SetText(
-                (m_IsEligibleToPlay ? "<color=white>" : "<"+ ColorExtension.ToRGBHex(InvalidColor) + ">") +
-                ((aGameDetails.configuration.rated || aGameDetails.configuration.min_rankscore != 0) ? LocalizationInterface.GetLocalizedText(MinRanked_LocalizedTerm) + (m_IsEligibleToPlay ? "\n<" + ColorExtension.ToRGBHex(ValidColor) + ">" : string.Empty) + ' ' + aGameDetails.configuration.min_rankscore + "+" + (m_IsEligibleToPlay ? "</color>" : string.Empty) : LocalizationInterface.GetLocalizedText(AnyRank_LocalizedTerm)) +
+                (isEligibleToPlay ? "<color=white>" : "<"+ ColorExtension.ToRGBHex(InvalidColor) + ">") +
+                ((aGameDetails.configuration.rated || aGameDetails.configuration.min_rankscore != 0) ? LocalizationInterface.GetLocalizedText(MinRanked_LocalizedTerm) + (isEligibleToPlay ? "\n<" + ColorExtension.ToRGBHex(ValidColor) + ">" : string.Empty) + ' ' + aGameDetails.configuration.min_rankscore + "+" + (isEligibleToPlay ? "</color>" : string.Empty) : LocalizationInterface.GetLocalizedText(AnyRank_LocalizedTerm)) +
                 "</color>");
         }
         else
@@ -150,7 +150,7 @@ public class ServerBrowserGameInfo : MonoBehaviour
     bool IsUserRanked()
     {
         // Players with fewer than 20 games count as unranked.
-        return AsmodeeManager.Instance.ServerConnection.Player.DowPlayer.nb_games >= 20;
+        return AsmodeeManager.Instance.ServerConnection.Player.DowPlayer.nb_games >= AsmodeeManager.NB_GAMES_FOR_RANKING;
     }
 
     bool UnrankedUserAllowedToJoin()
