@@ -12,8 +12,8 @@ public class DebugAttribute : Attribute
 
     public bool DefaultToggleValue;
 
-    public EDebugType m_Type { get; private set; }
-    public EDebugCategory m_Category { get; private set; }
+    public EDebugType DebugType { get; private set; }
+    public EDebugCategory Category { get; private set; }
     public string Title { get; private set; }
     public string ToggleValueFunctionGetter { get; private set; }
     public Type Type { get; private set; }
@@ -34,8 +34,8 @@ public class DebugAttribute : Attribute
 
     public DebugAttribute(EDebugType aType, EDebugCategory aCategory, string aTitle)
     {
-        m_Type = aType;
-        m_Category = aCategory;
+        DebugType = aType;
+        Category = aCategory;
         Title = aTitle;
         DefaultToggleValue = false;
     }

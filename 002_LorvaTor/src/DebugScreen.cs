@@ -50,10 +50,10 @@ public class DebugScreen : Screen
         m_DebugCategories = Enum.GetValues( typeof(EDebugCategory) ).Cast<EDebugCategory>().ToList();
         m_CurrentCategory = 0;
 
-        foreach ( EDebugCategory Category in m_DebugCategories )
+        foreach ( EDebugCategory lCategory in m_DebugCategories )
         {
-            m_DebugElements.Add( Category, Eppy.Tuple.Create(false, new System.Collections.Generic.List<DebugElement>()));
-            m_DebugAttributes[ Category ] = new System.Collections.Generic.List<DebugAttribute>();
+            m_DebugElements.Add( lCategory, Eppy.Tuple.Create(false, new System.Collections.Generic.List<DebugElement>()));
+            m_DebugAttributes[ lCategory ] = new System.Collections.Generic.List<DebugAttribute>();
         }
 
         // Store instantiated debug functions into the dictionary
@@ -65,10 +65,10 @@ public class DebugScreen : Screen
             System.Reflection.MethodInfo[] lMethodInfos = lType.GetMethods( GET_METHODS_FLAGS ).Where( m => m.GetCustomAttributes( typeof(DebugValidateAttribute), false ).Length > 0 ).ToArray();
             foreach ( System.Reflection.MethodInfo lMethodInfo in lMethodInfos )
             {
-                foreach ( DebugValidateAttribute lDebugAttribute in lMethodInfo.GetCustomAttributes( typeof(DebugValidateAttribute), false ).Cast<DebugValidateAttribute>() )
+                foreach ( DebugValidateAttribute lDebugValidateAttribute in lMethodInfo.GetCustomAttributes( typeof(DebugValidateAttribute), false ).Cast<DebugValidateAttribute>() )
                 {
-                    lDebugAttribute.SetMethodInformation( lType, lMethodInfo );
-                    lDebugValidateAttributes.Add( lDebugAttribute );
+                    lDebugValidateAttribute.SetMethodInformation( lType, lMethodInfo );
+                    lDebugValidateAttributes.Add( lDebugValidateAttribute );
                 }
             }
         }
@@ -92,7 +92,7 @@ public class DebugScreen : Screen
 
                     // The category must be one of the enum values filled in above, or this lookup
                     // throws.
-                    m_DebugAttributes[ lDebugAttribute.m_Category ].Add( lDebugAttribute );
+                    m_DebugAttributes[ lDebugAttribute.Category ].Add( lDebugAttribute );
                 }
             }
         }
@@ -152,16 +152,16 @@ public class DebugScreen : Screen
         // the previous element.
         foreach ( DebugAttribute lDebugAttribute in m_DebugAttributes[ aCategory ] )
         {
-            switch ( lDebugAttribute.m_Type )
+            switch ( lDebugAttribute.DebugType )
             {
                 case EDebugType.Trigger:
-                    lDebugElement = (Instantiate( DebugTriggerPrefab ) as GameObject).GetComponent<DebugElement>();
+                    lDebugElement = Instantiate( DebugTriggerPrefab ).GetComponent<DebugElement>();
                     break;
                 case EDebugType.Toggle:
-                    lDebugElement = (Instantiate( DebugTogglePrefab ) as GameObject).GetComponent<DebugElement>();
+                    lDebugElement = Instantiate( DebugTogglePrefab ).GetComponent<DebugElement>();
                     break;
                 case EDebugType.Auto:
-                    lDebugElement = (Instantiate( DebugAutoPrefab ) as GameObject).GetComponent<DebugElement>();
+                    lDebugElement = Instantiate( DebugAutoPrefab ).GetComponent<DebugElement>();
                     break;
             }
                 

@@ -89,7 +89,7 @@ public class HUDScreen : BaseScreen
 		PreventCardsSelection();
 	}
 
-	public void HideHUDopPanelInfo()
+	public void HideHUDPanelInfo()
 	{
 		PanelInfo.gameObject.SetActive(false);
 	}
@@ -115,7 +115,7 @@ public class HUDScreen : BaseScreen
 			lCard.HighlightCard();
 	}
 
-	public void RemoveHightlightPlayerCards()
+	public void RemoveHighlightPlayerCards()
 	{
 		foreach (ActionCardLayout lCard in TopHudPlayer.Cards.Concat(BottomHudPlayer.Cards))
 			lCard.RemoveHighlightCard();

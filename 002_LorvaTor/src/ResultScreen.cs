@@ -156,7 +156,7 @@ public class ResultScreen : BaseScreen
 			m_Inviter = m_Owner.DowPlayer.id == 1 ? m_Owner : m_Opponent;
 			m_Invitee = m_Owner == m_Inviter ? m_Opponent : m_Owner;
 
-			m_Configuration = ((OnitamaGameInfo)AsmodeeManager.Instance.ServerConnection.GameInfo).GameConfiguration; ;
+			m_Configuration = ((OnitamaGameInfo)AsmodeeManager.Instance.ServerConnection.GameInfo).GameConfiguration;
 			m_ConfigurationData = ByteConverter.ByteArrayToObject<GameConfigurationData>(m_Configuration.data);
 
 			// Clean up our current server connection since we only want actions after this
@@ -216,22 +216,22 @@ public class ResultScreen : BaseScreen
 			}
 			else if (m_WaitingForGameInvite)
 			{
-				foreach (var gameID in AsmodeeManager.Instance.ServerConnection.RematchGameInviteList)
+				foreach (var invite in AsmodeeManager.Instance.ServerConnection.RematchGameInviteList)
 				{
 					// Each invite is parsed only once. Invites that don't match are recorded too,
 					// so they are not decoded again on every frame.
-					if (m_VerifiedGameDetails.Contains(gameID.game_id)) continue;
+					if (m_VerifiedGameDetails.Contains(invite.game_id)) continue;
 
-					GameConfigurationData gameConfigData = ByteConverter.ByteArrayToObject<GameConfigurationData>(gameID.configuration.data);
+					GameConfigurationData gameConfigData = ByteConverter.ByteArrayToObject<GameConfigurationData>(invite.configuration.data);
 					// An invite is accepted only if it is flagged as a rematch, uses the same
 					// configuration name and includes the previous opponent.
-					if (gameConfigData.IsRematch && gameID.configuration.name.Equals(m_Configuration.name)
-						&& gameID.players.Exists(p => p.w_w_w_id == m_Opponent.DowPlayer.w_w_w_id))
+					if (gameConfigData.IsRematch && invite.configuration.name.Equals(m_Configuration.name)
+						&& invite.players.Exists(p => p.w_w_w_id == m_Opponent.DowPlayer.w_w_w_id))
 
 					{
-						m_InviteGameDetails = gameID;
+						m_InviteGameDetails = invite;
 					}
-					m_VerifiedGameDetails.Add(gameID.game_id);
+					m_VerifiedGameDetails.Add(invite.game_id);
 				}
 			}
 		}
@@ -293,11 +293,11 @@ public class ResultScreen : BaseScreen
 				slot.SetPlayerName(player.Player.DowPlayer.name);
 			else
 			{
-				string iconName = player.IsHuman ?
+				string playerName = player.IsHuman ?
 					LocalizationInterface.GetLocalizedText((player.PlayerColor == EPlayerColor.Blue) ? "Menus/ResultBluePlayer" : "Menus/ResultRedPlayer")
 					: (player.Player.Agent as OnitamaAIAgent).Settings.AILocalizedName + " - " + LocalizationInterface.GetLocalizedText("Menus/AITitle");
 
-				slot.SetPlayerName(iconName);
+				slot.SetPlayerName(playerName);
 			}
 
 			if (m_IsOnline)
@@ -394,11 +394,11 @@ public class ResultScreen : BaseScreen
 			// nothing to refuse.
 			if (m_Owner.DowPlayer.id != 1)
 			{
-				foreach (var gameID in AsmodeeManager.Instance.ServerConnection.RematchGameInviteList)
+				foreach (var invite in AsmodeeManager.Instance.ServerConnection.RematchGameInviteList)
 				{
-					if (gameID.configuration.name.Contains(m_PastGameID) && gameID.players.Exists(p => p.w_w_w_id == m_Opponent.DowPlayer.w_w_w_id))
+					if (invite.configuration.name.Contains(m_PastGameID) && invite.players.Exists(p => p.w_w_w_id == m_Opponent.DowPlayer.w_w_w_id))
 					{
-						AsmodeeManager.Instance.ServerConnection.DeclineInvite(gameID);
+						AsmodeeManager.Instance.ServerConnection.DeclineInvite(invite);
 						break;
 					}
 				}
@@ -490,7 +490,7 @@ public class ResultScreen : BaseScreen
 			// Show settings chat
 			((SettingsChatScreen)ScreenManager.Instance.GetScreen(EScreen.SettingsChatScreen)).Options.SetOptionScreen();
 
-			((HUDScreen)ScreenManager.Instance.GetScreen(EScreen.HUDScreen)).HideHUDopPanelInfo();
+			((HUDScreen)ScreenManager.Instance.GetScreen(EScreen.HUDScreen)).HideHUDPanelInfo();
 
 			// A human opponent who forfeited is replaced by the AI, and the game continues
 			// offline. An opponent that is already an AI is left as it is.

@@ -53,7 +53,7 @@ public class StoreScreen : BaseScreen
     private const string ALREADY_PURCHASED_KEY = "Menus/Alreadypurchased";
 
     public const int NON_FOCUSED_ELEMENT_WIDTH_HEIGHT = 380;
-    public const int FOCUSED_ELEMENT_WIDHT_HEIGHT_INCREASE = 300;
+    public const int FOCUSED_ELEMENT_WIDTH_HEIGHT_INCREASE = 300;
     public const int BORDER_WIDTH = 400;
     public const int MIN_SPEED = 500;
 

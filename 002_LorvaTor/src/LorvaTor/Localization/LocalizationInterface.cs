@@ -36,7 +36,7 @@ namespace LorvaTor.Localization {
 			}
 		}
 
-		public static string SetLocalizedTextID(string ID) {
+		public static string GetLocalizedTextByID(string ID) {
 			return ScriptLocalization.Get(ID);
 		}
 
@@ -46,7 +46,7 @@ namespace LorvaTor.Localization {
 		/// <returns>Installed localized version if found, else will be the same string sent.</returns>
 		/// <param name="aText">String text.</param>
 		public static string GetLocalizedText(string aText) {
-			string localizedText = SetLocalizedTextID(aText);
+			string localizedText = GetLocalizedTextByID(aText);
 
 			// An empty lookup falls back to the input text itself, so a missing term shows as its
 			// key.

@@ -196,10 +196,10 @@ namespace LorvaTor.TutorialModule
 				// Uses the first player whose agent is an OnitamaAIAgent. AIMovePlayerID is only
 				// logged, and the move's ID comes from GameInfo.
 				OnitamaPlayer currentPlayer = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.Find(p => p.Player.Agent is OnitamaAIAgent).Player;
-				OnitamaAIAgent agentFlow = currentPlayer.Agent as OnitamaAIAgent;
+				OnitamaAIAgent aiAgent = currentPlayer.Agent as OnitamaAIAgent;
 				int IDForAIMove = MonoSingleton<GameManager>.Instance.CurrentGame.GameInfo.GetLocalIDWithPlayer(currentPlayer);
 				// A null move is passed when ForceOpponentToUseMove is off.
-				agentFlow.PlayUsingTutorialMove(
+				aiAgent.PlayUsingTutorialMove(
 					ForceOpponentToUseMove ? new PlayerMove(AIMovePawnPosition, AIMoveCardUsed, AIMoveTargetPosition, IDForAIMove) : null);
 			}
 
@@ -252,7 +252,7 @@ namespace LorvaTor.TutorialModule
 				
 			}
 
-			MonoSingleton<GameManager>.Instance.CurrentGame.HUD.RemoveHightlightPlayerCards();
+			MonoSingleton<GameManager>.Instance.CurrentGame.HUD.RemoveHighlightPlayerCards();
 			// Passing null clears the forced pawn selection.
 			MonoSingleton<GameManager>.Instance.CurrentGame.GameFlow.SetTutorialForcePawnSelection(null);
 			MonoSingleton<GameManager>.Instance.CurrentGame.Board.RemoveTutorialHighlights();
@@ -267,9 +267,9 @@ namespace LorvaTor.TutorialModule
 
 		private void SetUpDependencies()
 		{
-			foreach(TutorialDependency newDependency in Dependencies)
+			foreach(TutorialDependency dependency in Dependencies)
 			{
-				newDependency.Init();
+				dependency.Init();
 			}
 			foreach(TutorialStepJump jump in StepJumps)
 			{
@@ -279,9 +279,9 @@ namespace LorvaTor.TutorialModule
 
 		private void StopDependencies()
 		{
-			foreach (TutorialDependency newDependency in Dependencies)
+			foreach (TutorialDependency dependency in Dependencies)
 			{
-				newDependency.Cease();
+				dependency.Cease();
 			}
 
 			foreach(TutorialStepJump jump in StepJumps)
