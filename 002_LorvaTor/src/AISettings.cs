@@ -85,8 +85,7 @@ public class AISettings
             // Reflection does not guarantee constructor order, so the first public constructor
             // must take exactly one AISettings argument or Invoke throws.
             var constructor = classType.GetConstructors()[0];
-            var instance = (BoardStateEvaluator)constructor.Invoke(new object[] { aSettings });
-            return instance;
+            return (BoardStateEvaluator)constructor.Invoke(new object[] { aSettings });
         }
 
         return null;

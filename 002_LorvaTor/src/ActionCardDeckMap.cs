@@ -26,20 +26,20 @@ public class ActionCardDeckMap : ScriptableObject
 
     public List<ActionCard> GetCards(List<ActionCardDeck> aUsedDecks, int aNumbCardsToGet)
     {
-        List<ActionCard> aCards = new List<ActionCard>();
+        List<ActionCard> tCards = new List<ActionCard>();
 
         foreach (ActionCardDeck tDeck in aUsedDecks) 
         {
-            aCards.AddRange(tDeck.ActionCards);
+            tCards.AddRange(tDeck.ActionCards);
         }
 
         // An out-of-range count gives an empty list, not an error.
-        if (aNumbCardsToGet < 0 || aNumbCardsToGet > aCards.Count)
+        if (aNumbCardsToGet < 0 || aNumbCardsToGet > tCards.Count)
         {
             aNumbCardsToGet = 0;
         }
             
-        List<ActionCard> tShuffledCards = new List<ActionCard>(ActionCardDeck.Shuffle(aCards));
+        List<ActionCard> tShuffledCards = ActionCardDeck.Shuffle(tCards);
 
         // The first N cards of the shuffle are taken; a card present in two decks can be drawn
         // twice.
@@ -52,7 +52,7 @@ public class ActionCardDeckMap : ScriptableObject
     /// </summary>
     public List<ActionCardDeck> GetDecksFromCardsUsed(string[] aCardIDs)
     {
-        List<ActionCardDeck> aUsedDeck = new List<ActionCardDeck>();
+        List<ActionCardDeck> tUsedDecks = new List<ActionCardDeck>();
         ActionCard tCard = null;
 
         for (int i = 0; i < aCardIDs.Length; ++i)
@@ -62,9 +62,9 @@ public class ActionCardDeckMap : ScriptableObject
             tCard = BaseDeck.GetCardByCardID(tCardID);
             if (tCard != null)
             {
-                if(!aUsedDeck.Contains(BaseDeck))
+                if(!tUsedDecks.Contains(BaseDeck))
                 {
-                    aUsedDeck.Add(BaseDeck);
+                    tUsedDecks.Add(BaseDeck);
                 }
                 continue;
             }
@@ -75,9 +75,9 @@ public class ActionCardDeckMap : ScriptableObject
                     tCard = tDeck.Deck.GetCardByCardID(tCardID);
                     if (tCard != null)
                     {
-                        if (!aUsedDeck.Contains(tDeck.Deck))
+                        if (!tUsedDecks.Contains(tDeck.Deck))
                         {
-                            aUsedDeck.Add(tDeck.Deck);
+                            tUsedDecks.Add(tDeck.Deck);
                         }
                         break;
                     }
@@ -85,48 +85,48 @@ public class ActionCardDeckMap : ScriptableObject
             }
         }
 
-        return aUsedDeck;
+        return tUsedDecks;
     }
 
     public List<ActionCardDeck> GetUsedDecks(List<EStoreProductId> aDlcElements, bool aUseBaseDeck = true)
     {
-        List<ActionCardDeck> aUsedDeck = new List<ActionCardDeck>();
+        List<ActionCardDeck> tUsedDecks = new List<ActionCardDeck>();
         
         if(aUseBaseDeck)
         {
             // Reads the global map rather than this instance's BaseDeck.
-            aUsedDeck.Add(GameManager.Instance.DeckMap.BaseDeck);
+            tUsedDecks.Add(GameManager.Instance.DeckMap.BaseDeck);
         }
 
-        foreach(EStoreProductId DLCElement in aDlcElements)
+        foreach(EStoreProductId tDLCElement in aDlcElements)
         {
             // Only IDs that are known products in the Deck category and have a registered deck are
             // added.
-            StoreProductData tProductData = StoreManager.Instance.ProductData.ToList().Find(pd => pd.ProductId == DLCElement);
+            StoreProductData tProductData = StoreManager.Instance.ProductData.ToList().Find(pd => pd.ProductId == tDLCElement);
             if (tProductData != null)
             {
                 if (tProductData.ProductCategory == EStoreProductCategory.Deck)
                 {
-                    ActionCardDeck tNewDeck = GameManager.Instance.DeckMap.GetDLCDeck(DLCElement);
+                    ActionCardDeck tNewDeck = GameManager.Instance.DeckMap.GetDLCDeck(tDLCElement);
                     if (tNewDeck != null)
                     {
-                        if (!aUsedDeck.Contains(tNewDeck))
+                        if (!tUsedDecks.Contains(tNewDeck))
                         {
-                            aUsedDeck.Add(tNewDeck);
+                            tUsedDecks.Add(tNewDeck);
                         }
                     }
                 }
             }
         }
 
-        return aUsedDeck;
+        return tUsedDecks;
     }
 
     public List<ActionCard> GetCardsByCardID(string[] aCardIDs)
     {
         // The result keeps the order and length of aCardIDs; any ID not found leaves a null in its
         // slot.
-        ActionCard[] aCards = new ActionCard[aCardIDs.Length];
+        ActionCard[] tCards = new ActionCard[aCardIDs.Length];
         ActionCard tCard = null;
 
         for (int i = 0; i < aCardIDs.Length; ++i)
@@ -136,7 +136,7 @@ public class ActionCardDeckMap : ScriptableObject
             tCard = BaseDeck.GetCardByCardID(tCardID);
             if (tCard != null)
             {
-                aCards[i] = tCard;
+                tCards[i] = tCard;
                 continue;
             }
             foreach (ActionCardDeckInfo tDeck in DLCCardDecks)
@@ -146,14 +146,14 @@ public class ActionCardDeckMap : ScriptableObject
                     tCard = tDeck.Deck.GetCardByCardID(tCardID);
                     if (tCard != null)
                     {
-                        aCards[i] = tCard;
+                        tCards[i] = tCard;
                         break;
                     }
                 }
             }
         }
 
-        return aCards.ToList();
+        return tCards.ToList();
     }
 
     public string GetDecksUsedString(List<ActionCardDeck> aDecksUsed)

@@ -97,9 +97,7 @@ public abstract class DropdownComponent : MonoBehaviour
 	{
 		if (DOTweenAnimation != null)
 		{
-			var dotweenAnim = DOTweenAnimation;
-			
-			dotweenAnim.Kill();
+			DOTweenAnimation.Kill();
 			// Cleared so the next call does not kill an already finished sequence again.
 			DOTweenAnimation = null;
 		}

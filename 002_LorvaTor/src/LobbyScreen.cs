@@ -157,8 +157,8 @@ public class LobbyScreen : BaseScreen
 	{
 		// The unit suffix switches to hours at 3600 seconds or more. The same rule reruns on
 		// language change so the suffix is retranslated.
-		string aString = (m_GameParams.GameTime >= 3600) ? LocalizationInterface.GetLocalizedText("Menus/HoursAbbreviation") : LocalizationInterface.GetLocalizedText("Menus/MinutesAbbreviation");
-		GameTimeTxt.text = OnlineGameParameters.GetTimeString(m_GameParams.GameTime) + aString;
+		string timeUnit = (m_GameParams.GameTime >= 3600) ? LocalizationInterface.GetLocalizedText("Menus/HoursAbbreviation") : LocalizationInterface.GetLocalizedText("Menus/MinutesAbbreviation");
+		GameTimeTxt.text = OnlineGameParameters.GetTimeString(m_GameParams.GameTime) + timeUnit;
 	}
 
 	/// <summary>
@@ -171,15 +171,15 @@ public class LobbyScreen : BaseScreen
 		GameName.text = aGameParams.GameName;
 		SetTimeUnit();
 		m_AddFriendButton.gameObject.SetActive(value: false);
-		// num starts at one row plus the top and bottom borders. A row plus spacing is added when
-		// both karma and ranked info show, and again when a deck add-on is listed.
-		float num = m_ElementSize + m_TopBottomBorderSize;
+		// infoHeight starts at one row plus the top and bottom borders. A row plus spacing is added
+		// when both karma and ranked info show, and again when a deck add-on is listed.
+		float infoHeight = m_ElementSize + m_TopBottomBorderSize;
 		MinimumKarmaTxt.text = $"{aGameParams.MinimumKarma}/5";
 		KarmaInfo.SetActive(aGameParams.UseKarma);
 		RankedInfo.SetActive(aGameParams.IsRankedGame);
 		if (KarmaInfo.activeSelf && RankedInfo.activeSelf)
 		{
-			num += (m_ElementSize + m_ElementSpacing);
+			infoHeight += (m_ElementSize + m_ElementSpacing);
 		}
 		if (aGameParams.IsRankedGame)
 		{
@@ -202,23 +202,23 @@ public class LobbyScreen : BaseScreen
 		}
 		// Only selected add-ons whose category is Deck are listed, and only the first one's name
 		// is displayed.
-		List<StoreProductData> list = (from dlc in (from dlc in aGameParams.DLCsSelected
-					select MonoSingleton<StoreManager>.Instance.GetProduct((EStoreProductId)dlc)).Cast<StoreProductData>().ToList()
+		List<StoreProductData> deckDLCs = (from dlc in (from dlc in aGameParams.DLCsSelected
+					select MonoSingleton<StoreManager>.Instance.GetProduct((EStoreProductId)dlc)).ToList()
 			where dlc.ProductCategory == EStoreProductCategory.Deck
 			select dlc).ToList();
-		DLCContainer.SetActive(list.Count > 0);
-		if (list.Count > 0)
+		DLCContainer.SetActive(deckDLCs.Count > 0);
+		if (deckDLCs.Count > 0)
 		{
-			num += (m_ElementSize + m_ElementSpacing);
+			infoHeight += (m_ElementSize + m_ElementSpacing);
 			StringBuilder stringBuilder = new StringBuilder();
 			if (OnitamaApplicationManager.Instance.Configuration.Settings.UseBaseDeck)
 			{
 				stringBuilder.Append(LocalizationInterface.GetLocalizedText("Menus/BaseDeckAnd"));
 			}
-			stringBuilder.Append(LocalizationInterface.GetLocalizedText(list[0].Name_LocalizationCategory + "/" + list[0].Name_LocalizationKey));
+			stringBuilder.Append(LocalizationInterface.GetLocalizedText(deckDLCs[0].Name_LocalizationCategory + "/" + deckDLCs[0].Name_LocalizationKey));
 			DLCNameText.text = stringBuilder.ToString();
 		}
-		m_GameInfoLayoutElement.preferredHeight = num;
+		m_GameInfoLayoutElement.preferredHeight = infoHeight;
 	}
 
 	private void OnInviteAnswered(InvitationAnsweredRequest aInvite)
@@ -325,8 +325,8 @@ public class LobbyScreen : BaseScreen
 		{
 			return;
 		}
-		GameConfigurationData gameInfoByData = ByteConverter.ByteArrayToObject<GameConfigurationData>(MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.CurrentGameDetails.configuration.data);
-		((OnitamaGameInfo)(object)MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo).SetGameInfoByData(gameInfoByData);
+		GameConfigurationData gameOptions = ByteConverter.ByteArrayToObject<GameConfigurationData>(MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.CurrentGameDetails.configuration.data);
+		((OnitamaGameInfo)MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo).SetGameInfoByData(gameOptions);
 		// The opponent is the first player in the game whose id differs from the connected player.
 		m_OpponentWhoJoined = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.CurrentGameDetails.players.Find((com.zenmerix.Player p) => p.w_w_w_id != MonoSingleton<AsmodeeManager>.Instance.ServerConnection.Persistence.ConnectedPlayer.w_w_w_id);
 		if (!m_IsInviteGame)
@@ -346,10 +346,10 @@ public class LobbyScreen : BaseScreen
 		LorvaTor.EltaVio.GameInfo gameInfo = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo;
 		// The first of the next players to act becomes both the proxy and the current local
 		// player.
-		int num = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.GameState.Base.NextPlayers.First();
-		MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.ProxyPlayerLocalId = num;
-		gameInfo.CurrentPlayerLocalId = num;
-		((OnitamaGameInfo)(object)MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo).LaunchMethod = ((!m_IsInviteGame) ? ELaunchMethod.EQuick : ELaunchMethod.EInvite);
+		int localId = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.GameState.Base.NextPlayers.First();
+		MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.ProxyPlayerLocalId = localId;
+		gameInfo.CurrentPlayerLocalId = localId;
+		((OnitamaGameInfo)MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo).LaunchMethod = ((!m_IsInviteGame) ? ELaunchMethod.EQuick : ELaunchMethod.EInvite);
 		MonoSingleton<LorvaTor.ScreenModule.SceneManager>.Instance.LoadScene(EScene.OnitamaGameplay, LoadSceneMode.Additive, OnLoadDone);
 	}
 

@@ -26,9 +26,9 @@ public class OneSignalManager : MonoSingleton<OneSignalManager>
 
         // Find returns null when no entry matches Application.identifier, and the next line then
         // throws.
-        OneSignalInfoByBundleId aOneSignalInfo = AllInfoByBundleId.Find(info => info.BundleId == Application.identifier);
-        string strAppId = aOneSignalInfo.OneSignalAppId;
-        string strGoogleProjNum = aOneSignalInfo.OneSignalGoogleProjectNumber;
+        OneSignalInfoByBundleId oneSignalInfo = AllInfoByBundleId.Find(info => info.BundleId == Application.identifier);
+        string strAppId = oneSignalInfo.OneSignalAppId;
+        string strGoogleProjNum = oneSignalInfo.OneSignalGoogleProjectNumber;
         // Both handlers are attached before EndInit.
         OneSignal.StartInit(strAppId, strGoogleProjNum).HandleNotificationOpened(HandleNotificationOpened).HandleNotificationReceived(HandleNotificationReceived).EndInit();
         OneSignal.IdsAvailable((userId, pushToken) =>
@@ -54,13 +54,12 @@ public class OneSignalManager : MonoSingleton<OneSignalManager>
     static void HandleNotificationOpened(OSNotificationOpenedResult aResult)
     { }
 
-    static void HandleNotificationReceived(OSNotification aResult)
+    static void HandleNotificationReceived(OSNotification aNotification)
     { }
 
     static byte[] PushTokenStringToBytes(string aPushToken)
     {
-        var bytes = System.Text.Encoding.UTF8.GetBytes(aPushToken);
-        return bytes;
+        return System.Text.Encoding.UTF8.GetBytes(aPushToken);
     }
 
     /// <summary>

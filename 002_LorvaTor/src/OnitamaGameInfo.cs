@@ -143,17 +143,16 @@ public class OnitamaGameInfo : GameInfo {
 		lData.CardsUsed = GameCards.Select(c => c.CardID).ToArray();
 		lData.IsOnline = IsOnline;
 
-		byte[] lByte = ByteConverter.ObjectToByteArray(lData);
-		return lByte;
+		return ByteConverter.ObjectToByteArray(lData);
 	}
 
 	public void SetGameInfoByData(GameConfigurationData aGameData)
 	{
-		byte[] aData = aGameData.GameInfoData;
-		int[] aPlayerOrder = aGameData.PlayerOrder;
+		byte[] gameInfoData = aGameData.GameInfoData;
+		int[] playerOrder = aGameData.PlayerOrder;
 
 		// This must read back the same OnitamaGameInfoData layout that GetGameInfoByteData writes.
-		OnitamaGameInfoData infoData = ByteConverter.ByteArrayToObject<OnitamaGameInfoData>(aData);
+		OnitamaGameInfoData infoData = ByteConverter.ByteArrayToObject<OnitamaGameInfoData>(gameInfoData);
 
 		IsOnline = true;
 
@@ -163,7 +162,7 @@ public class OnitamaGameInfo : GameInfo {
 		// active.
 		SkinSettings = StoreManager.Instance.HasPurchasedASkin() ? GameManager.Instance.SkinMap.GetSkinSettingsByActiveDLCs() : GameManager.Instance.SkinMap.DefaultSettings;
 
-		OrderPlayers(aPlayerOrder);
+		OrderPlayers(playerOrder);
 	}
 
 	/// <summary>
@@ -182,8 +181,7 @@ public class OnitamaGameInfo : GameInfo {
 
 	public override Player CreatePlayer(com.zenmerix.Player aDowPlayer, int aPlayerPos, EAgentType aAgentType, EPlayerPresence aPresence)
 	{
-		Player lCreatedPlayer = AddPlayer(new OnitamaPlayer(aDowPlayer, aPresence), aPlayerPos, aAgentType);
-		return lCreatedPlayer;
+		return AddPlayer(new OnitamaPlayer(aDowPlayer, aPresence), aPlayerPos, aAgentType);
 	}
 
 	/// <summary>

@@ -95,7 +95,6 @@ public class OnlineGameParameters
     {
         // A time not in the table matches no entry, so FirstOrDefault yields key 0 and the label
         // "15".
-        string aTimeValue = AllowedTimes[AllowedTimes.FirstOrDefault(t => t.Value.Item2 == aGameTime).Key].Item1;
-        return aTimeValue;
+        return AllowedTimes[AllowedTimes.FirstOrDefault(t => t.Value.Item2 == aGameTime).Key].Item1;
     }
 }

@@ -164,7 +164,7 @@ public class RegisterScreen : BaseScreen
 		ContentCanvasGroup.interactable = true;
 		// The cast assumes every failure passed here is an ApiResponseError; any other WebError
 		// subtype throws InvalidCastException before the panels are reset.
-		ApiResponseError apiError = (ApiResponseError)(object)aError;
+		ApiResponseError apiError = (ApiResponseError)aError;
 		Debug.Log(aError.error);
 		LoginErrorPanel.SetActive(false);
 		EmailErrorPanel.SetActive(false);

@@ -78,8 +78,7 @@ public class RestAPIHandler
 
     public void CreateNewAccount(string aLoginUsername, string aPassword, string aEmailAddress, bool aSubscribeToNewletter, Action aSuccessCallback = null, Action<WebError> aFailureCallback = null)
     {
-        CoreApplication coreApplication = CoreApplication.Instance;
-        coreApplication.OAuthGate.SetSSOHandler(HandleSSO);
+        CoreApplication.Instance.OAuthGate.SetSSOHandler(HandleSSO);
 
         UserSignUpEndpoint endpoint = new UserSignUpEndpoint(CoreApplication.Instance.OAuthGate, CoreApplication.Instance.NetworkParameters, aLoginUsername, aPassword, aEmailAddress, aSubscribeToNewletter);
         endpoint.Execute((ApiSignUpResponse result, WebError webError) =>
@@ -102,8 +101,7 @@ public class RestAPIHandler
     /// </summary>
     private void LoginEndpoint()
     {
-        CoreApplication coreApplication = CoreApplication.Instance;
-        coreApplication.OAuthGate.SetSSOHandler(HandleSSO);
+        CoreApplication.Instance.OAuthGate.SetSSOHandler(HandleSSO);
 
         GetUserDetailsEndpoint endpoint = new GetUserDetailsEndpoint(CoreApplication.Instance.OAuthGate, CoreApplication.Instance.NetworkParameters, Extras.None);
         endpoint.Execute((User result, WebError webError) =>
@@ -251,8 +249,7 @@ public class RestAPIHandler
         aResponseTxt = aResponseTxt.Replace("\"{", "{");
         aResponseTxt = aResponseTxt.Replace("}\"", "}");
 
-        T save = JsonConvert.DeserializeObject<T>(aResponseTxt, m_JsonReadSettings);
-        return (T)Convert.ChangeType(save, typeof(T));
+        return JsonConvert.DeserializeObject<T>(aResponseTxt, m_JsonReadSettings);
     }
 
     private void OnImageFetched(Sprite aSprite)

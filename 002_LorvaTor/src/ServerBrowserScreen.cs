@@ -102,9 +102,8 @@ public class ServerBrowserScreen : BaseScreen {
 		// skipped, the empty message still shows.
 		EmptyGameListMessage.SetActive(m_GameInfos.Count <= 0);
 
-		var configuration = OnitamaApplicationManager.Instance.Configuration;
 		// The saved filter is reapplied so that rows added on a refresh obey it too.
-		FilterGameList(configuration.OnlineFilter);
+		FilterGameList(OnitamaApplicationManager.Instance.Configuration.OnlineFilter);
 	}
 
 	private void OnClickOnGameDetails(GameDetails aGameDetails) {

@@ -27,7 +27,7 @@ public class TitleScreen : BaseScreen
     private void Start() {
         // Auto-advances after the fade and the interval. A click before that is allowed, and the
         // flag makes the later callback a no-op.
-        var sequence = DOTween.Sequence()
+        DOTween.Sequence()
                                 .Append(DOTween.To(a => TitleScreenCanvasGroup.alpha = a, 0, 1, TitleScreenFadeTime))
                                 .AppendInterval(TitleScreenShowedInterval)
                                 .AppendCallback(OnTitleScreenClicked);
