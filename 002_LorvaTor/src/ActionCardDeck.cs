@@ -31,20 +31,20 @@ public class ActionCardDeck : ScriptableObject
     public static List<ActionCard> Shuffle(List<ActionCard> aCards)
     {
         //Cloning cards list
-        List<ActionCard> aShuffledCards = new List<ActionCard>(aCards);
+        List<ActionCard> tShuffledCards = new List<ActionCard>(aCards);
 
         // Unity's global Random, seeded once at start-up (OnitamaApplicationManager).
-        int n = aShuffledCards.Count;
+        int n = tShuffledCards.Count;
         while (n > 1)
         {
             n--;
             // Fisher-Yates: k runs from 0 to n inclusive, so an element may stay in place.
             int k = Random.Range(0, n + 1);
-            ActionCard value = aShuffledCards[k];
-            aShuffledCards[k] = aShuffledCards[n];
-            aShuffledCards[n] = value;
+            ActionCard value = tShuffledCards[k];
+            tShuffledCards[k] = tShuffledCards[n];
+            tShuffledCards[n] = value;
         }
 
-        return aShuffledCards;
+        return tShuffledCards;
     }
 }

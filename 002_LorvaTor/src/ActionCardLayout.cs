@@ -33,7 +33,7 @@ public class ActionCardLayout : MonoBehaviour
     private bool m_Selected;
     private Material m_SelectionMaterial;
     private ActionCard m_Card;
-    private string TutorialOnlyCardAllowed = null;
+    private string m_TutorialOnlyCardAllowed = null;
 
     // Use this for initialization
     void Start()
@@ -140,13 +140,13 @@ public class ActionCardLayout : MonoBehaviour
 
     public void TutorialSetOnlyCardAllowed(string aCardID)
     {
-        TutorialOnlyCardAllowed = aCardID;
+        m_TutorialOnlyCardAllowed = aCardID;
         if (Animator)
         {
             Animator.enabled = true;
             // Only the card whose ID matches gets highlighted; the others have TutorialSelected
             // cleared.
-            Animator.SetBool("TutorialSelected", m_Card.CardID == TutorialOnlyCardAllowed);
+            Animator.SetBool("TutorialSelected", m_Card.CardID == m_TutorialOnlyCardAllowed);
         }
     }
 

@@ -122,10 +122,10 @@ public class BoardComponent : MonoBehaviour
 
         if (GameManager.Instance.CurrentGame.GameInfo.IsOnline)
         {
-            var isBlue = GameManager.Instance.CurrentGame.GameInfo.GameConfiguration.first_player == AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.id;
+            var isFirstPlayer = GameManager.Instance.CurrentGame.GameInfo.GameConfiguration.first_player == AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.id;
             // The first player plays the starting colour; the other player gets the other colour at
             // the bottom.
-            BottomColor = isBlue ? aStartingColor : aStartingColor == EPlayerColor.Blue
+            BottomColor = isFirstPlayer ? aStartingColor : aStartingColor == EPlayerColor.Blue
                 ? EPlayerColor.Red
                 : EPlayerColor.Blue;
         }
@@ -269,10 +269,10 @@ public class BoardComponent : MonoBehaviour
         if (aPawnToMove)
         {
 
-            var new_p = State.GetGridElement(aGridPosition).GridElement;
+            var targetGridElement = State.GetGridElement(aGridPosition).GridElement;
             // The target is turned into the pawn's parent space so DOLocalJump ends on the
             // square's centre at PawnHeight.
-            var new_pos = aPawnToMove.transform.parent.InverseTransformPoint(new Vector3(new_p.transform.position.x, PawnHeight, new_p.transform.position.z));
+            var targetLocalPosition = aPawnToMove.transform.parent.InverseTransformPoint(new Vector3(targetGridElement.transform.position.x, PawnHeight, targetGridElement.transform.position.z));
 
             DOTween.Sequence()
                 .AppendCallback(() =>
@@ -314,7 +314,7 @@ public class BoardComponent : MonoBehaviour
                     if (pawnToDelete)
                         pawnCurrentlyAtPosition.TriggerDeathAnimation();
                 }))
-                .Append(aPawnToMove.transform.DOLocalJump(new_pos, 2, 1, aMoveTime))
+                .Append(aPawnToMove.transform.DOLocalJump(targetLocalPosition, 2, 1, aMoveTime))
                 .AppendCallback(() =>
                 {
                     Time.timeScale = 1;
@@ -397,12 +397,12 @@ public class BoardComponent : MonoBehaviour
         DeselectPawn();
         // m_CurrentColor also decides the colour of targets later drawn by ShowTarget.
         m_CurrentColor = aColor;
-        GridElement gridPostion = State.GetGridElement(aGridPosition).GridElement;
+        GridElement gridElement = State.GetGridElement(aGridPosition).GridElement;
         DLCSkinSettings skinSetting = GameManager.Instance.CurrentGame.GameInfo.SkinSettings;
         bool isBlue = m_CurrentColor == EPlayerColor.Blue;
-        gridPostion.ShowSelection(isBlue ? skinSetting.GridSelectorBlueColor : skinSetting.GridSelectorRedColor, isBlue ? skinSetting.GridSelectorBlueGlowColor : skinSetting.GridSelectorRedGlowColor);
+        gridElement.ShowSelection(isBlue ? skinSetting.GridSelectorBlueColor : skinSetting.GridSelectorRedColor, isBlue ? skinSetting.GridSelectorBlueGlowColor : skinSetting.GridSelectorRedGlowColor);
 
-        m_CurrentSelection = gridPostion;
+        m_CurrentSelection = gridElement;
     }
 
     /// <summary>
@@ -416,18 +416,18 @@ public class BoardComponent : MonoBehaviour
 
     public void ShowTarget(Vector2 aGridPosition)
     {
-        GridElement gridPostion = State.GetGridElement(aGridPosition).GridElement;
+        GridElement gridElement = State.GetGridElement(aGridPosition).GridElement;
 
         DLCSkinSettings skinSetting = GameManager.Instance.CurrentGame.GameInfo.SkinSettings;
         bool isBlue = m_CurrentColor == EPlayerColor.Blue;
-        gridPostion.ShowTarget(isBlue ? skinSetting.GridSelectorBlueColor : skinSetting.GridSelectorRedColor, isBlue ? skinSetting.GridSelectorBlueGlowColor : skinSetting.GridSelectorRedGlowColor);
+        gridElement.ShowTarget(isBlue ? skinSetting.GridSelectorBlueColor : skinSetting.GridSelectorRedColor, isBlue ? skinSetting.GridSelectorBlueGlowColor : skinSetting.GridSelectorRedGlowColor);
 
-        var aPawn = State.GetPawnAtPosition(aGridPosition);
-        if (aPawn != null)
-            aPawn.HighlightPawn();
+        var pawn = State.GetPawnAtPosition(aGridPosition);
+        if (pawn != null)
+            pawn.HighlightPawn();
 
         // Kept so ResetTargets can undo every target and pawn highlight in one go.
-        m_ActiveTargets.Add(gridPostion);
+        m_ActiveTargets.Add(gridElement);
     }
 
     public void ResetTargets()
@@ -437,9 +437,9 @@ public class BoardComponent : MonoBehaviour
             gridElement.HideTarget();
 
             gridElement.HideSelection();
-            var aPawn = State.GetPawnAtPosition(gridElement.Position);
-            if (aPawn != null)
-                aPawn.RemoveHighlight();
+            var pawn = State.GetPawnAtPosition(gridElement.Position);
+            if (pawn != null)
+                pawn.RemoveHighlight();
         }
 
         m_ActiveTargets.Clear();

@@ -186,9 +186,9 @@ public class BoardState
         var possibleMovesCount = possibleMoves.Count;
         for (int i = 0; i < possibleMovesCount; i++)
         {
-            Vector2 v1 = possibleMoves[i];
+            Vector2 move = possibleMoves[i];
             Vector2 oldPos = GetPawnPosition(aPawn);
-            Vector2 boardPos = new Vector2(oldPos.x + v1.x, oldPos.y + v1.y);
+            Vector2 boardPos = new Vector2(oldPos.x + move.x, oldPos.y + move.y);
 
             if (!possiblePos.Exists(v => v.x == boardPos.x && v.y == boardPos.y) && IsValidBoardPosition(boardPos) && CanPawnMoveAtPosition(aPawn, boardPos))
             {
@@ -238,8 +238,8 @@ public class BoardState
                 {
                     var pawn = player.PlayerPawns[pawnId];
 
-                    var possieToKillMovePositions = GetAllPossiblePositions(pawn, card);
-                    if (possieToKillMovePositions.Exists(p => Vector2.Distance(p, pawnPosition) == 0))
+                    var possibleMovePositions = GetAllPossiblePositions(pawn, card);
+                    if (possibleMovePositions.Exists(p => Vector2.Distance(p, pawnPosition) == 0))
                         return true;
                 }
             }
@@ -258,8 +258,8 @@ public class BoardState
         {
             for (int pawnId = 0; pawnId < aPlayer.PlayerPawns.Count; pawnId++)
             {
-                var possieMovePositions = GetAllPossiblePositions(aPlayer.PlayerPawns[pawnId], aPlayer.Cards[cardId]);
-                if (possieMovePositions.Count > 0)
+                var possibleMovePositions = GetAllPossiblePositions(aPlayer.PlayerPawns[pawnId], aPlayer.Cards[cardId]);
+                if (possibleMovePositions.Count > 0)
                     return true;
             }
         }

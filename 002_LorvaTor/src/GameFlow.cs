@@ -200,7 +200,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
                             //check if current player change
                             AsmodeeManager.Instance.ServerConnection.GameInfo.ProxyPlayerLocalId = lPlayerChangeEvent.ProxyPlayerLocalId;
                             AsmodeeManager.Instance.ServerConnection.GameInfo.CurrentPlayerLocalId = lPlayerChangeEvent.PlayerLocalId;
-                            HandlerPlayerChangeEvent(GameInfo.GetPlayerWithLocalId(lPlayerChangeEvent.ProxyPlayerLocalId) as OnitamaPlayer);
+                            HandlePlayerChangeEvent(GameInfo.GetPlayerWithLocalId(lPlayerChangeEvent.ProxyPlayerLocalId) as OnitamaPlayer);
                         }
 
                         RaiseOnNextGameEventStarted(lEvent);
@@ -225,8 +225,8 @@ using Logger = LorvaTor.LoggerModule.Logger;
                 {
                     GameInfo.OtherPlayerHasForfeited = true;
 
-                    PlayerState lOtherPlayer = Board.State.Players.First(p => p.Player.DowPlayer.w_w_w_id == AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.w_w_w_id);
-                    NotifyGameWithWinner(lOtherPlayer);
+                    PlayerState lLocalPlayer = Board.State.Players.First(p => p.Player.DowPlayer.w_w_w_id == AsmodeeManager.Instance.ServerConnection.Persistence.ConnectedPlayer.w_w_w_id);
+                    NotifyGameWithWinner(lLocalPlayer);
 
                     AsmodeeManager.Instance.ServerConnection.LeaveGame(true);
 
@@ -265,7 +265,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
                         if (lStatusReport != null)
                         {
                             bool lPlayerRanOutOfTime = false;
-                            bool lEnemyPlayerRannOutOfTime = false;
+                            bool lEnemyPlayerRanOutOfTime = false;
                             foreach (com.zenmerix.Player lPlayer in lStatusReport.players)
                             {
                                 // lSpecificPlayer is the same entry as lPlayer. Clock entries are
@@ -277,7 +277,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
                                     // A remaining time of zero or less counts as timed out.
                                     if (aStatusReport.clock[lStatusReport.players.IndexOf(lPlayer)].clock.remaining <= 0)
                                     {
-                                        lEnemyPlayerRannOutOfTime = true;
+                                        lEnemyPlayerRanOutOfTime = true;
                                     }
                                 }
                                 else
@@ -292,7 +292,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
                             // If both clocks have expired, the player whose turn it is loses. If
                             // it is the local player's turn, the local player forfeits; otherwise
                             // the opponent does.
-                            if (lPlayerRanOutOfTime && lEnemyPlayerRannOutOfTime)
+                            if (lPlayerRanOutOfTime && lEnemyPlayerRanOutOfTime)
                             {
                                 if (AsmodeeManager.Instance.ServerConnection.GameInfo.CurrentPlayer.IsMe())
                                 {
@@ -303,7 +303,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
                                     OnOpponentTimedOut();
                                 }
                             }
-                            else if (lEnemyPlayerRannOutOfTime)
+                            else if (lEnemyPlayerRanOutOfTime)
                             {
                                 OnOpponentTimedOut();
                             }
@@ -570,7 +570,7 @@ using Logger = LorvaTor.LoggerModule.Logger;
         }
 
         private Coroutine m_PlayerChangeCoroutine;
-        private void HandlerPlayerChangeEvent(OnitamaPlayer aNewCurrentPlayer)
+        private void HandlePlayerChangeEvent(OnitamaPlayer aNewCurrentPlayer)
         {
             PlayerState lCurrentPlayer = Board.State.CurrentPlayer;
             // The board's current player is matched by GUID. First throws if no PlayerState
@@ -639,21 +639,21 @@ using Logger = LorvaTor.LoggerModule.Logger;
 
                     if (lTouchedPawn != null)
                     {
-                        Pawn lPawnForTween = lTouchedPawn.GetComponent<Pawn>();
-                        PlayerState lPlayerOwner = Board.State.Players.Find(p => p.PlayerColor == lPawnForTween.Color);
-                        lPlayerOwner.PlayerPawns.Remove(lPawnForTween);
-                        Vector2 lPawnPosition = Board.State.GetPawnPosition(lPawnForTween);
+                        Pawn lPawnToKill = lTouchedPawn.GetComponent<Pawn>();
+                        PlayerState lPlayerOwner = Board.State.Players.Find(p => p.PlayerColor == lPawnToKill.Color);
+                        lPlayerOwner.PlayerPawns.Remove(lPawnToKill);
+                        Vector2 lPawnPosition = Board.State.GetPawnPosition(lPawnToKill);
                         Board.State.Grid[(int)lPawnPosition.x, (int)lPawnPosition.y].PawnOnPosition = null;
 
-                        List<Collider> lColliders = lPawnForTween.GetComponentsInChildren<Collider>().ToList();
+                        List<Collider> lColliders = lPawnToKill.GetComponentsInChildren<Collider>().ToList();
                         foreach (Collider lCollider in lColliders)
                         {
                             UnityEngine.Object.Destroy(lCollider);
                         }
 
-                        lPawnForTween.TriggerDeathAnimation(delegate ()
+                        lPawnToKill.TriggerDeathAnimation(delegate ()
                         {
-                            UnityEngine.Object.Destroy(lPawnForTween.gameObject);
+                            UnityEngine.Object.Destroy(lPawnToKill.gameObject);
                         });
                     }
                 }
@@ -686,10 +686,10 @@ using Logger = LorvaTor.LoggerModule.Logger;
                 }
                 else
                 {
-                    GameObject lTouchedPawn = aInputData.TouchedGameObjects.FirstOrDefault(g => g.gameObject.GetComponent<GridElement>());
-                    if (lTouchedPawn != null)
+                    GameObject lTouchedGridElement = aInputData.TouchedGameObjects.FirstOrDefault(g => g.gameObject.GetComponent<GridElement>());
+                    if (lTouchedGridElement != null)
                     {
-                        GridElement lGridElement = lTouchedPawn.GetComponent<GridElement>();
+                        GridElement lGridElement = lTouchedGridElement.GetComponent<GridElement>();
                         // A square touched before any pawn was selected has nothing to move.
                         if (lGridElement != null && MoveAnythingSelectedPawn != null)
                         {
@@ -749,17 +749,17 @@ using Logger = LorvaTor.LoggerModule.Logger;
 
             GameObject lTouchedObject = aInputData.TouchedGameObjects.FirstOrDefault(g => g.gameObject.GetComponent<Pawn>());
 
-            bool lTouchedPawnSucessfully = false;
+            bool lTouchedPawnSuccessfully = false;
             if (lTouchedObject != null)
             {
                 Pawn lPawnToSelect = lTouchedObject.GetComponent<Pawn>();
 
                 // A pawn touch that is refused falls through to the grid check below, so touching
                 // an enemy pawn on a reachable cell still counts as a capture move.
-                lTouchedPawnSucessfully = TouchPawn(lPawnToSelect);
+                lTouchedPawnSuccessfully = TouchPawn(lPawnToSelect);
             }
 
-            if (!lTouchedPawnSucessfully)
+            if (!lTouchedPawnSuccessfully)
             {
                 lTouchedObject = aInputData.TouchedGameObjects.FirstOrDefault(g => g.gameObject.GetComponent<GridElement>());
                 if (lTouchedObject != null)
@@ -1081,9 +1081,9 @@ using Logger = LorvaTor.LoggerModule.Logger;
             List<Vector2> lMovementPositions = Board.State.GetAllPossiblePositions(SelectedPawn, Board.State.CurrentPlayer.Cards[Board.State.CurrentPlayer.SelectedCardID]);
 
             Board.ClearAllSelectedGridElements();
-            foreach (Vector2 lGridElement in lMovementPositions)
+            foreach (Vector2 lPosition in lMovementPositions)
             {
-                Board.SelectGridElementAtPosition(lGridElement);
+                Board.SelectGridElementAtPosition(lPosition);
             }
         }
 
@@ -1132,7 +1132,6 @@ using Logger = LorvaTor.LoggerModule.Logger;
 
         public bool CanSelectCard(ActionCard aCardToSelect)
         {
-            List<PlayerMove> lFlowMoves = MonoSingleton<GameManager>.Instance.CurrentGame.GameFlow.Moves;
             // This is the same guard used for touches: no card can be picked between a move and
             // the PlayerChange event that follows it.
             if (Moves.Count > 0)

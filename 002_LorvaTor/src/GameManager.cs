@@ -98,9 +98,9 @@ public class GameManager : MonoSingleton<GameManager>
 
             // Builds the turn order from the saved starting player. StartingPlayerID 1 gives [1,
             // 2]; any other value inserts 2 at index 0 and gives [2, 1].
-            List<int> player = new List<int>();
-            player.Add(1);
-            player.Insert((aSaveGame.StartingPlayerID == 1 ? 1 : 0), 2);
+            List<int> playerOrder = new List<int>();
+            playerOrder.Add(1);
+            playerOrder.Insert((aSaveGame.StartingPlayerID == 1 ? 1 : 0), 2);
 
             // Need to call new game lor creation of several elements (such as OnitamaGameInfo.Status)
             ((OnitamaGameInfo)AsmodeeManager.Instance.ServerConnection.GameInfo).SetupNewGameInfo();
@@ -109,7 +109,7 @@ public class GameManager : MonoSingleton<GameManager>
             //Start a local game with local save
             AsmodeeManager.Instance.ServerConnection.GameInfo.ReloadingGame = true;
             //Create the game. This will load the serialized version (More details in CreateGameCoroutine() and ReloadGameResponse())
-            AsmodeeManager.Instance.ServerConnection.CreateGame("Single Game", player, 0, 1500, false, 900, null, string.Empty, null, false, false);
+            AsmodeeManager.Instance.ServerConnection.CreateGame("Single Game", playerOrder, 0, 1500, false, 900, null, string.Empty, null, false, false);
         }
     }
     /// <summary>

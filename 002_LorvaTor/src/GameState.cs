@@ -220,10 +220,10 @@ public class GameState
     {
         if (Base.Events[_CurrentEventIndex] is RentaBex.PlayReal.Game.Domain.GameState.Events.PlayerChange)
         {
-            RentaBex.PlayReal.Game.Domain.GameState.Events.PlayerChange eve = (Base.Events[_CurrentEventIndex]) as RentaBex.PlayReal.Game.Domain.GameState.Events.PlayerChange;
+            RentaBex.PlayReal.Game.Domain.GameState.Events.PlayerChange playerChange = (Base.Events[_CurrentEventIndex]) as RentaBex.PlayReal.Game.Domain.GameState.Events.PlayerChange;
 
-            MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.ProxyPlayerLocalId = eve.ProxyPlayerLocalId;
-            MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.CurrentPlayerLocalId = eve.PlayerLocalId;
+            MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.ProxyPlayerLocalId = playerChange.ProxyPlayerLocalId;
+            MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.CurrentPlayerLocalId = playerChange.PlayerLocalId;
 
             return true;
         }

@@ -56,11 +56,11 @@ public class GridElementData
     /// <summary>
     /// Donne la position de la case sur le plateau de jeu
     /// </summary>
-    /// <param name="aColumID">Index en X</param>
+    /// <param name="aColumnID">Index en X</param>
     /// <param name="aRowID">Index en Y</param>
-    public void SetGridPosition(int aColumID, int aRowID)
+    public void SetGridPosition(int aColumnID, int aRowID)
     {
-        ColumnID = aColumID;
+        ColumnID = aColumnID;
         RowID = aRowID;
 
         GridElement.Position = Position;

@@ -126,7 +126,7 @@ public class MinimaxTree
 		lBoardState.MovePawn( lBoardState.CurrentPlayer, aSelectedCard, aSelectedPawn, aTargetMove );
 		// Hands the turn to the first player whose GUID differs from the mover's.
 		lBoardState.SetCurrentPlayerID( lBoardState.Players.IndexOf( lBoardState.Players
-		                                                             .First( pawn=> pawn.Player.GUID != aCurrentPlayer.Player.GUID ) ) );
+		                                                             .First( player=> player.Player.GUID != aCurrentPlayer.Player.GUID ) ) );
 
 		// The AI player is looked up again inside the copy, so the evaluator reads that board's
 		// own pawns and cards.
@@ -185,12 +185,12 @@ public class MinimaxTree
 		// The starting bound is +99999 for a max root, so it never cuts off the root's own loop.
 		var lPossibleMaxNodes = Root.GetValue( (Root.IsMaxNode? 1: -1) * 99999 );
 
-		var lBestValues = new List<MinimaxNode>( lPossibleMaxNodes.Item2 );
+		var lBestNodes = new List<MinimaxNode>( lPossibleMaxNodes.Item2 );
 
-		int lValuesCount = lBestValues.Count;
+		int lValuesCount = lBestNodes.Count;
 		for ( int i = 0; i < lValuesCount; i++ )
 		{
-			MinimaxNode nextMove = lBestValues[ i ];
+			MinimaxNode nextMove = lBestNodes[ i ];
 			PlayerState lWinnerTest = nextMove.BoardState.GetGameWinner();
 			if ( lWinnerTest != null )
 			{

@@ -121,8 +121,8 @@ public class OnitamaApplicationManager : ApplicationManager
                 if (GameManager.Instance.CurrentGame.GameInfo.IsOnline)
                 {
                     // First() throws if no player has IsMe set, or if there is no second player.
-                    PlayerState m_OwnPlayerState = GameManager.Instance.CurrentGame.Board.State.Players.First(p => p.IsMe);
-                    PlayerState aOpponentPlayerState = GameManager.Instance.CurrentGame.Board.State.Players.First(p => p != m_OwnPlayerState);
+                    PlayerState ownPlayerState = GameManager.Instance.CurrentGame.Board.State.Players.First(p => p.IsMe);
+                    PlayerState opponentPlayerState = GameManager.Instance.CurrentGame.Board.State.Players.First(p => p != ownPlayerState);
 
 
                     var data = new Dictionary<string, object>();
@@ -142,8 +142,8 @@ public class OnitamaApplicationManager : ApplicationManager
                     data["win_loss_reason"] = "other";
                     // Captures and losses are derived from a starting count of 5 pawns; an
                     // opponent holding 3 gives "2" captured.
-                    data["disciples_captured"] = (5 - aOpponentPlayerState.PlayerPawns.Count).ToString();
-                    data["disciples_lost"] = (5 - m_OwnPlayerState.PlayerPawns.Count).ToString();
+                    data["disciples_captured"] = (5 - opponentPlayerState.PlayerPawns.Count).ToString();
+                    data["disciples_lost"] = (5 - ownPlayerState.PlayerPawns.Count).ToString();
                     AmplitudeManager.Instance.LogEvent(EAmplitudeEvent.MATCH_STOP, data);
 
                     ScreenManager.Instance.HideAllScreens();

@@ -483,26 +483,26 @@ public class OnitamaGame : MonoBehaviour
     // and play counts is raised. Games where either side forfeited count as online even after
     // IsOnline was cleared by an abort.
     s.TotalGamesPlayed++;
-    var miks = AdjustEvents.GetEventToken("MATCHCOUNT_GLOBAL_", s.TotalGamesPlayed);
+    var eventToken = AdjustEvents.GetEventToken("MATCHCOUNT_GLOBAL_", s.TotalGamesPlayed);
     // An empty token means no Adjust event is defined for this count, so nothing is sent.
-    if (miks != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(miks));
+    if (eventToken != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(eventToken));
     if (GameInfo.OtherPlayerHasForfeited || GameInfo.MePlayerHasForfeited || GameInfo.IsOnline)
     {
       s.TotalOnlineGamesPlayed++;
-      miks = AdjustEvents.GetEventToken("MATCHCOUNT_ONLINE_", s.TotalOnlineGamesPlayed);
-      if (miks != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(miks));
+      eventToken = AdjustEvents.GetEventToken("MATCHCOUNT_ONLINE_", s.TotalOnlineGamesPlayed);
+      if (eventToken != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(eventToken));
     }
     else if (GameInfo.GetAllPlayers().Exists(p => p.Agent is AiAgent))
     {
       s.TotalAIGamesPlayed++;
-      miks = AdjustEvents.GetEventToken("MATCHCOUNT_SOLO_", s.TotalAIGamesPlayed);
-      if (miks != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(miks));
+      eventToken = AdjustEvents.GetEventToken("MATCHCOUNT_SOLO_", s.TotalAIGamesPlayed);
+      if (eventToken != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(eventToken));
     }
     else
     {
       s.TotalPassNPlayGamesPlayed++;
-      miks = AdjustEvents.GetEventToken("MATCHCOUNT_PASSANDPLAY_", s.TotalPassNPlayGamesPlayed);
-      if (miks != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(miks));
+      eventToken = AdjustEvents.GetEventToken("MATCHCOUNT_PASSANDPLAY_", s.TotalPassNPlayGamesPlayed);
+      if (eventToken != string.Empty) Adjust.trackEvent(new com.adjust.sdk.AdjustEvent(eventToken));
     }
 
     if (!GameInfo.IsOnline)

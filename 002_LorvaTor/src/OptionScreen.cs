@@ -336,8 +336,8 @@ public class OptionScreen : MonoBehaviour {
   private void ExitGame() {
     // Both lookups use First, so the board must hold exactly one local player and at least one
     // other, or this throws.
-    PlayerState m_OwnPlayerState = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p.IsMe);
-    PlayerState lOtherPlayer = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p != m_OwnPlayerState);
+    PlayerState lOwnPlayer = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p.IsMe);
+    PlayerState lOtherPlayer = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p != lOwnPlayer);
 
     Dictionary<string, object> param = new Dictionary<string, object>();
     param.Add("match_session_id", MonoSingleton<GameManager>.Instance.GetMatchId(false));
@@ -357,7 +357,7 @@ public class OptionScreen : MonoBehaviour {
     // Each side starts with 5 disciples, so captures equal 5 minus the opponent's remaining pawns.
     // With 3 left, that gives 2 captured.
     param.Add("disciples_captured", 5 - lOtherPlayer.PlayerPawns.Count);
-    param.Add("disciples_lost", 5 - m_OwnPlayerState.PlayerPawns.Count);
+    param.Add("disciples_lost", 5 - lOwnPlayer.PlayerPawns.Count);
 
     // AI difficulty is logged only for offline games against the AI, not for pass-and-play.
     if (!MonoSingleton<GameManager>.Instance.CurrentGame.GameInfo.AmplitudeInfo.IsOnline &&
@@ -397,8 +397,8 @@ public class OptionScreen : MonoBehaviour {
     if (lConnectedPlayer != null && lConnectedPlayer.id == lForfeitedPlayer.id) {
       MonoSingleton<AsmodeeManager>.Instance.ServerConnection.PlayerForfeitedEvent -= OnForfeitReceived;
 
-      PlayerState m_OwnPlayerState = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p.IsMe);
-      PlayerState lOtherPlayer = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p != m_OwnPlayerState);
+      PlayerState lOwnPlayer = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p.IsMe);
+      PlayerState lOtherPlayer = MonoSingleton<GameManager>.Instance.CurrentGame.Board.State.Players.First(p => p != lOwnPlayer);
 
       Dictionary<string, object> param = new Dictionary<string, object>();
       param.Add("match_session_id", MonoSingleton<GameManager>.Instance.GetMatchId(false));
@@ -415,7 +415,7 @@ public class OptionScreen : MonoBehaviour {
       param.Add("game_turn", MonoSingleton<GameManager>.Instance.CurrentGame.GameFlow.Moves.Count);
       param.Add("win_loss_reason", "quit");
       param.Add("disciples_captured", (5 - lOtherPlayer.PlayerPawns.Count).ToString());
-      param.Add("disciples_lost", (5 - m_OwnPlayerState.PlayerPawns.Count).ToString());
+      param.Add("disciples_lost", (5 - lOwnPlayer.PlayerPawns.Count).ToString());
 
       MonoSingleton<AmplitudeManager>.Instance.LogEvent(EAmplitudeEvent.MATCH_STOP, param);
 

@@ -56,10 +56,10 @@ public class Pawn : MonoBehaviour
         }
         // Reading .material gives each renderer its own material instance, so colouring one pawn
         // leaves the others unchanged.
-        Component[] transform = gameObject.GetComponentsInChildren(typeof(Renderer));
-        foreach (Renderer j in transform)
+        Component[] lRenderers = gameObject.GetComponentsInChildren(typeof(Renderer));
+        foreach (Renderer lRenderer in lRenderers)
         {
-            var material = j.material;
+            var material = lRenderer.material;
             material.SetColor("_Color", lColor);
             material.SetColor("_OutlineColor", lOutlineColor);
         }

@@ -24,10 +24,10 @@ public class Torii : MonoBehaviour
             lOutlineColor = new Color(0.047f, 0.122f, 0.212f);
             break;
         }
-        Component[] transform = gameObject.GetComponentsInChildren(typeof(Renderer));
-        foreach (Renderer j in transform)
+        Component[] lRenderers = gameObject.GetComponentsInChildren(typeof(Renderer));
+        foreach (Renderer lRenderer in lRenderers)
         {
-            var material = j.material;
+            var material = lRenderer.material;
             material.SetColor("_Color", lColor);
             material.SetColor("_OutlineColor", lOutlineColor);
         }
