@@ -249,9 +249,9 @@ namespace LorvaTor.Audio
 		/// <param name="startTime"></param>
 		public static IAudioObj PlayAmbience(string audioID, float volume = 1.0f, float delay = 0.0f, float startTime = 0)
 		{
-			AudioObject music = AudioController.PlayAmbienceSound(audioID, volume, delay, startTime);
-			if (music == null) return null;
-			return new AudioObj(music);
+			AudioObject ambience = AudioController.PlayAmbienceSound(audioID, volume, delay, startTime);
+			if (ambience == null) return null;
+			return new AudioObj(ambience);
 		}
 
 		/// <summary>
@@ -260,8 +260,8 @@ namespace LorvaTor.Audio
 		/// <param name="fadeOut"></param>
 		public static void StopAmbience(float fadeOut = 0.0f)
 		{
-			bool isMusicStopped = AudioController.StopAmbienceSound(fadeOut);
-			if (!isMusicStopped) Debug.LogWarning("Stop Ambience was called but no ambience sound was playing");
+			bool isAmbienceStopped = AudioController.StopAmbienceSound(fadeOut);
+			if (!isAmbienceStopped) Debug.LogWarning("Stop Ambience was called but no ambience sound was playing");
 		}
 
 		/// <summary>
@@ -270,8 +270,8 @@ namespace LorvaTor.Audio
 		/// <param name="fadeIn"></param>
 		public static void ResumeAmbience (float fadeIn = 0.0f)
 		{
-			bool isMusicUnpaused = AudioController.UnpauseAmbienceSound(fadeIn);
-			if (!isMusicUnpaused) Debug.LogWarning("Resume Ambience was called but no ambience sound was paused");
+			bool isAmbienceUnpaused = AudioController.UnpauseAmbienceSound(fadeIn);
+			if (!isAmbienceUnpaused) Debug.LogWarning("Resume Ambience was called but no ambience sound was paused");
 		}
 
 		/// <summary>
@@ -280,9 +280,9 @@ namespace LorvaTor.Audio
 		/// <param name="fadeOut"></param>
 		public static void PauseAmbience (float fadeOut = 0.0f)
 		{
-			bool wasMusicPaused = AudioController.PauseAmbienceSound(fadeOut);
+			bool wasAmbiencePaused = AudioController.PauseAmbienceSound(fadeOut);
 			// This warning reuses the Resume wording even though it is reached from PauseAmbience.
-			if (!wasMusicPaused) Debug.LogWarning("Resume Ambience was called but no ambience sound was paused");
+			if (!wasAmbiencePaused) Debug.LogWarning("Resume Ambience was called but no ambience sound was paused");
 		}
 
 		/// <summary>
@@ -334,9 +334,9 @@ namespace LorvaTor.Audio
 			{
 				// Set before the wrapper is built so the AudioObj constructor appends its handler
 				// and both run on completion.
-				soundObj.completelyPlayedDelegate = (obj) =>
+				soundObj.completelyPlayedDelegate = (completedSound) =>
 				{
-					aCompletelyPlayedCallback(obj.audioID);
+					aCompletelyPlayedCallback(completedSound.audioID);
 				};
 			}
 			return new AudioObj(soundObj);

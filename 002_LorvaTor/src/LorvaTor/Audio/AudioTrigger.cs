@@ -27,20 +27,20 @@ namespace LorvaTor.Audio
 
         public void Start()
         {
-            Button b = GetComponent<Button>();
-            if (b != null)
+            Button button = GetComponent<Button>();
+            if (button != null)
             {
                 // If TriggerSound is already wired as a persistent onClick listener in the
                 // inspector, nothing is added, so one click never plays twice.
-                int loops = b.onClick.GetPersistentEventCount();
-                for (int i = 0; i < loops; i++)
+                int persistentCount = button.onClick.GetPersistentEventCount();
+                for (int i = 0; i < persistentCount; i++)
                 {
-                    if (b.onClick.GetPersistentMethodName(i).Equals("TriggerSound"))
+                    if (button.onClick.GetPersistentMethodName(i).Equals("TriggerSound"))
                     {
                         return;
                     }
                 }
-                b.onClick.AddListener(TriggerSound);
+                button.onClick.AddListener(TriggerSound);
             }
         }
 

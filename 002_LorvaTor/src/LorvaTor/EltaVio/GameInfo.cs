@@ -370,11 +370,11 @@ namespace LorvaTor.EltaVio
 
             if (aGameData.data != null && aGameData.data.Length > 0)
             {
-                var game_state_data = new MemoryStream(aGameData.data);
+                var gameStateStream = new MemoryStream(aGameData.data);
 
                 var gameState = new GameStateBase();
                 gameState = (GameStateBase)AsmodeeManager.Instance.ServerConnection.ServerConnection.GameDataModel.Deserialize(
-                    game_state_data,
+                    gameStateStream,
                     gameState,
                     typeof(GameStateBase)
                 );

@@ -53,14 +53,14 @@ namespace LorvaTor.EltaVio
 		
 		private readonly List<Action<bool>> mCallbackList = new List<Action<bool>>(4);
 		
-		private bool m_IsInstantiated;
+		private bool m_IsInitialized;
 
 		/// <summary>
 		/// Until this is called Update does nothing and the loop does not run.
 		/// </summary>
 		public void Initialize()
 		{
-			m_IsInstantiated = true;
+			m_IsInitialized = true;
 			
 			_pingLoopActive = true;
 			_pingLoopRequested = true;
@@ -68,7 +68,7 @@ namespace LorvaTor.EltaVio
 
 		void Update()
 		{
-			if (!m_IsInstantiated)
+			if (!m_IsInitialized)
 			{
 				return;
 			}
@@ -125,8 +125,8 @@ namespace LorvaTor.EltaVio
 					if (_WWWRequestLoop.isDone)
 					{
 						_pingLoopInProgress = false;
-						_pingLoop = true && string.IsNullOrEmpty(_WWWRequestLoop.error);
-						IsConnected = _pingLoop;
+						_pingLoopOk = true && string.IsNullOrEmpty(_WWWRequestLoop.error);
+						IsConnected = _pingLoopOk;
 						_waitingToTriggerNextPing = true;
 						_nextPingWaitTime = TriggerNextPingWait;
 					}
@@ -134,8 +134,8 @@ namespace LorvaTor.EltaVio
 					{
 						_pingLoopRequested = true;
 						_pingLoopInProgress = false;
-						_pingLoop = false;
-						IsConnected = _pingLoop;
+						_pingLoopOk = false;
+						IsConnected = _pingLoopOk;
 						_waitingToTriggerNextPing = false;
 					}
 				}
@@ -159,7 +159,7 @@ namespace LorvaTor.EltaVio
 		void Pong(bool aTimedOut)
 		{
 			_pingInProgress = false;
-			var aPingResult = !aTimedOut && string.IsNullOrEmpty(_WWWRequest.error);
+			var pingResult = !aTimedOut && string.IsNullOrEmpty(_WWWRequest.error);
 			_WWWRequest.Dispose();
 			_WWWRequest = null;
 
@@ -167,14 +167,14 @@ namespace LorvaTor.EltaVio
 			// ping.
 			for (int i = 0; i < mCallbackList.Count; i++)
 			{
-				mCallbackList[i](aPingResult);
+				mCallbackList[i](pingResult);
 			}
 			mCallbackList.Clear();
 		}
 
 		private bool _pingLoopRequested;
 		private bool _pingLoopInProgress;
-		private bool _pingLoop;
+		private bool _pingLoopOk;
 		private bool _pingLoopActive;
 		private WWW _WWWRequestLoop;
 		private float _curWaitTimeLeftLoop;
@@ -199,7 +199,7 @@ namespace LorvaTor.EltaVio
 
 		public bool PingLoopIsOk()
 		{
-			return _pingLoop;
+			return _pingLoopOk;
 		}
 	}
 }

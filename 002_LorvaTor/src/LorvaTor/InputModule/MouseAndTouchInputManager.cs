@@ -23,10 +23,10 @@ namespace LorvaTor.InputModule {
 			PinchDelta = 0;
 
 			// A mouse wheel scroll takes precedence over finger pinch for this frame.
-			float aFactor = Input.GetAxis("Mouse ScrollWheel");
+			float scrollDelta = Input.GetAxis("Mouse ScrollWheel");
 
-			if (aFactor != 0) {
-				PinchDelta = aFactor * scrollWheelFactor;
+			if (scrollDelta != 0) {
+				PinchDelta = scrollDelta * scrollWheelFactor;
 			} else {
 				if (mDragTouches.Count > 0) {
 					float distance = 0;

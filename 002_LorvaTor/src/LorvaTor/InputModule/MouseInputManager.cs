@@ -83,10 +83,10 @@ namespace LorvaTor.InputModule {
 		protected override void AnalysePinch() {
 			PinchDelta = 0;
 
-			float aFactor = Input.GetAxis("Mouse ScrollWheel");
+			float scrollDelta = Input.GetAxis("Mouse ScrollWheel");
 
-			if (aFactor != 0) {
-				PinchDelta = aFactor * scrollWheelFactor;
+			if (scrollDelta != 0) {
+				PinchDelta = scrollDelta * scrollWheelFactor;
 			} 
 		}
 	}

@@ -47,9 +47,9 @@ namespace LorvaTor.ScreenModule
         public  const string SHOPPING_CART_ICON = "Shopping_Cart_Icon";
         [SerializeField] private Sprite ShoppingCartIcon;
 
+        private Sprite DefaultCloseIcon;
         private Sprite DefaultYesIcon;
         private Sprite DefaultNoIcon;
-        private Sprite DefaultCancelIcon;
 
         private bool m_AllowBackButton = true;
 
@@ -66,9 +66,9 @@ namespace LorvaTor.ScreenModule
             // The captured sprites are restored in Close, which writes each one back to the same
             // icon it was read from, so the pairing here and there must stay in step. The Ok icon
             // is not captured, so a substituted Ok icon stays after closing.
-            DefaultYesIcon = DefaultCloseButtonIcon != null ? DefaultCloseButtonIcon.sprite : null;
-            DefaultNoIcon = DefaultYesButtonIcon != null ? DefaultYesButtonIcon.sprite : null;
-            DefaultCancelIcon = DefaultNoButtonIcon != null ? DefaultNoButtonIcon.sprite : null;
+            DefaultCloseIcon = DefaultCloseButtonIcon != null ? DefaultCloseButtonIcon.sprite : null;
+            DefaultYesIcon = DefaultYesButtonIcon != null ? DefaultYesButtonIcon.sprite : null;
+            DefaultNoIcon = DefaultNoButtonIcon != null ? DefaultNoButtonIcon.sprite : null;
         }
 
         #endregion
@@ -248,8 +248,8 @@ namespace LorvaTor.ScreenModule
             // localizes them, so already-localized text passes through the lookup again.
             cGenericPopup.SetData(aPopupInfo.Preset, cTitleWithoutFormatting, aPopupInfo.Message, aPopupInfo.ExtraButtonCallbacks);
 
-            GameObject obj = cGenericPopup.gameObject;
-            MatchScreenCanvasValue(ref obj);
+            GameObject popupObject = cGenericPopup.gameObject;
+            MatchScreenCanvasValue(ref popupObject);
         }
 
 		/// <summary>
@@ -302,8 +302,8 @@ namespace LorvaTor.ScreenModule
                 cGenericPopup.ApplySprite(aPopupInfo.OkButtonIcon, ref cGenericPopup.DefaultOkButtonIcon);
             }
 
-            GameObject obj = cGenericPopup.gameObject;
-            MatchScreenCanvasValue(ref obj);
+            GameObject popupObject = cGenericPopup.gameObject;
+            MatchScreenCanvasValue(ref popupObject);
         }
 
         /// <summary>
@@ -354,8 +354,8 @@ namespace LorvaTor.ScreenModule
                 cGenericPopup.ApplySprite(aPopupInfo.OkButtonIcon, ref cGenericPopup.DefaultOkButtonIcon);
             }
 
-            GameObject obj = cGenericPopup.gameObject;
-            MatchScreenCanvasValue(ref obj);
+            GameObject popupObject = cGenericPopup.gameObject;
+            MatchScreenCanvasValue(ref popupObject);
         }
 
 		public static void Show(GenericPopupData aData)
@@ -363,8 +363,8 @@ namespace LorvaTor.ScreenModule
 			GenericPopup cGenericPopup = ScreenManager.Instance.ShowScreen(EScreen.GenericPopup) as GenericPopup;
 			cGenericPopup.SetData(aData);
 
-			GameObject obj = cGenericPopup.gameObject;
-			MatchScreenCanvasValue(ref obj);
+			GameObject popupObject = cGenericPopup.gameObject;
+			MatchScreenCanvasValue(ref popupObject);
 		}
 
 		/// <summary>
@@ -414,19 +414,19 @@ namespace LorvaTor.ScreenModule
             for (int i = 0; i < aData.GenericButtonList.Count; i++)
             {
                 GenericPopupButton buttonData = aData.GenericButtonList[i];
-                GameObject obj = Instantiate(GenericButtonPrefab);
-                obj.transform.SetParent(GenericButtonsContainer, false);
-                RectTransform buttonRectT = obj.GetComponent<RectTransform>();
+                GameObject buttonObject = Instantiate(GenericButtonPrefab);
+                buttonObject.transform.SetParent(GenericButtonsContainer, false);
+                RectTransform buttonRectT = buttonObject.GetComponent<RectTransform>();
 
                 // Close is registered before the callback, so it runs first when both are set.
                 if (buttonData.CloseOnClick)
                 {
-                    obj.GetComponent<Button>().onClick.AddListener(() => { Close(); });
+                    buttonObject.GetComponent<Button>().onClick.AddListener(() => { Close(); });
                 }
 
                 if (buttonData.Callback != null)
                 {
-                    obj.GetComponent<Button>().onClick.AddListener(() => { buttonData.Callback(); });
+                    buttonObject.GetComponent<Button>().onClick.AddListener(() => { buttonData.Callback(); });
                 }
 
                 buttonRectT.anchorMin = buttonData.MinAnchors;
@@ -439,12 +439,12 @@ namespace LorvaTor.ScreenModule
 
                 if (buttonData.BackgroundImage)
                 {
-                    Image img = obj.GetComponent<Image>();
+                    Image img = buttonObject.GetComponent<Image>();
                     img.sprite = buttonData.BackgroundImage;
                 }
 
-                obj.GetComponentInChildren<TextMeshProUGUI>().text = LocalizationInterface.GetLocalizedText(buttonData.Text);
-                obj.gameObject.SetActive(true);
+                buttonObject.GetComponentInChildren<TextMeshProUGUI>().text = LocalizationInterface.GetLocalizedText(buttonData.Text);
+                buttonObject.gameObject.SetActive(true);
             }
 
             // Check for swappable sprites
@@ -506,17 +506,17 @@ namespace LorvaTor.ScreenModule
 
             if (DefaultCloseButtonIcon)
             {
-                DefaultCloseButtonIcon.sprite = DefaultYesIcon;
+                DefaultCloseButtonIcon.sprite = DefaultCloseIcon;
             }
 
             if (DefaultYesButtonIcon)
             {
-                DefaultYesButtonIcon.sprite = DefaultNoIcon;
+                DefaultYesButtonIcon.sprite = DefaultYesIcon;
             }
 
             if (DefaultNoButtonIcon)
             {
-                DefaultNoButtonIcon.sprite = DefaultCancelIcon;
+                DefaultNoButtonIcon.sprite = DefaultNoIcon;
             }
 
 			ScreenManager.Instance.HideScreen(this, false);
@@ -528,11 +528,11 @@ namespace LorvaTor.ScreenModule
         /// </summary>
         private static void MatchScreenCanvasValue(ref GameObject screenObj)
         {
-            int aspect = 0;
+            int matchWidthOrHeight = 0;
             Camera cam = screenObj.GetComponentInChildren<Camera>();
-            if (cam && cam.aspect <= 0.5f) { aspect = 0; } else { aspect = 1; }
+            if (cam && cam.aspect <= 0.5f) { matchWidthOrHeight = 0; } else { matchWidthOrHeight = 1; }
             CanvasScaler scaler = screenObj.GetComponentInChildren<CanvasScaler>();
-            if (scaler) { scaler.matchWidthOrHeight = aspect; }
+            if (scaler) { scaler.matchWidthOrHeight = matchWidthOrHeight; }
         }
 
         #endregion

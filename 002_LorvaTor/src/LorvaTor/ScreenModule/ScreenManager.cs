@@ -95,13 +95,13 @@ namespace LorvaTor.ScreenModule
       }
 
       // Count is part of the enum too; no screen maps to it, so its pass finds nothing.
-      List<EScreenLayer> list = Enum.GetValues(typeof(EScreenLayer)).Cast<EScreenLayer>().ToList();
+      List<EScreenLayer> layers = Enum.GetValues(typeof(EScreenLayer)).Cast<EScreenLayer>().ToList();
 
-      list.Reverse();
+      layers.Reverse();
 
-      for (int i = 0; i < list.Count; i++)
+      for (int i = 0; i < layers.Count; i++)
       {
-        List<BaseScreen> screensLayer = GetShowedScreensByLayer(list[i]);
+        List<BaseScreen> screensLayer = GetShowedScreensByLayer(layers[i]);
 
         // Reversing is safe because GetShowedScreensByLayer returns a new list, not the stored
         // order.
@@ -155,9 +155,9 @@ namespace LorvaTor.ScreenModule
           continue;
         }
 
-        GameObject obj = new GameObject();
-        obj.name = screenLayer.ToString();
-        Transform tr = obj.transform;
+        GameObject layerObject = new GameObject();
+        layerObject.name = screenLayer.ToString();
+        Transform tr = layerObject.transform;
         tr.SetParent(transform);
         tr.position = new Vector3(offsetX, 0f, 0f);
         tr.localRotation = Quaternion.identity;
@@ -224,12 +224,12 @@ namespace LorvaTor.ScreenModule
 
       //Setting camera depth so all the new cameras in screens render correctly
       Camera cam = screen.GetComponentInChildren<Camera>();
-      bool aHudScreenVisibleInLayer = false;
+      bool hudScreenVisibleInLayer = false;
 
       // The count is taken before this screen is added. With two screens already in the layer and
       // HUDScreen among them, the result is 0.2 + 0.1 = 0.3, so the camera depth becomes layer +
       // 0.3 and the screen is placed at z = -30.
-      float layerModifierBecauseOfHud = GetScreensInLayerCount(screenInfo.ScreenLayer, ref aHudScreenVisibleInLayer) * 0.1f + (aHudScreenVisibleInLayer ? 0.1f : 0f);
+      float layerModifierBecauseOfHud = GetScreensInLayerCount(screenInfo.ScreenLayer, ref hudScreenVisibleInLayer) * 0.1f + (hudScreenVisibleInLayer ? 0.1f : 0f);
 
       screen.transform.localPosition = new Vector3(0, 0, layerModifierBecauseOfHud * -100);
 
@@ -270,7 +270,7 @@ namespace LorvaTor.ScreenModule
 
     private int GetScreensInLayerCount(EScreenLayer aLayer, ref bool aHudScreenVisibleInLayer)
     {
-      int num = 0;
+      int count = 0;
 
       foreach (BaseScreen s in m_ShowedScreensOrder)
       {
@@ -281,11 +281,11 @@ namespace LorvaTor.ScreenModule
             aHudScreenVisibleInLayer = true;
           }
 
-          num++;
+          count++;
         }
       }
 
-      return num;
+      return count;
     }
 
     public BaseScreen ShowLastScreen()
