@@ -150,8 +150,8 @@ public class ChatScreen : MonoBehaviour
             ChatUser newChatUser = Instantiate(ChatUserPrefab).GetComponent<ChatUser>();
             newChatUser.transform.SetParent(ChatUsersContainer, true);
             newChatUser.transform.localScale = Vector3.one;
-            RectTransform chatNodeRectTransform = newChatUser.GetComponent<RectTransform>();
-            chatNodeRectTransform.anchoredPosition3D = new Vector3(chatNodeRectTransform.anchoredPosition3D.x, chatNodeRectTransform.anchoredPosition3D.y, 0);
+            RectTransform chatUserRectTransform = newChatUser.GetComponent<RectTransform>();
+            chatUserRectTransform.anchoredPosition3D = new Vector3(chatUserRectTransform.anchoredPosition3D.x, chatUserRectTransform.anchoredPosition3D.y, 0);
             newChatUser.Initialize(m_QueuedUsers.Dequeue());
             m_ChatUsers.Add(newChatUser);
             if (AsmodeeManager.Instance.ServerConnection.MainLobbyPlayerList.Exists(p => p.DowPlayer.w_w_w_id == newChatUser.Player.DowPlayer.w_w_w_id))

@@ -109,13 +109,13 @@ public class DLCSelectionDropdown : DropdownComponent
 		// Moved into the shadow container so it draws above the shadow overlay.
 		transform.SetParent(ShadowContainer.transform, true);
 		
-		StartCoroutine(ShowDrowpdownCoroutine());
+		StartCoroutine(ShowDropdownCoroutine());
 	}
 	
 	/// <summary>
 	/// Shows the dropdown coroutine.
 	/// </summary>
-	private IEnumerator ShowDrowpdownCoroutine()
+	private IEnumerator ShowDropdownCoroutine()
 	{
 		// Waits one frame so layout has sized the content before its height is read for the tween.
 		yield return new WaitForEndOfFrame();

@@ -123,10 +123,10 @@ public class DebugAutoDropdown : BaseAutoElement
 
         // Instance list methods need a live scene object of that type; without one the list stays
         // empty.
-        var obj = FindObjectOfType(aAttribute.ClassType);
-        if (obj != null)
+        var instance = FindObjectOfType(aAttribute.ClassType);
+        if (instance != null)
         {
-            return getMethod.Invoke(obj, null) as IEnumerable;
+            return getMethod.Invoke(instance, null) as IEnumerable;
         }
 
         return null;

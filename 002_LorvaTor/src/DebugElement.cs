@@ -63,10 +63,10 @@ public abstract class DebugElement : MonoBehaviour
         {
             // Only the first matching object found in the scene receives the call; with none in
             // the scene the click does nothing.
-            UnityEngine.Object lObj = UnityEngine.Object.FindObjectOfType( DebugAttribute.Type );
-            if ( lObj != null )
+            UnityEngine.Object lTarget = UnityEngine.Object.FindObjectOfType( DebugAttribute.Type );
+            if ( lTarget != null )
             {
-                DebugAttribute.Method.Invoke( lObj, aParams );
+                DebugAttribute.Method.Invoke( lTarget, aParams );
             }
         }
         else

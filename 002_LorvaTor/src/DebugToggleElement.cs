@@ -59,10 +59,10 @@ public class DebugToggleElement : DebugElement
                 else
                 {
                     // If no object of the type exists, the last stored value is kept.
-                    object lValidator = Convert.ChangeType( UnityEngine.Object.FindObjectOfType( DebugAttribute.Type ), DebugAttribute.Type );
-                    if ( lValidator != null )
+                    object lTarget = Convert.ChangeType( UnityEngine.Object.FindObjectOfType( DebugAttribute.Type ), DebugAttribute.Type );
+                    if ( lTarget != null )
                     {
-                        DebugAttribute.DefaultToggleValue = (bool)lGetToggleValueMethodInfo.Invoke( lValidator, null );
+                        DebugAttribute.DefaultToggleValue = (bool)lGetToggleValueMethodInfo.Invoke( lTarget, null );
                     }
                 }
             }

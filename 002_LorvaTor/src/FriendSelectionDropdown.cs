@@ -114,9 +114,9 @@ public class FriendSelectionDropdown : DropdownComponent
         // list.
         m_QueuedUsers = new Queue<Player>(AsmodeeManager.Instance.ServerConnection.FriendList);
 
-        RectTransform _rect = DropDownListTemplate.transform as RectTransform;
+        RectTransform rect = DropDownListTemplate.transform as RectTransform;
         // Top pivot makes the list grow downward when its height is tweened.
-        _rect.pivot = new Vector2(0.5f, 1.0f);
+        rect.pivot = new Vector2(0.5f, 1.0f);
 
         m_IsInitialized = true;
 

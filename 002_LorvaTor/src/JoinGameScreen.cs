@@ -91,8 +91,8 @@ public class JoinGameScreen : BaseScreen
 
 			MonoSingleton<ScreenManager>.Instance.HideScreen(this);
 
-			GenericPopupInfo __t = new GenericPopupInfo();
-			GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("ErrorMsg/Error"), LocalizationInterface.GetLocalizedText("ErrorMsg/JoinDenied_7"), __t);
+			GenericPopupInfo popupInfo = new GenericPopupInfo();
+			GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("ErrorMsg/Error"), LocalizationInterface.GetLocalizedText("ErrorMsg/JoinDenied_7"), popupInfo);
 		}
 	}
 
@@ -153,16 +153,16 @@ public class JoinGameScreen : BaseScreen
 
 		SkinCarousel.Initialize(this);
 
-		GameConfigurationData __gameOptions = ByteConverter.ByteArrayToObject<GameConfigurationData>(aGameDetails.configuration.data);
+		GameConfigurationData gameOptions = ByteConverter.ByteArrayToObject<GameConfigurationData>(aGameDetails.configuration.data);
 		// Only products in the Deck category are shown. If several are used, only the first one's
 		// name appears.
-		List<StoreProductData> __dlc = __gameOptions.UsedDLCs.Select(dlc => MonoSingleton<StoreManager>.Instance.GetProduct((EStoreProductId)dlc)).ToList().Where(dlc => dlc.ProductCategory == EStoreProductCategory.Deck).ToList();
+		List<StoreProductData> deckDLCs = gameOptions.UsedDLCs.Select(dlc => MonoSingleton<StoreManager>.Instance.GetProduct((EStoreProductId)dlc)).ToList().Where(dlc => dlc.ProductCategory == EStoreProductCategory.Deck).ToList();
 
-		DLCContainer.SetActive(__dlc.Count > 0);
+		DLCContainer.SetActive(deckDLCs.Count > 0);
 
-		if (__dlc.Count > 0)
+		if (deckDLCs.Count > 0)
 		{
-			DLCNameText.text = LocalizationInterface.GetLocalizedText(__dlc[0].Name_LocalizationCategory + "/" + __dlc[0].Name_LocalizationKey);
+			DLCNameText.text = LocalizationInterface.GetLocalizedText(deckDLCs[0].Name_LocalizationCategory + "/" + deckDLCs[0].Name_LocalizationKey);
 		}
 
 		// The base height covers one row of settings. A second row is added only when the game is
@@ -170,7 +170,7 @@ public class JoinGameScreen : BaseScreen
 		// karma 40, one deck gives 175 + 175 + 150 = 500.
 		GameInfoLayoutElement.minHeight = GameInfoElementSize +
 										  (aGameDetails.configuration.rated && aGameDetails.configuration.min_karma != 0 ? GameInfoElementSize : 0.0f) +
-										  (__dlc.Count > 0 ? GameInfoDLCSize : 0.0f);
+										  (deckDLCs.Count > 0 ? GameInfoDLCSize : 0.0f);
 
 		if (MonoSingleton<GameManager>.Instance.CurrentGame != null)
 		{
@@ -207,9 +207,9 @@ public class JoinGameScreen : BaseScreen
 	{
 		if (aAnswer.game_id == GameDetails.game_id)
 		{
-			GenericPopupInfo __t = new GenericPopupInfo();
-			__t.YesButtonCallback += () => OnBackButtonClick();
-			GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("Menus/Create"), LocalizationInterface.GetLocalizedText("Menus/OpponentDeclinedRematch"), __t);
+			GenericPopupInfo popupInfo = new GenericPopupInfo();
+			popupInfo.YesButtonCallback += () => OnBackButtonClick();
+			GenericPopup.Show(EGenericPopupPreset.OkOnly, LocalizationInterface.GetLocalizedText("Menus/Create"), LocalizationInterface.GetLocalizedText("Menus/OpponentDeclinedRematch"), popupInfo);
 		}
 	}
 
@@ -256,13 +256,13 @@ public class JoinGameScreen : BaseScreen
 
 	private void LoadGame()
 	{
-		OnitamaGameInfo __gameInfo = (OnitamaGameInfo)MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo;
+		OnitamaGameInfo gameInfo = (OnitamaGameInfo)MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo;
 		// The first entry of NextPlayers becomes both the proxy and the current local player.
 		// First throws if the list is empty.
-		int __localId = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.GameState.Base.NextPlayers.First();
-		MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.ProxyPlayerLocalId = __localId;
-		__gameInfo.CurrentPlayerLocalId = __localId;
-		__gameInfo.LaunchMethod = IsInviteGame ? ELaunchMethod.FriendGame : ELaunchMethod.OnlineGame;
+		int localId = MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.GameState.Base.NextPlayers.First();
+		MonoSingleton<AsmodeeManager>.Instance.ServerConnection.GameInfo.ProxyPlayerLocalId = localId;
+		gameInfo.CurrentPlayerLocalId = localId;
+		gameInfo.LaunchMethod = IsInviteGame ? ELaunchMethod.FriendGame : ELaunchMethod.OnlineGame;
 
 		MonoSingleton<SceneManager>.Instance.LoadScene(EScene.OnitamaGameplay, UnityEngine.SceneManagement.LoadSceneMode.Additive, OnLoadDone);
 	}
@@ -281,16 +281,16 @@ public class JoinGameScreen : BaseScreen
 
 	public void OnJoinGameButtonTriggered()
 	{
-		SettingsChatScreen __settingsChatScreen = MonoSingleton<ScreenManager>.Instance.GetScreen(EScreen.SettingsChatScreen) as SettingsChatScreen;
-		__settingsChatScreen.Chat.CloseChatScreen();
-		__settingsChatScreen.Options.CloseOptionScreen();
+		SettingsChatScreen settingsChatScreen = MonoSingleton<ScreenManager>.Instance.GetScreen(EScreen.SettingsChatScreen) as SettingsChatScreen;
+		settingsChatScreen.Chat.CloseChatScreen();
+		settingsChatScreen.Options.CloseOptionScreen();
 
 		// During a tutorial the player must confirm leaving it first. Answering No does not join.
 		if (MonoSingleton<TutorialManager>.Instance.CurrentTutorial.TutorialIsOngoing)
 		{
-			GenericPopupInfo __t = new GenericPopupInfo();
-			__t.YesButtonCallback += () => JoinGame();
-			GenericPopup.Show(EGenericPopupPreset.YesNo, LocalizationInterface.GetLocalizedText("Menus/CancelGame"), LocalizationInterface.GetLocalizedText("Menus/QuitTutorialMessage"), __t);
+			GenericPopupInfo popupInfo = new GenericPopupInfo();
+			popupInfo.YesButtonCallback += () => JoinGame();
+			GenericPopup.Show(EGenericPopupPreset.YesNo, LocalizationInterface.GetLocalizedText("Menus/CancelGame"), LocalizationInterface.GetLocalizedText("Menus/QuitTutorialMessage"), popupInfo);
 		}
 		else
 		{

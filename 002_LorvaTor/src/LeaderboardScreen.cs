@@ -78,11 +78,11 @@ public class LeaderboardScreen : BaseScreen
     {
         this.m_LeaderboardUserData = aLeaderboardUserData;
 
-        int __count = aLeaderboardUserData.Count;
+        int entryCount = aLeaderboardUserData.Count;
 
-		EmptyLeaderboardMessage.SetActive(__count <= 0);
+		EmptyLeaderboardMessage.SetActive(entryCount <= 0);
 		// An empty list builds no batch, whose end would hide the loading icon.
-		LoadingIcon.SetActive(__count > 0);
+		LoadingIcon.SetActive(entryCount > 0);
 
 		InstantiateNextIteration();
     }

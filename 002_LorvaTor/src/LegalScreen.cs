@@ -105,7 +105,7 @@ public class LegalScreen : BaseScreen
 
 	public void OnTermsOfUse()
 	{
-		InitiazeTextElements(TermsOfUseLocalizationTerms);
+		InitializeTextElements(TermsOfUseLocalizationTerms);
 		LeftRightButtonCanvasGroup.alpha = 1f;
 		LeftRightButtonCanvasGroup.blocksRaycasts = (LeftRightButtonCanvasGroup.interactable = true);
 		CreditsButtonAnimator.SetBool("Selected", false);
@@ -115,7 +115,7 @@ public class LegalScreen : BaseScreen
 
 	public void OnPrivacyPolicies()
 	{
-		InitiazeTextElements(PrivacyPolicyLocalizationTerms);
+		InitializeTextElements(PrivacyPolicyLocalizationTerms);
 		LeftRightButtonCanvasGroup.alpha = 1f;
 		LeftRightButtonCanvasGroup.blocksRaycasts = (LeftRightButtonCanvasGroup.interactable = true);
 		CreditsButtonAnimator.SetBool("Selected", false);
@@ -127,7 +127,7 @@ public class LegalScreen : BaseScreen
 	/// Swapping the list resets paging to the first entry, so an index left over from a longer list
 	/// can never point past the end of a shorter one (15 terms versus 12).
 	/// </summary>
-	private void InitiazeTextElements(List<string> aTextElements)
+	private void InitializeTextElements(List<string> aTextElements)
 	{
 		CreditsPanel.SetActive(false);
 		TextElementsContainer.gameObject.SetActive(true);

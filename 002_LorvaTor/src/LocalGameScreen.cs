@@ -82,9 +82,9 @@ public class LocalGameScreen : BaseScreen
         // many entries as there are AI settings.
         for(int i = 0; i < OnitamaApplicationManager.Instance.AIMap.Settings.Count; ++i)
         {
-            var aDefinition = OnitamaApplicationManager.Instance.AIMap.Settings[i];
+            var aiSettings = OnitamaApplicationManager.Instance.AIMap.Settings[i];
             var opponentElement = AIElements[i];
-            opponentElement.Initialize(aDefinition, OpponentValue, SelectOpponent);
+            opponentElement.Initialize(aiSettings, OpponentValue, SelectOpponent);
             m_OpponentElements.Add(opponentElement);
         }
 

@@ -68,15 +68,15 @@ public class RadioGroup : MonoBehaviour
 
         m_UpdatingChildren = true;
         bool isOn = true;
-        ToggleEvent aValueEvent = m_ToggleEvents[0];
+        ToggleEvent previousEvent = m_ToggleEvents[0];
 
-        foreach (var aEvent in m_ToggleEvents)
+        foreach (var toggleEvent in m_ToggleEvents)
         {
-            if (aEvent.toggle != aToggle)
+            if (toggleEvent.toggle != aToggle)
             {
                 // Toggles before the clicked one are set on and those after it off, since isOn
                 // flips once the clicked one is passed.
-                aEvent.toggle.isOn = isOn;
+                toggleEvent.toggle.isOn = isOn;
             }
             else
             {
@@ -84,12 +84,12 @@ public class RadioGroup : MonoBehaviour
                     aToggle.isOn = true;
 
                 if (OnValueChanged != null)
-                    OnValueChanged.Invoke((aToggle.isOn ? aEvent.value : aValueEvent.value));
+                    OnValueChanged.Invoke((aToggle.isOn ? toggleEvent.value : previousEvent.value));
 
                 isOn = !isOn;
             }
 
-            aValueEvent = aEvent;
+            previousEvent = toggleEvent;
         }
         m_UpdatingChildren = false;
     }

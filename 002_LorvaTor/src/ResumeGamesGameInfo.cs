@@ -272,13 +272,13 @@ public class ResumeGamesGameInfo : MonoBehaviour
 			
 			// Stores nothing online and leaves m_IsLocalGame set, so selecting the entry starts
 			// the configured local save rather than this one.
-			var _AISetttings = OnitamaApplicationManager.Instance.AIMap.GetAISettings(aSaveGame.AIType);
+			var _AISettings = OnitamaApplicationManager.Instance.AIMap.GetAISettings(aSaveGame.AIType);
 
-			AITypeText.text = _AISetttings.AILocalizedName;
+			AITypeText.text = _AISettings.AILocalizedName;
 			
-			AIImage.sprite = _AISetttings.AIIcon;
+			AIImage.sprite = _AISettings.AIIcon;
 
-			LocalGameColorImage.color = _AISetttings.AIColor;
+			LocalGameColorImage.color = _AISettings.AIColor;
 
 			GameName.text = LocalizationInterface.GetLocalizedText("Menus/LocalGame");
 		}
